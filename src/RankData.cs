@@ -1,0 +1,11 @@
+using System;
+
+[Serializable]
+public class RankData
+{
+    public int order;
+    public int score;
+    public int grade;
+    public string time;
+    public string regtime;
+}
