@@ -14,7 +14,7 @@ public class DropBowlEvent : DropEvent {
     void OnTriggerEnter(Collider other) {
         Debug.Log("trigger other name : " + other.gameObject.name);
         if (VRConfig.gamemode == 0) {
-            if (GameMgr.GetInstance().nCurThemaNo != (int)Thema.Cook_Ramen) {
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Ramen) {
                 return;
             }
             if (other.gameObject.name.Contains("Bowl")) {
@@ -32,7 +32,7 @@ public class DropBowlEvent : DropEvent {
             }
         }
         else if(VRConfig.gamemode == 2) {
-            if(GameMgr.GetInstance().nCurThemaNo == (int)Thema.Cook_Ramen) {
+            if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Ramen) {
                 if (VRConfig.isServer) {
                     return;
                 }

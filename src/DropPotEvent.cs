@@ -260,7 +260,7 @@ public class DropPotEvent : DropEvent {
             }
         }
         else if (VRConfig.gamemode == 0) {
-            if (GameMgr.GetInstance().nCurThemaNo != (int)Thema.Cook_Ramen) {
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Ramen) {
                 return;
             }
             if (!isInTheNoodle && other.gameObject.name.Contains("noodle")) {

@@ -19,6 +19,11 @@ public class GameMgr : MonoBehaviour
 	static GameMgr instance = null;
     public delegate int GetStepNo();
     public delegate int GetThemaNo();
+    // The juice lessons by fruit, as the blender compares them with the current theme.
+    public const ThemaInfo TOMATO = ThemaInfo.Cook_Tomato_Juice;
+    public const ThemaInfo PINEAPPLE = ThemaInfo.Cook_Pineapple_Juice;
+    // Steak lesson steps named in code: Bake is the step the lesson reaches once the steak is baked.
+    public enum Concept6 { Bake = 8 }
 
     [HideInInspector]
 	public UI_CafeUpgrade ui_upgrade;
@@ -1703,7 +1708,7 @@ public class GameMgr : MonoBehaviour
 	{
 		networkMgr.GameDivide(id);
 	}
- 	public void SendSwitch(int id, int on)
+ 	public void SendSwitch(int id, int on = 0)
     {
         networkMgr.GameSwitch(id, on);
     }

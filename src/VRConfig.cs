@@ -19,6 +19,14 @@ public static class VRConfig
 
 	public static int grade = 0;							//등급
 
+	// Game modes and play modes compared with gamemode/playmode as plain numbers.
+	public static class Gamemode { public const int Study = 0, Test = 1, Free = 2; }
+	public static class Playmode { public const int Classroom = 1; }
+	// The same settings as enums, cast with (int) where they are compared.
+	public enum GameMode { Training = 0, Cook = 0, Free = 1, Client = 2 }
+	public enum PlayMode { Client = 1 }
+	public enum GameType { Time = 0 }
+
 	public static bool isPlay;
 	public static bool isServer = false;
 	public static int nCurrentNode = -1;

@@ -313,12 +313,3 @@ public class blender_trigger_new : MonoBehaviour
         count_text.text = fruit_count.ToString() + "/3";
     }
 }
-
-/// <summary>
-/// Records a fruit placed in the blender; nType 0 is tomato and 1 pineapple, matching fruitColor.
-/// </summary>
-public class BlenderInFood
-{
-	public GameObject gameObject;
-	public int nType;
-}

@@ -1,0 +1,49 @@
+// The start: does the Unity player's part for the game's scripts, and no more. It registers the
+// scenes (Scenes.cs) and the assets Resources hands out, loads the first scene, runs the frames in
+// real time and carries out the typed commands that stand for the headset and hands (Commands.cs).
+//   dotnet run --project host -- Start_Unity   the game, through its launcher scene
+//   dotnet run --project host -- server        the teacher's class server
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            bool server = Array.IndexOf(args, "server") >= 0;
+            string prefs = Environment.GetEnvironmentVariable("GAME_PREFS_DIR");
+            if (string.IsNullOrEmpty(prefs))
+                prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "cooking-class");
+            PlayerPrefs.FilePath = Path.Combine(prefs, server ? "server-prefs.json" : "game-prefs.json");
+            Scenes.Register();
+            Engine.LoadScene(server ? Scenes.Server : Scenes.Launcher);
+
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null) lines.Add(line);
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            Commands commands = new Commands();
+            while (!Engine.QuitRequested)
+            {
+                string line;
+                while (!commands.Waiting && lines.TryTake(out line))
+                    commands.Run(line);
+                if (Engine.QuitRequested) break;
+                Engine.Step();
+                Thread.Sleep((int)(Engine.FrameTime * 1000));
+            }
+            PlayerPrefs.Save();
+            return 0;
+        }
+    }
+}

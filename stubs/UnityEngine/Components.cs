@@ -1,0 +1,218 @@
+// Stand-in for the Unity engine's rendering, animation and audio components, written for this
+// project's scripts: not Unity's code. Nothing is drawn or heard; each keeps the state the scripts
+// set and read (an AudioSource plays for its clip's length, an Animator keeps its parameters).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
+    {
+        /// <summary>A blank placeholder image: the JPEG start and end markers only.</summary>
+        public byte[] EncodeToJPG() { return new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
+        public Texture mainTexture;
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+
+        public Color GetColor(string name)
+        {
+            Color c;
+            return m_colors.TryGetValue(name, out c) ? c : Color.white;
+        }
+
+        public void SetColor(string name, Color value) { m_colors[name] = value; }
+        public void SetFloat(string name, float value) { m_floats[name] = value; }
+
+        internal override Object CopyAsset() { return Copy(); }
+
+        internal Material Copy()
+        {
+            Material m = new Material { name = name, mainTexture = mainTexture };
+            foreach (KeyValuePair<string, Color> c in m_colors) m.m_colors[c.Key] = c.Value;
+            foreach (KeyValuePair<string, float> f in m_floats) m.m_floats[f.Key] = f.Value;
+            return m;
+        }
+    }
+
+    /// <summary>As in Unity, reading material gives this renderer its own copy, so a copied
+    /// renderer never changes the original's colours.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material[] m_materials = { new Material() };
+        int m_owner;
+
+        public Material material { get { return Own()[0]; } set { Own()[0] = value; } }
+        public Material[] materials { get { return (Material[])Own().Clone(); } set { m_materials = value; m_owner = GetInstanceID(); } }
+
+        Material[] Own()
+        {
+            if (m_owner == GetInstanceID()) return m_materials;
+            m_materials = Array.ConvertAll(m_materials, m => m == null ? null : m.Copy());
+            m_owner = GetInstanceID();
+            return m_materials;
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class Mesh : Object
+    {
+        public Vector2[] uv = new Vector2[0];
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh = new Mesh();
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>The first active camera tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.SceneObjects())
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
+                return null;
+            }
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length;
+
+        /// <summary>A blank placeholder clip: a name and a length, no samples.</summary>
+        public static AudioClip Blank(string name, float length) { return new AudioClip { name = name, length = length }; }
+    }
+
+    /// <summary>Plays nothing; isPlaying holds for the clip's length, or until Stop for a loop.</summary>
+    public class AudioSource : Behaviour
+    {
+        double m_until;
+        public AudioClip clip;
+        public bool loop;
+        public float volume = 1f;
+        /// <summary>The clip started last, by Play or PlayOneShot.</summary>
+        public AudioClip lastPlayed;
+
+        public bool isPlaying { get { return Time.s_time < m_until; } }
+
+        public void Play()
+        {
+            lastPlayed = clip;
+            m_until = clip == null ? 0 : loop ? double.MaxValue : Time.s_time + clip.length;
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            if (oneShot == null) return;
+            lastPlayed = oneShot;
+            m_until = Math.Max(m_until, Time.s_time + oneShot.length);
+        }
+
+        public void Stop() { m_until = 0; }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+    }
+
+    public class AnimationState
+    {
+        public float time;
+    }
+
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+        public AnimationClip clip;
+        /// <summary>The clip played last.</summary>
+        public string playing;
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s;
+                if (!m_states.TryGetValue(name, out s)) m_states[name] = s = new AnimationState();
+                return s;
+            }
+        }
+
+        public bool Play() { playing = clip != null ? clip.name : ""; return true; }
+        public bool Play(string animation) { playing = animation; return true; }
+        public void Stop() { playing = null; }
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime;
+    }
+
+    /// <summary>
+    /// Keeps its parameters. The state shown is the clip that States maps the integer parameter
+    /// named StateParameter to (the host's controller); its normalized time runs from the change.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
+        double m_stateStart;
+        public string StateParameter = "";
+        public Dictionary<int, AnimationClip> States = new Dictionary<int, AnimationClip>();
+
+        public bool GetBool(string name) { bool b; return m_bools.TryGetValue(name, out b) && b; }
+        public void SetBool(string name, bool value) { m_bools[name] = value; }
+        public int GetInteger(string name) { int i; return m_ints.TryGetValue(name, out i) ? i : 0; }
+
+        public void SetInteger(string name, int value)
+        {
+            if (name == StateParameter && GetInteger(name) != value) m_stateStart = Time.s_time;
+            m_ints[name] = value;
+        }
+
+        AnimationClip Current
+        {
+            get
+            {
+                AnimationClip c;
+                return States.TryGetValue(GetInteger(StateParameter), out c) ? c : new AnimationClip { name = "" };
+            }
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return new[] { new AnimatorClipInfo { clip = Current } };
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            float length = Math.Max(Current.length, 1e-3f);
+            return new AnimatorStateInfo { normalizedTime = (float)((Time.s_time - m_stateStart) / length) };
+        }
+    }
+}

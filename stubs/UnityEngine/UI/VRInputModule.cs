@@ -1,0 +1,25 @@
+// Stand-in for the VR input module of the Unity UI Extensions package
+// (UnityEngine.UI.Extensions.VRInputModule), written for this project's scripts: not that package's
+// code. The cursor's position is kept; entering an object hovers it and submitting clicks its Button.
+namespace UnityEngine.UI.Extensions
+{
+    public class VRInputModule : MonoBehaviour
+    {
+        public static Vector3 cursorPosition;
+        /// <summary>The object the cursor is over.</summary>
+        public static GameObject hovered;
+
+        public static void PointerEnter(GameObject obj) { hovered = obj; }
+
+        public static void PointerExit(GameObject obj)
+        {
+            if (hovered == obj) hovered = null;
+        }
+
+        public static void PointerSubmit(GameObject obj)
+        {
+            Button button = obj.GetComponent<Button>();
+            if (button != null) button.onClick.Invoke();
+        }
+    }
+}
