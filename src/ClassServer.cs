@@ -88,6 +88,7 @@ public class ClassServer : MonoBehaviour
 
     void Awake()
     {
+        VRConfig.isServer = true;
         if (PlayerPrefs.HasKey("playmode"))
         {
             VRConfig.playmode = PlayerPrefs.GetInt("playmode");

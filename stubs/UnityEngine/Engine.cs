@@ -387,10 +387,15 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Forgets every object, asset, scene and timer: a fresh start of the player.</summary>
+        /// <summary>Forgets every object, asset, scene and timer: a fresh start of the player (the
+        /// clock and frame count go on, so nothing pending from before can match a new frame).</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_objects) go.m_destroyed = true;
+            foreach (GameObject go in s_objects)
+            {
+                go.m_destroyed = true;
+                foreach (Component c in go.m_components) c.m_destroyed = true;
+            }
             s_objects.Clear();
             s_destroys.Clear();
             s_invokes.Clear();
@@ -401,9 +406,6 @@ namespace UnityEngine
             ActiveScene = null;
             Exceptions.Clear();
             QuitRequested = false;
-            FrameCount = 0;
-            Time.s_time = 0;
-            Time.deltaTime = 0;
             Input.Reset();
             Physics.Reset();
         }

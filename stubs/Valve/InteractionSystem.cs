@@ -220,7 +220,7 @@ namespace Valve.VR.InteractionSystem
             {
                 if (a.attachedObject == null) continue;
                 a.attachedObject.SendMessage("HandAttachedUpdate", this, SendMessageOptions.DontRequireReceiver);
-                if (!a.isParentedToHand && ObjectIsAttached(a.attachedObject))
+                if (a.HasAttachFlag(AttachmentFlags.VelocityMovement) && !a.isParentedToHand && ObjectIsAttached(a.attachedObject))
                 {
                     a.attachedObject.transform.position = a.handAttachmentPointTransform.TransformPoint(a.initialPositionalOffset);
                     a.attachedObject.transform.rotation = a.handAttachmentPointTransform.rotation * a.initialRotationalOffset;
@@ -228,12 +228,14 @@ namespace Valve.VR.InteractionSystem
             }
         }
 
+        /// <summary>How far the point is from the interactable's enabled colliders (none: out of reach).</summary>
         static float Distance(Vector3 p, Interactable i)
         {
-            float best = Vector3.Distance(p, i.transform.position);
+            float best = float.PositiveInfinity;
             foreach (Collider c in i.GetComponentsInChildren<Collider>())
             {
-                if (!c.enabled) continue;
+                Interactable owner = c.GetComponent<Interactable>();
+                if (!c.enabled || (owner != null && owner != i)) continue;
                 Vector3 min, max;
                 c.Bounds(out min, out max);
                 Vector3 q = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
