@@ -1,7 +1,9 @@
 // The kitchen prefab "Thema/Cook" that GameMgr instantiates for every lesson and game, and the
 // prefabs its scripts instantiate ("Thema/..."). Each lesson's part is built in a file beside this
-// one (Kitchen.Prep.cs, ...). The kitchen stands around z = 5, the cook (Woman_Set) behind the
-// counter; every lesson binds the sandwich props' tomato and pineapple (GameMgr.Init_Food_ingredients).
+// one (Kitchen.Prep.cs, ...). The kitchen stands around z = 5.5, the cook (Woman_Set) behind the
+// counter: the fruit lessons at x < 0, the sandwich, ramen and steak at x > 0. The stored fruit
+// pieces (Cook_Sandwich/Props/Tomato and Pineapple, "..._on_stroage") serve the juice and the
+// sandwich; every lesson binds them (GameMgr.Init_Food_ingredients).
 using UnityEngine;
 using static Host.Build;
 
@@ -16,6 +18,8 @@ namespace Host
             RegisterSandwich();
             RegisterRamen();
             RegisterSteak();
+            Prefab("Thema/tomato_on_stroage", () => StoredFruit("tomato_on_stroage", null, 0, 0, 0, Cook_Sandwich.Tomato));
+            Prefab("Thema/pineapple_on_stroage", () => StoredFruit("pineapple_on_stroage", null, 0, 0, 0, Cook_Sandwich.Idle));
             Prefab("Thema/Cook", BuildCook);
         }
 
@@ -24,15 +28,29 @@ namespace Host
             GameObject cook = Obj("Cook", null);
             GameObject woman = Obj("Woman_Set", cook, 0, 0, 6.5f);
             woman.AddComponent<Woman>().Set("anim", woman.AddComponent<Animator>());
-            GameObject props = Obj("Props", Obj("Cook_Sandwich", cook, 0.8f, 1, 5.5f));
-            Obj("Tomato", props);
-            Obj("Pineapple", props, 0.3f);
+            GameObject props = Obj("Props", Obj("Cook_Sandwich", cook, 0.8f, 1, 5.5f), 0, 0, 0.5f);
+            GameObject tomatoes = Obj("Tomato", props);
+            GameObject pineapples = Obj("Pineapple", props, 0, 0, 0.3f);
+            for (int i = 0; i < 3; i++)
+            {
+                StoredFruit("tomato_on_stroage", tomatoes, 0.3f * i, 0, 0, Cook_Sandwich.Tomato);
+                StoredFruit("pineapple_on_stroage", pineapples, 0.3f * i, 0, 0, Cook_Sandwich.Idle);
+            }
             BuildPrep(cook);
             BuildJuice(cook);
             BuildSandwich(cook);
             BuildRamen(cook);
             BuildSteak(cook);
             return cook;
+        }
+
+        /// <summary>A stored fruit piece: a stroage_props (tag "Prop") the hand takes, with its hint.</summary>
+        static GameObject StoredFruit(string name, GameObject parent, float x, float y, float z, Cook_Sandwich prop)
+        {
+            GameObject go = Obj(name, parent, x, y, z).Tagged("Prop").Grabbable();
+            Obj("Effect", go).Inactive();
+            go.AddComponent<stroage_props>().prop = prop;
+            return go;
         }
 
         static partial void RegisterPrep();
