@@ -107,9 +107,6 @@ public class blender_switch : ThrowObject {
                 Invoke("Switch_Off" , 0.5f);
                 cup.EarnComponent();
             }
-            // Cleared here even while mixing, so a press during mixing leaves the blade running
-            // but the flag off, and the later Switch_Off then does nothing.
-            is_switch_on = false;
         } else {
             CancelInvoke("Switch_Off");
             blade.Switch_On();
