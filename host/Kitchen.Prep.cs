@@ -14,8 +14,8 @@ namespace Host
         static partial void RegisterPrep()
         {
             GameObject cutEffect = Engine.BuildAsset(() => Obj("knife_effect", null));
-            Prefab("Thema/tomato_on_shelf", () => ShelfFruit("tomato_on_shelf", null, 0, 0, 0));
-            Prefab("Thema/Pineapple_on_shelf", () => ShelfFruit("pineapple_on_shelf", null, 0, 0, 0));
+            Prefab("Thema/tomato_on_shelf", () => Fruit<TouchEvent>("tomato_on_shelf", null, 0, 0, 0));
+            Prefab("Thema/Pineapple_on_shelf", () => Fruit<TouchEvent>("pineapple_on_shelf", null, 0, 0, 0));
             Prefab("Thema/tomato_on_board", () => BoardFruit<Tomato, cutted_tomato>("tomato_on_board", "tomato_cut", 3, cutEffect));
             Prefab("Thema/pineapple_on_board", () => BoardFruit<Pineapple, cutted_pineapples>("pineapple_on_board", "pineapple_cut", 6, cutEffect));
         }
@@ -37,7 +37,7 @@ namespace Host
         static Transform Prep<T>(GameObject prep, string fruit, ThrowObject knife) where T : ThemaMgr
         {
             T manager = prep.AddComponent<T>().Set("knife", knife);
-            manager.objTEvent = new ThrowObject[] { null, ShelfFruit(fruit, prep, -0.3f, 0.2f, 0.4f).GetComponent<ThrowObject>(), knife };
+            manager.objTEvent = new ThrowObject[] { null, Fruit<TouchEvent>(fruit, prep, -0.3f, 0.2f, 0.4f).GetComponent<ThrowObject>(), knife };
             GameObject store = Obj("store", prep, 0.3f, 0, 0.4f).Box(0.3f, 0.2f, 0.2f, true);
             Obj("Shelf_Effect", prep, 0.3f, 0.1f, 0.4f);
             Transform[] places = new Transform[3];
@@ -46,12 +46,12 @@ namespace Host
             return Obj("shelf_spawn", prep, -0.3f, 0.2f, 0.4f).transform;
         }
 
-        /// <summary>A whole fruit the hand takes to the board (tag "fruit"), with its hint.</summary>
-        static GameObject ShelfFruit(string name, GameObject parent, float x, float y, float z)
+        /// <summary>A fruit or piece the hand takes (tag "fruit"), with its hint.</summary>
+        static GameObject Fruit<T>(string name, GameObject parent, float x, float y, float z) where T : ThrowObject
         {
             GameObject go = Obj(name, parent, x, y, z).Tagged("fruit").Grabbable();
             Obj("Effect", go).Inactive();
-            go.AddComponent<TouchEvent>();
+            go.AddComponent<T>();
             return go;
         }
 
@@ -66,12 +66,10 @@ namespace Host
             GameObject[] pieces = new GameObject[count];
             for (int i = 0; i < count; i++)
             {
-                pieces[i] = Obj(piece + i, go, 0.1f * i - 0.05f * (count - 1), 0.05f, 0).Tagged("fruit").Grabbable();
+                pieces[i] = Fruit<TPiece>(piece + i, go, 0.1f * i - 0.05f * (count - 1), 0.05f, 0);
                 pieces[i].GetComponent<Rigidbody>().isKinematic = true;
                 pieces[i].GetComponent<Interactable>().enabled = false;
                 pieces[i].AddComponent<MeshRenderer>().enabled = typeof(TFruit) != typeof(Tomato);
-                Obj("Effect", pieces[i]).Inactive();
-                pieces[i].AddComponent<TPiece>();
             }
             go.AddComponent<TFruit>().Set("objChild", pieces).Set("knife_effect", cutEffect).Set("effect_pos", go.transform);
             return go;

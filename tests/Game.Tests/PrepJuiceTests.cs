@@ -24,11 +24,20 @@ namespace Game.Tests
             Do("move " + hand + " " + what, "grab " + hand, "wait 0.1", "move " + hand + " " + where, "wait 0.1", "release " + hand, "wait 0.2");
         }
 
-        /// <summary>Tips the blender cup, held in the right hand, over the glass on the tray.</summary>
+        const string Blender = "Cook/Cook_Juice/blender/blender_trigger";
+
+        /// <summary>Presses the blender's dial (a grab) and waits.</summary>
+        static void Dial(string wait)
+        {
+            Do("move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait " + wait);
+        }
+
+        /// <summary>Takes the blender cup with the right hand and tips it over the glass on the tray.</summary>
         static void Pour()
         {
             Vector3 p = Find("Cook/Cook_Juice/glass_trans").transform.position;
-            Do(string.Format(CultureInfo.InvariantCulture, "move R {0} {1} {2}", p.x, p.y + 0.3f, p.z), "turn R 90 0 0", "wait 0.2", "turn R 0 0 0", "release R");
+            Do("move R Cook/Cook_Juice/blender_cup", "grab R", "wait 0.1", string.Format(CultureInfo.InvariantCulture, "move R {0} {1} {2}", p.x, p.y + 0.3f, p.z),
+               "turn R 90 0 0", "wait 0.2", "turn R 0 0 0", "release R");
         }
 
         static void FreeStudyStarts(int fails)
@@ -55,7 +64,7 @@ namespace Game.Tests
             Assert.Equal(3, Game.nCurStepNo);
             Assert.True(Shown("knife/Effect"));
             Do("move L knife", "grab L", "wait 0.1", "move L tomato_on_board(Clone)", "wait 0.5",
-               "move L -1 1.5 5.2", "wait 0.1", "move L tomato_on_board(Clone)", "wait 0.5", "wait 9");
+               "move L -1 1.5 5.2", "wait 0.1", "move L tomato_on_board(Clone)", "wait 9.5");
             Assert.Equal(5, Game.nCurStepNo);
             Assert.True(Shown("tomato_on_board(Clone)/tomato_cut2/Effect"));
             for (int i = 0; i < 3; i++) Carry("R", "tomato_on_board(Clone)/tomato_cut" + i, "Cook/Pre_Tomato/store");
@@ -90,16 +99,15 @@ namespace Game.Tests
             Do("wait 5.5");
             Assert.Equal(3, Game.nCurStepNo);
             Assert.True(Shown("Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage/Effect"));
-            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", "Cook/Cook_Juice/blender/blender_trigger");
+            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
             Assert.Equal("3/3", Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text);
             Do("wait 5.5");
             Assert.True(Shown("Cook/Cook_Juice/blender/Effect_dial"));
-            Do("move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait 1");
+            Dial("1");
             Assert.True(Shown("Cook/Cook_Juice/blender/blender_blade/tomato_juice"));
             Do("wait 7.5");
             Assert.Equal(5, Game.nCurStepNo);
             Assert.True(Shown("Cook/Cook_Juice/blender_cup/water"));
-            Do("move R Cook/Cook_Juice/blender_cup", "grab R", "wait 0.1");
             Pour();
             Assert.True(Shown("glass/t_juice"));
             Assert.False(Shown("blender_cup/water"));
@@ -115,13 +123,13 @@ namespace Game.Tests
             Carry("R", "Cook/Cook_Juice/glass", "Cook/Cook_Juice/glass_trigger");
             Do("wait 5.5");
             Vector3 shelf = Find("Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage").transform.position;
-            Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", "Cook/Cook_Juice/blender/blender_trigger");
+            Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
             Do("wait 1");
             Assert.Equal(1, Game.nResult_Failed);
             Assert.Equal(shelf, Find("tomato_on_stroage").transform.position);
-            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Pineapple/pineapple_on_stroage", "Cook/Cook_Juice/blender/blender_trigger");
-            Do("wait 5.5", "move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait 8.5",
-               "move R Cook/Cook_Juice/blender_cup", "grab R", "wait 0.1");
+            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Pineapple/pineapple_on_stroage", Blender);
+            Do("wait 5.5");
+            Dial("8.5");
             Pour();
             Assert.True(Shown("glass/p_juice"));
             Do("wait 15");
@@ -160,12 +168,11 @@ namespace Game.Tests
             Lesson(2, 4.5f);
             Game.StudyResult();
             Do("wait 7");
-            Carry("R", "Cook/Cook_Juice/glass", "Cook/Cook_Juice/blender/blender_trigger");
+            Carry("R", "Cook/Cook_Juice/glass", Blender);
             Do("wait 1");
             Carry("R", "glass", "Cook/Cook_Juice/glass_trigger");
-            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", "Cook/Cook_Juice/blender/blender_trigger");
-            Do("move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait 4",
-               "move R Cook/Cook_Juice/blender_cup", "grab R", "wait 0.1");
+            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
+            Dial("4");
             Pour();
             Assert.True(Shown("KitchenPos/GameResult/Star"));
             Assert.Equal(97, Game.nGameScore);
