@@ -1524,7 +1524,7 @@ public class GameMgr : MonoBehaviour
             case 1:
                 object_name = "Dish";
                 break;
-            case 3: case 8:
+            case 3: case 7:
                 object_name = "bread";
                 break;
             case 4:
