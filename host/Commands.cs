@@ -102,7 +102,7 @@ namespace Host
             {
                 Transform t = go.transform;
                 bool match = true;
-                for (int i = parts.Length - 1; i >= 0 && match; i--, t = t.parent)
+                for (int i = parts.Length - 1; i >= 0 && match; i--, t = t?.parent)
                     match = t != null && t.gameObject.name == parts[i];
                 if (match) return go;
             }
