@@ -18,13 +18,16 @@ namespace Host
         public static void Register()
         {
             // Step narration per lesson: one clip a step, as far as SoundMgr.PlaySound times them.
+            // PlaySound starts the study result after the last clip: the sandwich ends there (step
+            // 9, after the sauce); ramen and steak end by their last action (DropBowlEvent,
+            // DropSteakEvent), so their last clip follows that step.
             Narration(ThemaInfo.Pre_Tomato, 7);
             Narration(ThemaInfo.Pre_Pineapple, 7);
             Narration(ThemaInfo.Cook_Tomato_Juice, 7);
             Narration(ThemaInfo.Cook_Pineapple_Juice, 7);
-            Narration(ThemaInfo.Cook_Sandwich, 11);
-            Narration(ThemaInfo.Cook_Ramen, 9);
-            Narration(ThemaInfo.Cook_Steak, 11);
+            Narration(ThemaInfo.Cook_Sandwich, 10);
+            Narration(ThemaInfo.Cook_Ramen, 10);
+            Narration(ThemaInfo.Cook_Steak, 12);
             // Free study: an introduction, then one clip per lesson (lesson number + 1).
             for (int i = 0; i < 8; i++) Clips("Sound/Free", NarrationLength, "free_" + i.ToString("00"));
             Clips("Sound/Effect2", 1f, System.Enum.GetNames(typeof(SoundEffect)));
