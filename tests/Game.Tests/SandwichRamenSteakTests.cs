@@ -1,0 +1,150 @@
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    public class SandwichRamenSteakTests
+    {
+        const string Sandwich = "Cook/Cook_Sandwich/", Ramen = "Cook/Cook_Ramen/", Steak = "Cook/Cook_Steak/";
+        const string Set = "Cook/completed_dish(Clone)/sandwich_set";
+
+        /// <summary>Starts the lesson from the menu.</summary>
+        static void Lesson(int recipe)
+        {
+            Start();
+            Do("move L Player_Canvas/UI/Menu/BtnSolo", "click L", "wait 0.2",
+               "move L Player_Canvas/UI/Solo/Recipe" + recipe, "click L", "wait 3");
+        }
+
+        /// <summary>Waits for the lesson to reach the step and show its hint.</summary>
+        static void Step(int step)
+        {
+            Assert.True(Engine.RunUntil(() => GameMgr.GetInstance().nCurStepNo == step, 30), "step " + step);
+            Do("wait 4");
+        }
+
+        /// <summary>Takes the object with the right hand, carries it there and lets it go.</summary>
+        static void Put(string what, string where)
+        {
+            Do("move R " + what, "grab R", "wait 0.1", "move R " + where, "wait 0.1", "release R", "wait 0.1");
+        }
+
+        /// <summary>Grabs and lets go of something in place (a knob).</summary>
+        static void Turn(string knob)
+        {
+            Do("move L " + knob, "grab L", "wait 0.1", "release L", "wait 0.1");
+        }
+
+        /// <summary>Tips the shaker over the pan (its forward down) for half a second.</summary>
+        static void Sprinkle(string shaker)
+        {
+            Do("move R " + Steak + "Interactive/" + shaker, "grab R", "wait 0.1", "move R 3.4 1.3 5.5", "turn R 90 0 0", "wait 0.5",
+               "turn R 0 0 0", "release R");
+        }
+
+        /// <summary>The lesson ends in its study result: the free study begins, with the counts.</summary>
+        static void StudyResult(int successes)
+        {
+            Assert.True(Engine.RunUntil(() => Shown("KitchenPos/StudyUI"), 20));
+            Assert.Equal(2, VRConfig.gamemode);
+            Assert.Equal(successes, GameMgr.GetInstance().nResult_Success);
+            Assert.Equal(0, GameMgr.GetInstance().nResult_Failed);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void G7_SandwichFromDishToSauce()
+        {
+            Lesson(4);
+            Step(1);
+            Put(Sandwich + "Dish", Sandwich + "dish_trigger");
+            string[] layers = { "Bread/bread", "Cabbage/Cabbage_leaves", "Tomato/tomato_on_stroage", "Ham/Ham", "Bread/bread" };
+            for (int i = 0; i < layers.Length; i++)
+            {
+                Step(3 + i);
+                Put(Sandwich + "Props/" + layers[i], Set);
+            }
+            Step(8);
+            Do("move R " + Sandwich + "ketchup", "grab R", "wait 0.1", "move R 1.0 1.4 5.3", "turn R 0 0 180", "wait 2",
+               "turn R 0 0 0", "release R");
+            Assert.True(Shown(Set + "/sauce"));
+            StudyResult(7);
+        }
+
+        [Fact]
+        public void G8_RamenFromGasToServing()
+        {
+            Lesson(5);
+            Step(3);
+            Turn(Ramen + "Interactive/Gasrange/Gasrange_Switch");
+            Step(4);
+            Do("wait 3.5");
+            Put(Ramen + "Dynamic/noodle", Ramen + "Drop/Pot");
+            Step(6);
+            Turn(Ramen + "Interactive/Gasrange/Gasrange_Switch");
+            Step(7);
+            Do("move L " + Ramen + "Dynamic/Bowl", "grab L", "wait 0.1", "move R " + Ramen + "Dynamic/Ladle", "grab R", "wait 0.1");
+            Step(8);
+            for (int i = 0; i < 3; i++) Do("move R " + Ramen + "Drop/Pot", "wait 0.1", "move R Bowl", "wait 0.1");
+            Do("wait 6");
+            Assert.Equal(0, VRConfig.gamemode);
+            Do("release R", "move L " + Ramen + "Drop/Tray", "wait 0.1", "release L");
+            Assert.True(Shown(Ramen + "Drop/Tray/Ramen"));
+            StudyResult(4);
+        }
+
+        [Fact]
+        public void G9_SteakFromDishToPlate()
+        {
+            Lesson(6);
+            Step(1);
+            Put(Steak + "Interactive/Dish", Steak + "DropObject/Dish");
+            Step(4);
+            Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
+            Step(5);
+            Put(Steak + "Interactive/Steak", Steak + "DropObject/Pan");
+            Step(6);
+            Sprinkle("Pepper");
+            Step(7);
+            Sprinkle("Salt");
+            Step(9);
+            Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
+            Step(10);
+            Do("wait 6");
+            Assert.Equal(0, VRConfig.gamemode);
+            Put("Steak", Steak + "DropObject/Dish");
+            StudyResult(6);
+        }
+
+        [Fact]
+        public void TheSandwichRefusesAWrongIngredient()
+        {
+            Lesson(4);
+            Step(1);
+            Put(Sandwich + "Dish", Sandwich + "dish_trigger");
+            Step(3);
+            Put(Sandwich + "Props/Ham/Ham", Set);
+            Assert.Equal(1, GameMgr.GetInstance().nResult_Failed);
+            Assert.Equal(0, Find(Set).GetComponent<make_sandwich>().GetStep());
+            Assert.False(Shown(Set + "/Ham"));
+            Put(Sandwich + "Props/Bread/bread", Set);
+            Assert.Equal(1, Find(Set).GetComponent<make_sandwich>().GetStep());
+            Assert.Equal(1, GameMgr.GetInstance().nResult_Failed);
+        }
+
+        [Fact]
+        public void NoodlesBeforeTheGasGoBack()
+        {
+            Lesson(5);
+            Step(3);
+            Vector3 home = Find(Ramen + "Dynamic/noodle").transform.position;
+            Put(Ramen + "Dynamic/noodle", Ramen + "Drop/Pot");
+            Do("wait 1.5");
+            Assert.Equal(home, Find("noodle").transform.position);
+            Assert.Equal(3, GameMgr.GetInstance().nCurStepNo);
+            Assert.Equal(1, GameMgr.GetInstance().nResult_Failed);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
