@@ -1,5 +1,5 @@
-// What Resources hands out: blank placeholder sounds (a name and a length, no samples), the
-// textures, and the prefabs (Kitchen.cs and the files beside it). The art and sound files are not
+// What Resources hands out: blank placeholder sounds (a name and a length, no samples) and
+// pictures, and the prefabs (Kitchen.cs and the files beside it). The art and sound files are not
 // part of this project.
 using UnityEngine;
 using static Host.Build;
@@ -33,6 +33,10 @@ namespace Host
             Clips("Sound/Effect2", 1f, System.Enum.GetNames(typeof(SoundEffect)));
             Cues = new[] { AudioClip.Blank("Fail", 1f), AudioClip.Blank("ExplainPlay", 1f), AudioClip.Blank("Success", 1f), AudioClip.Blank("StudyResult", 1f), AudioClip.Blank("Success_Event", 1f) };
             Music = new[] { AudioClip.Blank("Game", 60f), AudioClip.Blank("Game2", 60f) };
+            // A guest's order: the dish and its recipe, one picture per order code, in name order.
+            string[] dishes = { "0_TomatoJuice", "1_PineappleJuice", "2_Sandwich", "3_Ramen", "4_Steak" };
+            foreach (string dish in dishes)
+                foreach (string folder in new[] { "Textures/Stroke/", "Textures/Recipe/" }) Engine.RegisterAsset(folder + dish, new Texture { name = dish });
             Kitchen.Register();
         }
 

@@ -3,7 +3,10 @@
 // Cook_Sandwich/Props, the dial, the blender cup); Cook_Juice holds the glass, the tray spot
 // (glass_trigger) and the blender. The blender's and the tray's Effect are found by path, so they
 // are shown until a step hides them. The filled cup pours when a hand tips it so that its ray
-// meets floor_base (layer 9): the cup's "Juice" particles reach the glass straight below.
+// meets floor_base (layer 9): the cup's "Juice" particles reach the glass straight below. In the
+// serving game the glass (glass_cup, tag FoodProp, as the tray and the respawn zone know it) takes
+// the juice's colour, the blender makes its juice with the emitter prefab, and the cup let go of
+// beside the blender (blender_reposit) goes back onto it.
 using UnityEngine;
 using Valve.VR.InteractionSystem;
 using static Host.Build;
@@ -12,6 +15,19 @@ namespace Host
 {
     public static partial class Kitchen
     {
+        static partial void RegisterJuice()
+        {
+            Prefab("Thema/juice_emitter", () =>
+            {
+                GameObject go = Obj("juice_emitter", null);
+                go.AddComponent<Obi.ObiSolver>();
+                go.AddComponent<Obi.ObiEmitter>();
+                go.AddComponent<Obi.ObiParticleRenderer>();
+                go.AddComponent<obi_collision>();
+                return go;
+            });
+        }
+
         static partial void BuildJuice(GameObject cook)
         {
             GameObject juice = Obj("Cook_Juice", cook, -3.2f, 1, 5.5f);
@@ -19,10 +35,11 @@ namespace Host
             Transform onTray = Obj("glass_trans", juice, 0.4f, 0.05f, 0.3f).transform;
             GameObject tray = Obj("glass_trigger", juice, 0.4f, 0, 0.3f).Box(0.2f, 0.06f, 0.2f, true);
             tray.AddComponent<glass_trigger>().glass_trans = onTray;
-            GameObject glass = Obj("glass", juice, 0.4f, 0.05f, -0.3f).Grabbable();
+            GameObject glass = Obj("glass_cup", juice, 0.4f, 0.05f, -0.3f).Tagged("FoodProp").Grabbable();
             Obj("Effect", glass).Inactive();
             Obj("ParticleEffect", glass).Inactive();
-            GlassCup glassCup = glass.AddComponent<GlassCup>().Set("objNextEffect", Obj("Effect", tray));
+            GlassCup glassCup = glass.AddComponent<GlassCup>().Set("objNextEffect", Obj("Effect", tray))
+                .Set("meshRender", glass.AddComponent<MeshRenderer>()).Set("matColor", new[] { Mat("Tomato"), Mat("Pineapple"), Mat("Mixed") });
             glassCup.t_juice = Obj("t_juice", glass).Inactive();
             glassCup.p_juice = Obj("p_juice", glass).Inactive();
             glassCup.objFillJuice = Obj("fill_juice", glass).Inactive();
@@ -63,6 +80,7 @@ namespace Host
             blade.cup = cup;
             blade.dial = dial;
             blade.trigger = trigger;
+            Obj("blender_reposit", juice, -0.3f, 0, 0.35f).Box(0.25f, 0.1f, 0.15f, true).AddComponent<blender_reposit>();
             juice.AddComponent<JuiceManager>().Set("objGlassCup", glass).Set("objBlender", cupObj);
 
             JuiceLesson<TomatoJuiceManager>(cook, "Cook_Tomato_Juice", "Tomato", glassCup, dial, cup);

@@ -126,9 +126,9 @@ public class Dish_Free_Coll : MonoBehaviour {
                         Collider coll = GetComponent<Collider>();
                         if (coll != null)
                         {
-                            if (GameMgr.GetInstance().in_tray_object.ContainsKey(coll.GetInstanceID()))
+                            if (GameMgr.GetInstance().in_tray_object.ContainsKey(coll.gameObject.GetInstanceID()))
                             {
-                                GameMgr.GetInstance().in_tray_object.Remove(coll.GetInstanceID());
+                                GameMgr.GetInstance().in_tray_object.Remove(coll.gameObject.GetInstanceID());
                                 Destroy(coll);
                             }
                             else

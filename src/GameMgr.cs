@@ -687,8 +687,9 @@ public class GameMgr : MonoBehaviour
         if (objReady.activeSelf) objReady.SetActive(false);
         objReady.SetActive(true);
 
-        // Nothing spawns until VRConfig.isPlay is set elsewhere.
-        yield return new WaitUntil(() => VRConfig.isPlay);
+        // The ready cue plays its clip once; the guests come when it ends.
+        yield return new WaitForSeconds(aniReady.GetCurrentAnimatorClipInfo(0)[0].clip.length);
+        VRConfig.isPlay = true;
 
         do
         {

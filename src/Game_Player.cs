@@ -381,7 +381,7 @@ public class Game_Player : MonoBehaviour
 
     public void ClearFood_Interval(float time)
     {
-        Invoke("ClearFood", time);
+        Invoke("ClearAllFood", time);
     }
 
     public void ClearFood(int num)
@@ -440,6 +440,6 @@ public class Game_Player : MonoBehaviour
 
     public void CreatePlayer(float time)
     {
-        Invoke("CreatePlayer_Interval", time);
+        Invoke("CreatePlayer", time);
     }
 }

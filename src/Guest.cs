@@ -63,8 +63,8 @@ public class Guest : MonoBehaviour
     private Collider coll;
 
     /// <summary>
-    /// Patience in waiting-time units per level, indexed by nLevel. Order() indexes it directly, so
-    /// a level above 5 would throw.
+    /// Patience in waiting-time units per level, indexed by nLevel. Order() takes a level past the
+    /// last (GetLevel gives 6 after six minutes) as the last.
     /// </summary>
     private int[] enduranceTime = new int[] { 135, 132, 130, 128, 125, 120 };
     /// <summary>
@@ -382,7 +382,7 @@ public class Guest : MonoBehaviour
         State = PlayerStatus.Order;
         GameMgr.GetInstance().PlayOntShotSound(SoundEffect.CatOrder);
 
-        nLevel = GameMgr.GetInstance().GetLevel();
+        nLevel = System.Math.Min(GameMgr.GetInstance().GetLevel(), enduranceTime.Length - 1);
         nFoodNum = GetFoodNum(nLevel);
 
         // Adds this level's patience to the waiting count.

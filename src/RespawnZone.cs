@@ -26,7 +26,7 @@ public class RespawnZone : MonoBehaviour
 			}
 			else
             {
-				Destroy(other);
+				Destroy(other.gameObject);
 			}
         }
         else if (strTag.Equals("FoodProp") && other.gameObject.name.Equals("Bowl"))
@@ -37,7 +37,7 @@ public class RespawnZone : MonoBehaviour
 			}
 			else
 			{
-				Destroy(other);
+				Destroy(other.gameObject);
 			}
 		}
         else if (strTag.Equals("FoodProp") && (other.gameObject.name.Equals("glass_cup") || other.gameObject.name.Equals("Dish")))
@@ -48,7 +48,7 @@ public class RespawnZone : MonoBehaviour
 			}
 			else
 			{
-				Destroy(other);
+				Destroy(other.gameObject);
 			}
 		}
         else if (strTag.Equals("Prop") && (other.gameObject.name.Contains("tomato_on_stroage") || other.gameObject.name.Contains("pineapple_on_stroage")))
@@ -59,7 +59,7 @@ public class RespawnZone : MonoBehaviour
 			}
 			else
 			{
-				Destroy(other);
+				Destroy(other.gameObject);
 			}
 		}
         else if (strTag.Equals("Prop") && (other.gameObject.name.Equals("Steak") || other.gameObject.name.Equals("noodle") || other.gameObject.name.Equals("bread") ||
@@ -71,7 +71,7 @@ public class RespawnZone : MonoBehaviour
 			}
 			else
 			{
-				Destroy(other);
+				Destroy(other.gameObject);
 			}
 		}
         else if(strTag.Equals("Players") || strTag.Equals("MixerColl"))
@@ -80,7 +80,7 @@ public class RespawnZone : MonoBehaviour
         }
         else
         {
-            Destroy(other);
+            Destroy(other.gameObject);
         }
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering, animation and audio components, written for this
 // project's scripts: not Unity's code. Nothing is drawn or heard; each keeps the state the scripts
-// set and read (an AudioSource plays for its clip's length, an Animator keeps its parameters).
+// set and read (an AudioSource plays for its clip's length, an Animator keeps its parameters and
+// plays the clips the host maps to them).
 using System;
 using System.Collections.Generic;
 
@@ -134,6 +135,14 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
+        /// <summary>The functions the clip calls by name, in order of their times (seconds).</summary>
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName;
+        public float time;
     }
 
     public class AnimationState
@@ -174,14 +183,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps its parameters. The state shown is the clip that States maps the integer parameter
-    /// named StateParameter to (the host's controller); its normalized time runs from the change.
+    /// Keeps its parameters. States (the host's controller) maps values of the integer parameter
+    /// named StateParameter to clips. Setting the parameter to a mapped value plays that clip once,
+    /// to its end whatever the parameter does meanwhile (exit time), and sends its events by name to
+    /// the object as its time passes them; otherwise the state shown is the clip of the parameter's
+    /// value (the default state), at normalized time 0.
     /// </summary>
-    public class Animator : Behaviour
+    public class Animator : Behaviour, ISimulated
     {
         readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> m_ints = new Dictionary<string, int>();
+        AnimationClip m_playing;
         double m_stateStart;
+        int m_nextEvent;
         public string StateParameter = "";
         public Dictionary<int, AnimationClip> States = new Dictionary<int, AnimationClip>();
 
@@ -191,14 +205,23 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            if (name == StateParameter && GetInteger(name) != value) m_stateStart = Time.s_time;
+            AnimationClip clip;
+            if (name == StateParameter && GetInteger(name) != value && States.TryGetValue(value, out clip))
+            {
+                m_playing = clip;
+                m_stateStart = Time.s_time;
+                m_nextEvent = 0;
+            }
             m_ints[name] = value;
         }
+
+        float Elapsed { get { return (float)(Time.s_time - m_stateStart); } }
 
         AnimationClip Current
         {
             get
             {
+                if (m_playing != null) return m_playing;
                 AnimationClip c;
                 return States.TryGetValue(GetInteger(StateParameter), out c) ? c : new AnimationClip { name = "" };
             }
@@ -211,8 +234,14 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            float length = Math.Max(Current.length, 1e-3f);
-            return new AnimatorStateInfo { normalizedTime = (float)((Time.s_time - m_stateStart) / length) };
+            return new AnimatorStateInfo { normalizedTime = m_playing == null ? 0 : Elapsed / Math.Max(m_playing.length, 1e-3f) };
+        }
+
+        void ISimulated.Simulate(float deltaTime)
+        {
+            while (m_playing != null && m_nextEvent < m_playing.events.Length && m_playing.events[m_nextEvent].time <= Elapsed)
+                gameObject.SendMessage(m_playing.events[m_nextEvent++].functionName);
+            if (m_playing != null && Elapsed >= m_playing.length) m_playing = null;
         }
     }
 }

@@ -94,8 +94,8 @@ namespace Game.Tests
         {
             Start();
             Lesson(2, 11.5f);
-            Assert.True(Shown("Cook/Cook_Juice/glass/Effect"));
-            Carry("R", "Cook/Cook_Juice/glass", "Cook/Cook_Juice/glass_trigger");
+            Assert.True(Shown("Cook/Cook_Juice/glass_cup/Effect"));
+            Carry("R", "Cook/Cook_Juice/glass_cup", "Cook/Cook_Juice/glass_trigger");
             Do("wait 5.5");
             Assert.Equal(3, Game.nCurStepNo);
             Assert.True(Shown("Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage/Effect"));
@@ -109,7 +109,7 @@ namespace Game.Tests
             Assert.Equal(5, Game.nCurStepNo);
             Assert.True(Shown("Cook/Cook_Juice/blender_cup/water"));
             Pour();
-            Assert.True(Shown("glass/t_juice"));
+            Assert.True(Shown("glass_cup/t_juice"));
             Assert.False(Shown("blender_cup/water"));
             Do("wait 15");
             FreeStudyStarts(0);
@@ -120,7 +120,7 @@ namespace Game.Tests
         {
             Start();
             Lesson(3, 11.5f);
-            Carry("R", "Cook/Cook_Juice/glass", "Cook/Cook_Juice/glass_trigger");
+            Carry("R", "Cook/Cook_Juice/glass_cup", "Cook/Cook_Juice/glass_trigger");
             Do("wait 5.5");
             Vector3 shelf = Find("Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage").transform.position;
             Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
@@ -131,7 +131,7 @@ namespace Game.Tests
             Do("wait 5.5");
             Dial("8.5");
             Pour();
-            Assert.True(Shown("glass/p_juice"));
+            Assert.True(Shown("glass_cup/p_juice"));
             Do("wait 15");
             FreeStudyStarts(1);
         }
@@ -168,9 +168,9 @@ namespace Game.Tests
             Lesson(2, 4.5f);
             Game.StudyResult();
             Do("wait 7");
-            Carry("R", "Cook/Cook_Juice/glass", Blender);
+            Carry("R", "Cook/Cook_Juice/glass_cup", Blender);
             Do("wait 1");
-            Carry("R", "glass", "Cook/Cook_Juice/glass_trigger");
+            Carry("R", "glass_cup", "Cook/Cook_Juice/glass_trigger");
             for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
             Dial("4");
             Pour();
