@@ -35,14 +35,7 @@ namespace Host
             Transform onTray = Obj("glass_trans", juice, 0.4f, 0.05f, 0.3f).transform;
             GameObject tray = Obj("glass_trigger", juice, 0.4f, 0, 0.3f).Box(0.2f, 0.06f, 0.2f, true);
             tray.AddComponent<glass_trigger>().glass_trans = onTray;
-            GameObject glass = Obj("glass_cup", juice, 0.4f, 0.05f, -0.3f).Tagged("FoodProp").Grabbable();
-            Obj("Effect", glass).Inactive();
-            Obj("ParticleEffect", glass).Inactive();
-            GlassCup glassCup = glass.AddComponent<GlassCup>().Set("objNextEffect", Obj("Effect", tray))
-                .Set("meshRender", glass.AddComponent<MeshRenderer>()).Set("matColor", new[] { Mat("Tomato"), Mat("Pineapple"), Mat("Mixed") });
-            glassCup.t_juice = Obj("t_juice", glass).Inactive();
-            glassCup.p_juice = Obj("p_juice", glass).Inactive();
-            glassCup.objFillJuice = Obj("fill_juice", glass).Inactive();
+            GlassCup glassCup = Glass(juice, 0.4f, 0.05f, -0.3f).Set("objNextEffect", Obj("Effect", tray));
 
             // The blender: the dial stays locked until the third fruit is in (blender_trigger_new).
             GameObject blender = Obj("blender", juice, -0.3f, 0, 0);
@@ -81,10 +74,25 @@ namespace Host
             blade.dial = dial;
             blade.trigger = trigger;
             Obj("blender_reposit", juice, -0.3f, 0, 0.35f).Box(0.25f, 0.1f, 0.15f, true).AddComponent<blender_reposit>();
-            juice.AddComponent<JuiceManager>().Set("objGlassCup", glass).Set("objBlender", cupObj);
+            juice.AddComponent<JuiceManager>().Set("objGlassCup", glassCup.gameObject).Set("objBlender", cupObj);
 
             JuiceLesson<TomatoJuiceManager>(cook, "Cook_Tomato_Juice", "Tomato", glassCup, dial, cup);
             JuiceLesson<PineappleJuiceManager>(cook, "Cook_Pineapple_Juice", "Pineapple", glassCup, dial, cup);
+        }
+
+        /// <summary>The glass, its juices hidden; a new one comes to its place.</summary>
+        static GlassCup Glass(GameObject parent, float x, float y, float z)
+        {
+            GameObject glass = Obj("glass_cup", parent, x, y, z).Tagged("FoodProp").Grabbable();
+            Obj("Effect", glass).Inactive();
+            Obj("ParticleEffect", glass).Inactive();
+            GlassCup glassCup = glass.AddComponent<GlassCup>()
+                .Set("meshRender", glass.AddComponent<MeshRenderer>()).Set("matColor", new[] { Mat("Tomato"), Mat("Pineapple"), Mat("Mixed") });
+            glassCup.t_juice = Obj("t_juice", glass).Inactive();
+            glassCup.p_juice = Obj("p_juice", glass).Inactive();
+            glassCup.objFillJuice = Obj("fill_juice", glass).Inactive();
+            if (parent != null) Supply(glass, Respawn_Cook.Pot, p => Glass(p, 0, 0, 0).gameObject);
+            return glassCup;
         }
 
         /// <summary>A juice lesson's hints: by step (objTEvent), and on all its stored fruit (EffectOn_Many).</summary>

@@ -1,5 +1,6 @@
 // The ramen lesson's part of the kitchen (theme 5): the gas knob (Interactive/Gasrange), the pot
-// and the serving tray (Drop), and what the hands take (Dynamic): the noodles, the ladle, the bowl.
+// and the serving tray (Drop), and what the hands take (Dynamic): the noodles, the ladle, the bowl,
+// the soup spoon, which goes back to its place when put on its rest (SpoonReposit).
 using UnityEngine;
 using static Host.Build;
 
@@ -30,11 +31,11 @@ namespace Host
                 .Set("img", gauge.AddComponent<UnityEngine.UI.Image>()).Set("MAX_TIME", 5)
                 .Set("objNoodle", noodle.gameObject).Set("objLadle", ladle.gameObject);
 
-            BowlEvent bowl = Takeable<BowlEvent>("Bowl", dynamic, 0.4f, 0, 0.3f);
-            bowl.GetComponent<Collider>().isTrigger = true;
-            Obj("ParticleEffect", bowl.gameObject).Inactive();
-            bowl.Set("objComplete", Obj("Complete", bowl.gameObject).Inactive()).Set("objComplete_Free", Children(bowl.gameObject, "Scoop1", "Scoop2", "Scoop3"))
-                .Set("textMsg", Obj("Text", Obj("UI", bowl.gameObject)).Tmp());
+            BowlEvent bowl = Bowl(dynamic, 0.4f, 0, 0.3f);
+            SpoonEvent spoon = Takeable<SpoonEvent>("Ramen_Spoon", dynamic, -0.4f, 0, -0.4f);
+            spoon.Set("objSoup", Obj("Soup", spoon.gameObject).Inactive()).Set("objParticle", Obj("Particle", spoon.gameObject).Inactive())
+                .Set("pot", pot.GetComponent<DropPotEvent>()).Set("objRamen", noodles).Set("objWater", water);
+            Obj("SpoonRest", ramen, -0.8f, 0, -0.4f).Box(0.15f, 0.1f, 0.15f, true).AddComponent<SpoonReposit>();
 
             GameObject tray = Obj("Tray", drop, 0, 0, 0.6f).Box(0.25f, 0.1f, 0.25f, true);
             Obj("Effect", tray).Inactive();
@@ -47,13 +48,26 @@ namespace Host
                 .objTEvent = new ThrowObject[] { null, knob, noodle, ladle, null, knob, ladle, bowl };
         }
 
-        /// <summary>A gas knob: taken only once the lesson hands over control (its collider is off
-        /// till then), turned in place; its hint and flame hidden.</summary>
+        /// <summary>The bowl (tag FoodProp for the serving tray), its three ladlefuls hidden; a new one
+        /// comes to its place.</summary>
+        static BowlEvent Bowl(GameObject parent, float x, float y, float z)
+        {
+            BowlEvent bowl = Takeable<BowlEvent>("Bowl", parent, x, y, z);
+            bowl.tag = "FoodProp";
+            bowl.GetComponent<Collider>().isTrigger = true;
+            Obj("ParticleEffect", bowl.gameObject).Inactive();
+            bowl.Set("objComplete", Obj("Complete", bowl.gameObject).Inactive()).Set("objComplete_Free", Children(bowl.gameObject, "Scoop1", "Scoop2", "Scoop3"))
+                .Set("textMsg", Obj("Text", Obj("UI", bowl.gameObject)).Tmp());
+            if (parent != null) Supply(bowl.gameObject, Respawn_Cook.Pot, p => Bowl(p, 0, 0, 0).gameObject);
+            return bowl;
+        }
+
+        /// <summary>A gas knob, turned in place (a lesson arms it at its step); its hint and flame
+        /// hidden.</summary>
         static GasEvent Knob(string name, GameObject parent, GameObject complete)
         {
             GameObject go = Obj(name, parent).Grabbable(0.06f);
             go.GetComponent<Valve.VR.InteractionSystem.Throwable>().attachmentFlags = 0;
-            go.GetComponent<Collider>().enabled = false;
             return go.AddComponent<GasEvent>().Set("objEffect2", Obj("Hint", go).Inactive())
                 .Set("objFireEffect", Obj("Fire", go).Inactive()).Set("objComplete", complete);
         }

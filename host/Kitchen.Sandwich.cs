@@ -19,14 +19,15 @@ namespace Host
         {
             GameObject sandwich = cook.transform.Find("Cook_Sandwich").gameObject;
             GameObject props = sandwich.transform.Find("Props").gameObject;
-            ThrowObject dish = Takeable<ThrowObject>("Dish", sandwich, -0.4f, 0, -0.2f);
+            Dish_Free dish = FreeDish(sandwich, -0.4f, 0, -0.2f);
             GameObject place = Obj("dish_trigger", sandwich, 0.2f, 0, -0.2f).Box(0.2f, 0.1f, 0.2f, true);
             Obj("Effect", place).Inactive();
             place.AddComponent<dish_trigger>().Set("dish_trans", place.transform);
-            StoredFruit("bread", Obj("Bread", props, -0.4f, 0, -0.3f), 0, 0, 0, Cook_Sandwich.Bread);
-            ThrowObject cabbage = Takeable<CabbageLeaves>("Cabbage_leaves", Obj("Cabbage", props, -0.4f, 0, 0.1f), 0, 0, 0);
-            ThrowObject ham = Takeable<ThrowObject>("Ham", Obj("Ham", props, 1.0f, 0, 0), 0, 0, 0);
-            cabbage.tag = ham.tag = "Prop";
+            GameObject bread = Obj("Bread", props, -0.4f, 0, -0.3f);
+            StoredFruit("bread", bread, 0, 0, 0, Cook_Sandwich.Bread);
+            StoredFruit("bread", bread, 0.25f, 0, 0, Cook_Sandwich.Bread);
+            ThrowObject cabbage = StoredFruit("Cabbage_leaves", Obj("Cabbage", props, -0.4f, 0, 0.1f), 0, 0, 0, Cook_Sandwich.Cabbage).GetComponent<ThrowObject>();
+            ThrowObject ham = StoredFruit("Ham", Obj("Ham", props, 1.0f, 0, 0), 0, 0, 0, Cook_Sandwich.Ham).GetComponent<ThrowObject>();
             ketchup bottle = Takeable<ketchup>("ketchup", sandwich, 0.6f, 0, 0);
             GameObject emitter = Obj("ketchup_emitter", bottle.gameObject).Inactive();
             emitter.AddComponent<Obi.ObiEmitter>();
@@ -46,6 +47,23 @@ namespace Host
             for (int i = 0; i < layers.Length; i++) shown[i] = Obj(layers[i], set, 0, 0.01f * i, 0);
             set.AddComponent<make_sandwich>().Set("objProp", shown).Set("objParticleEffect", Obj("ParticleEffect", set).Inactive())
                 .Set("dish", dish.AddComponent<dish_throw>());
+            return dish;
+        }
+
+        /// <summary>
+        /// A dish (Dish_Free, tag FoodProp) for the serving game and the free study: its trigger
+        /// (Stack/Coll, Dish_Free_Coll) takes a steak or the sandwich's layers and grows with the
+        /// stack (Sandwich_Free shows the layers from its hidden models); a new one comes to its place.
+        /// </summary>
+        static Dish_Free FreeDish(GameObject parent, float x, float y, float z)
+        {
+            Dish_Free dish = Takeable<Dish_Free>("Dish", parent, x, y, z);
+            dish.tag = "FoodProp";
+            dish.Set("objDishEffect", Obj("DishEffect", dish.gameObject).Inactive()).transMaterial = Obj("Layers", dish.gameObject).transform;
+            GameObject coll = Obj("Coll", Obj("Stack", dish.gameObject), 0, 0.03f, 0).Box(0.2f, 0.06f, 0.2f, true);
+            coll.AddComponent<Sandwich_Free>().Set("objMaterial", Children(coll, "bread", "Cabbage", "Ham", "tomato"));
+            coll.AddComponent<Dish_Free_Coll>().Set("parent", dish).Set("objParticleEffect", Obj("ParticleEffect", coll).Inactive());
+            if (parent != null) Supply(dish.gameObject, Respawn_Cook.Dish, p => FreeDish(p, 0, 0, 0).gameObject);
             return dish;
         }
 

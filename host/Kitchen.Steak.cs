@@ -15,7 +15,7 @@ namespace Host
             GameObject drop = Obj("DropObject", steak);
             Obj("floor_base", steak, 0, -1, 0).Box(1.5f, 0.02f, 1.5f).Layer(9);
 
-            ThrowObject dish = Takeable<ThrowObject>("Dish", interactive, 0.5f, 0, 0.5f);
+            ThrowObject dish = FreeDish(interactive, 0.5f, 0, 0.5f);
             Steak_Free meat = Takeable<Steak_Free>("Steak", interactive, 0, 0, 0.5f);
             Children(meat.gameObject, "objPepper", "objSalt", "objSauce", "ParticleEffect");
             GameObject[] models = Children(meat.gameObject, "Raw", "Boiled");

@@ -3,7 +3,8 @@
 // one (Kitchen.Prep.cs, ...). The kitchen stands around z = 5.5, the cook (Woman_Set) behind the
 // counter: the fruit lessons at x < 0, the sandwich, ramen and steak at x > 0. The stored fruit
 // pieces (Cook_Sandwich/Props/Tomato and Pineapple, "..._on_stroage") serve the juice and the
-// sandwich; every lesson binds them (GameMgr.Init_Food_ingredients).
+// sandwich; every lesson binds them (GameMgr.Init_Food_ingredients). In the serving game a new
+// dish, glass or bowl comes to its place when the one there is taken (Supply, RespawnCheck).
 using UnityEngine;
 using static Host.Build;
 
@@ -51,6 +52,16 @@ namespace Host
             Obj("Effect", go).Inactive();
             go.AddComponent<stroage_props>().prop = prop;
             return go;
+        }
+
+        /// <summary>The item's place (RespawnCheck, serving game only): when the item leaves it, a
+        /// new one built like it comes there, after 1 s for a dish (listed by DishManager), else 2 s.</summary>
+        static void Supply(GameObject item, Respawn_Cook type, System.Func<GameObject, GameObject> build)
+        {
+            Transform home = item.transform;
+            GameObject place = Obj("Supply", home.parent.gameObject, home.localPosition.x, home.localPosition.y, home.localPosition.z).Box(0.2f, 0.1f, 0.2f, true);
+            place.AddComponent<RespawnCheck>().Set("prop_type", type).Set("instanceObj", item).Set("pfbModel", Engine.BuildAsset(() => build(null)))
+                .Set("transPos", place.transform).Set("parentPos", home.parent);
         }
 
         static partial void RegisterPrep();
