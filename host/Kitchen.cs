@@ -55,11 +55,13 @@ namespace Host
         }
 
         /// <summary>The item's place (RespawnCheck, serving game only): when the item leaves it, a
-        /// new one built like it comes there, after 1 s for a dish (listed by DishManager), else 2 s.</summary>
+        /// new one built like it comes there, after 1 s for a dish (listed by DishManager), else 2 s.
+        /// Its box is flat and low, so what is poured or sprinkled still lands on the item.</summary>
         static void Supply(GameObject item, Respawn_Cook type, System.Func<GameObject, GameObject> build)
         {
             Transform home = item.transform;
-            GameObject place = Obj("Supply", home.parent.gameObject, home.localPosition.x, home.localPosition.y, home.localPosition.z).Box(0.2f, 0.1f, 0.2f, true);
+            GameObject place = Obj("Supply", home.parent.gameObject, home.localPosition.x, home.localPosition.y, home.localPosition.z).Box(0.2f, 0.04f, 0.2f, true);
+            place.GetComponent<BoxCollider>().center = new Vector3(0, -0.03f, 0);
             place.AddComponent<RespawnCheck>().Set("prop_type", type).Set("instanceObj", item).Set("pfbModel", Engine.BuildAsset(() => build(null)))
                 .Set("transPos", place.transform).Set("parentPos", home.parent);
         }
