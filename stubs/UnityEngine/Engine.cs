@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly object NoArgument = new object();
-        static readonly List<GameObject> s_objects = new List<GameObject>();
+        static List<GameObject> s_objects = new List<GameObject>();
         static int s_loading;
         static int s_assetBuilding;
 
@@ -21,7 +21,7 @@ namespace UnityEngine
         public static int FrameCount;
         public static bool QuitRequested;
         /// <summary>Exceptions thrown by scripts and logged, as Unity's console shows them.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
+        public static List<Exception> Exceptions = new List<Exception>();
         public static event Action<string> LogWritten;
 
         // ---------------------------------------------------------------- objects
@@ -186,7 +186,7 @@ namespace UnityEngine
         // ---------------------------------------------------------------- destroying
 
         struct PendingDestroy { public Object target; public double due; }
-        static readonly List<PendingDestroy> s_destroys = new List<PendingDestroy>();
+        static List<PendingDestroy> s_destroys = new List<PendingDestroy>();
 
         internal static void ScheduleDestroy(Object obj, float t)
         {
@@ -248,9 +248,9 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- scenes and assets
 
-        static readonly List<KeyValuePair<string, Action>> s_scenes = new List<KeyValuePair<string, Action>>();
+        static List<KeyValuePair<string, Action>> s_scenes = new List<KeyValuePair<string, Action>>();
         static string s_pendingScene;
-        static readonly Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
+        static Dictionary<string, Object> s_assets = new Dictionary<string, Object>();
 
         /// <summary>Adds a scene to the build list; its build index is its place in the list.</summary>
         public static void RegisterScene(string name, Action build)
@@ -396,15 +396,23 @@ namespace UnityEngine
                 go.m_destroyed = true;
                 foreach (Component c in go.m_components) c.m_destroyed = true;
             }
-            s_objects.Clear();
-            s_destroys.Clear();
-            s_invokes.Clear();
-            s_coroutines.Clear();
-            s_scenes.Clear();
-            s_assets.Clear();
+            Fresh();
+        }
+
+        /// <summary>An empty player: no objects, timers, scenes or assets (new collections, so a
+        /// world left behind keeps its own).</summary>
+        internal static void Fresh()
+        {
+            s_objects = new List<GameObject>();
+            s_destroys = new List<PendingDestroy>();
+            s_invokes = new List<PendingInvoke>();
+            s_coroutines = new List<Coroutine>();
+            s_scenes = new List<KeyValuePair<string, Action>>();
+            s_assets = new Dictionary<string, Object>();
             s_pendingScene = null;
+            s_loading = s_assetBuilding = 0;
             ActiveScene = null;
-            Exceptions.Clear();
+            Exceptions = new List<Exception>();
             QuitRequested = false;
             Input.Reset();
             Physics.Reset();
@@ -497,7 +505,7 @@ namespace UnityEngine
         // ---------------------------------------------------------------- Invoke
 
         class PendingInvoke { public MonoBehaviour target; public string method; public double due; }
-        static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
+        static List<PendingInvoke> s_invokes = new List<PendingInvoke>();
 
         internal static void Invoke(MonoBehaviour b, string name, float time)
         {
@@ -522,7 +530,7 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- coroutines
 
-        static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+        static List<Coroutine> s_coroutines = new List<Coroutine>();
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -599,6 +607,55 @@ namespace UnityEngine
                 catch (Exception e) { LogException(e); StopCoroutine(c); continue; }
                 if (ready) Advance(c);
             }
+        }
+    }
+
+    /// <summary>
+    /// A program's world: its scene, clock and timers, and every static field of the scripts and
+    /// the stand-ins (VRConfig's settings, cached singletons). The host runs one program; a test
+    /// can run two (the game and the class server) in one process, entering each world in turn.
+    /// </summary>
+    public sealed class World
+    {
+        static List<FieldInfo> s_fields;
+        static World s_current;
+        object[] m_values;
+
+        /// <summary>Leaves the current world and enters a new, empty one.</summary>
+        public static World Create()
+        {
+            if (s_fields == null) s_fields = Statics();
+            if (s_current == null) s_current = new World();
+            s_current.Save();
+            foreach (FieldInfo f in s_fields)
+                if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+            Engine.Fresh();
+            s_current = new World();
+            return s_current;
+        }
+
+        public void Enter()
+        {
+            if (s_current == this) return;
+            s_current.Save();
+            for (int i = 0; i < s_fields.Count; i++) s_fields[i].SetValue(null, m_values[i]);
+            s_current = this;
+        }
+
+        void Save() { m_values = s_fields.ConvertAll(f => f.GetValue(null)).ToArray(); }
+
+        /// <summary>The static fields a world owns: all that can change, but the object ids,
+        /// which stay unique across worlds.</summary>
+        static List<FieldInfo> Statics()
+        {
+            List<FieldInfo> fields = new List<FieldInfo>();
+            foreach (Type t in typeof(Engine).Assembly.GetTypes())
+            {
+                if (t.ContainsGenericParameters || t == typeof(World)) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly && !(t == typeof(Object) && f.Name == "s_nextId")) fields.Add(f);
+            }
+            return fields;
         }
     }
 }

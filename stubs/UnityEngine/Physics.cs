@@ -111,7 +111,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static readonly HashSet<long> s_ignoredLayers = new HashSet<long>();
+        static HashSet<long> s_ignoredLayers = new HashSet<long>();
         static Dictionary<long, KeyValuePair<Collider, Collider>> s_triggers = new Dictionary<long, KeyValuePair<Collider, Collider>>();
         static Dictionary<long, KeyValuePair<Collider, Collider>> s_collisions = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
@@ -125,17 +125,9 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_ignoredLayers.Clear();
-            s_triggers.Clear();
-            s_collisions.Clear();
-        }
-
-        static bool Overlap(Collider a, Collider b)
-        {
-            Vector3 amin, amax, bmin, bmax;
-            a.Bounds(out amin, out amax);
-            b.Bounds(out bmin, out bmax);
-            return amin.x <= bmax.x && bmin.x <= amax.x && amin.y <= bmax.y && bmin.y <= amax.y && amin.z <= bmax.z && bmin.z <= amax.z;
+            s_ignoredLayers = new HashSet<long>();
+            s_triggers = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+            s_collisions = new Dictionary<long, KeyValuePair<Collider, Collider>>();
         }
 
         /// <summary>The object of the collider and, when different, that of its Rigidbody.</summary>
@@ -172,19 +164,31 @@ namespace UnityEngine
 
             var triggers = new Dictionary<long, KeyValuePair<Collider, Collider>>();
             var collisions = new Dictionary<long, KeyValuePair<Collider, Collider>>();
-            Rigidbody[] bodies = colliders.ConvertAll(c => c.attachedRigidbody).ToArray();
-            for (int i = 0; i < colliders.Count; i++)
+            // Boxes sorted by their left side: a box only meets those that start before it ends.
+            colliders.Sort((p, q) => p.GetInstanceID().CompareTo(q.GetInstanceID()));
+            int n = colliders.Count;
+            Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
+            Rigidbody[] bodies = new Rigidbody[n];
+            for (int i = 0; i < n; i++)
             {
-                Collider a = colliders[i];
-                bool aMoving = bodies[i] != null && !bodies[i].isKinematic;
-                for (int j = i + 1; j < colliders.Count; j++)
+                colliders[i].Bounds(out mins[i], out maxs[i]);
+                bodies[i] = colliders[i].attachedRigidbody;
+            }
+            int[] order = new int[n];
+            for (int i = 0; i < n; i++) order[i] = i;
+            Array.Sort(order, (p, q) => mins[p].x.CompareTo(mins[q].x));
+            for (int oi = 0; oi < n; oi++)
+            {
+                for (int oj = oi + 1; oj < n && mins[order[oj]].x <= maxs[order[oi]].x; oj++)
                 {
-                    Collider b = colliders[j];
+                    int i = Math.Min(order[oi], order[oj]), j = Math.Max(order[oi], order[oj]);
+                    Collider a = colliders[i], b = colliders[j];
                     bool trigger = a.isTrigger || b.isTrigger;
-                    if (!trigger && !aMoving && (bodies[j] == null || bodies[j].isKinematic)) continue;
+                    bool aMoving = bodies[i] != null && !bodies[i].isKinematic, bMoving = bodies[j] != null && !bodies[j].isKinematic;
+                    if (!trigger && !aMoving && !bMoving) continue;
                     if (a.gameObject == b.gameObject || s_ignoredLayers.Contains(LayerKey(a.gameObject.layer, b.gameObject.layer))) continue;
                     if (bodies[i] != null && (object)bodies[i] == bodies[j]) continue;
-                    if (!Overlap(a, b)) continue;
+                    if (mins[i].y > maxs[j].y || mins[j].y > maxs[i].y || mins[i].z > maxs[j].z || mins[j].z > maxs[i].z) continue;
                     long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
                     (trigger ? triggers : collisions)[key] = new KeyValuePair<Collider, Collider>(a, b);
                 }

@@ -22,10 +22,10 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
-        static readonly List<KeyValuePair<KeyCode, bool>> s_queued = new List<KeyValuePair<KeyCode, bool>>();
+        static HashSet<KeyCode> s_held = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_up = new HashSet<KeyCode>();
+        static List<KeyValuePair<KeyCode, bool>> s_queued = new List<KeyValuePair<KeyCode, bool>>();
         static bool s_mouseQueued, s_mouseDown;
 
         public static Vector3 mousePosition;
@@ -49,7 +49,14 @@ namespace UnityEngine
             if (!next.Value && s_held.Remove(next.Key)) s_up.Add(next.Key);
         }
 
-        internal static void Reset() { s_held.Clear(); s_down.Clear(); s_up.Clear(); s_queued.Clear(); s_mouseDown = s_mouseQueued = false; }
+        internal static void Reset()
+        {
+            s_held = new HashSet<KeyCode>();
+            s_down = new HashSet<KeyCode>();
+            s_up = new HashSet<KeyCode>();
+            s_queued = new List<KeyValuePair<KeyCode, bool>>();
+            s_mouseDown = s_mouseQueued = false;
+        }
 
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
