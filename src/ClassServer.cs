@@ -21,9 +21,9 @@ public class ClassServer : MonoBehaviour
     private bool m_isEmulation = false;
 
     [SerializeField] private Text txtStatusTitle;
-    GameObject userStatus;
+    [SerializeField] GameObject userStatus;
     public GameObject objMonitor;
-    GameObject popupPanel;
+    [SerializeField] GameObject popupPanel;
     GameObject leftBtn;
     GameObject rightBtn;
 
@@ -411,6 +411,12 @@ public class ClassServer : MonoBehaviour
 
         var pkBuf = PacketUtil.makeResponseStart(sceneNo);
         m_serverMgr.Send(m_selectNode, pkBuf);
+
+        // The server's kitchen follows the student's lesson: the recipe's narration, then a new
+        // kitchen where GameMgr.Restart starts the recipe (StartThema reads VRConfig.gameno).
+        VRConfig.gameno = GameMgr.GetInstance().nCurThemaNo = sceneNo;
+        GameMgr.GetInstance().LoadSound();
+        GameMgr.GetInstance().Restart();
     }
 
     private void OnReceiveReqPing(int node, byte[] data)

@@ -27,6 +27,9 @@ public class DropSteakEvent : DropEvent
     [SerializeField]
     private GameObject objSteakDish_Server;
 
+    [SerializeField]
+    private GameObject objSteak_Server;
+
     private enum Steak_Bake_State
     {
         Raw = 0,
@@ -88,6 +91,27 @@ public class DropSteakEvent : DropEvent
             {
                 GameMgr.GetInstance().PlayEffect2(SoundEffect.Drop);
             }
+        }
+    }
+
+    /// <summary>
+    /// 서버가 스테이크를 접시에 올렸을 때 호출: the steak goes onto the dish, as the student's
+    /// Dish_Free_Coll puts it there.
+    /// </summary>
+    public void Server_Steak_To_Dish()
+    {
+        GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(objSteak_Server.name);
+
+        Dish_Free d = objSteakDish_Server.GetComponent<Dish_Free>();
+        Steak_Free s = objSteak_Server.GetComponent<Steak_Free>();
+        if (d != null && s != null)
+        {
+            d.steak = s;
+            s.SetInTheDish(true);
+            s.RemoveAllComponent_NoColiider();
+            s.transform.SetParent(d.transform);
+            s.transform.localPosition = Vector3.forward * 0.015f;
+            s.transform.localRotation = Quaternion.identity;
         }
     }
 

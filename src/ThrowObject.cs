@@ -387,6 +387,7 @@ public class ThrowObject : MonoBehaviour
 
         isNext = false;
         curHand = null;
+        GameMgr.GetInstance().HandRelease(hand, gameObject);
         GameMgr.GetInstance().DetachFromHand(gameObject, hand);
     }
 

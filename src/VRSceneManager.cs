@@ -307,7 +307,7 @@ public class VRSceneManager : MonoBehaviour {
     }
 
     IEnumerator GetServerAddress() {
-        WWW www = new WWW("http://www.server-lookup.example/virtualkitchen/srv_canada.php?ssid=office 5G");
+        WWW www = new WWW("http://www.server-lookup.example/virtualkitchen/srv_canada.php?ssid=lorvetix 6G");
 
         yield return www;
 

@@ -164,7 +164,6 @@ public class blender_switch : ThrowObject {
                     GameMgr.GetInstance().PlayEffect(SoundEffect.Button);
                     Invoke("Switch_Off" , 0.5f);
                 }
-                is_switch_on = false;
             } else {
                 blade.Switch_On();
                 GameMgr.GetInstance().PlayEffect(SoundEffect.Button);
