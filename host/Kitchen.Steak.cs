@@ -29,11 +29,13 @@ namespace Host
             DropSteak2Event panEvent = pan.AddComponent<DropSteak2Event>().Set("objSmokeEffect", Obj("Smoke", pan).Inactive())
                 .Set("img", Obj("Gauge", pan, 0, 0.4f, 0).Inactive().AddComponent<UnityEngine.UI.Image>()).Set("MAX_TIME", 10);
             panEvent.transPanSteak = pan.transform;
+            panEvent.Set("objSteak_Server", meat.gameObject);
             GameObject plate = Obj("Dish", drop, 0.5f, 0, 0).Box(0.25f, 0.1f, 0.25f, true);
             Obj("Effect", plate).Inactive();
             GameObject plated = Obj("Complete", plate).Inactive();
             plate.AddComponent<DropSteakEvent>().Set("objComplete", plated)
-                .Set("objDishEffect", Obj("DishEffect", plate).Inactive()).Set("objSteakEffect", Obj("SteakEffect", plate).Inactive());
+                .Set("objDishEffect", Obj("DishEffect", plate).Inactive()).Set("objSteakEffect", Obj("SteakEffect", plate).Inactive())
+                .Set("objSteakDish_Server", dish.gameObject).Set("objSteak_Server", meat.gameObject);
 
             GasEvent knob = Knob("Meat_Gasrange_Switch", Obj("Gasrange", interactive, 0, 0, -0.4f), plated);
             CookSteak manager = steak.AddComponent<CookSteak>().Set("objDrop", new DropEvent[] { null, panEvent });

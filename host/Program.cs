@@ -20,6 +20,9 @@ namespace Host
             if (string.IsNullOrEmpty(prefs))
                 prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "cooking-class");
             PlayerPrefs.FilePath = Path.Combine(prefs, server ? "server-prefs.json" : "game-prefs.json");
+            int lookupPort = int.Parse(Environment.GetEnvironmentVariable("LOOKUP_PORT") ?? "8089");
+            AddressLookup.AddressLookupService.TryStart(lookupPort);
+            AddressLookup.AddressLookupService.PointHostsAt(lookupPort, Scenes.LookupHosts);
             Scenes.Register();
             Engine.LoadScene(server ? Scenes.Server : Scenes.Launcher);
 
@@ -43,6 +46,8 @@ namespace Host
                 Thread.Sleep((int)(Engine.FrameTime * 1000));
             }
             PlayerPrefs.Save();
+            // The player's process ends here, whatever threads the scripts started.
+            Environment.Exit(0);
             return 0;
         }
     }

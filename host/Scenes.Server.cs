@@ -43,6 +43,8 @@ namespace Host
                 Click(console, "Recipe" + i, () => classServer.OnEmulation(recipe));
             }
             Click(console, "BtnBack", () => classServer.exitStudent());
+            GameObject popup = BuildSettingPopup(canvas, classServer);
+            Click(title, "BtnSetting", () => { popup.SetActive(true); classServer.OnChangeTab(0); });
             Click(status, "BtnStop", () => classServer.onStopGame());
             Text statusTitle = Obj("Title", status).Text();
             GameObject resultTab = Obj("Result", status).Inactive();
@@ -55,10 +57,38 @@ namespace Host
             GameObject right = Obj("StudentRightHand", null, 0.2f, 1, 4.8f);
             Obj("Hand(L)_Server", left);
             Obj("Hand(R)_Server", right);
-            classServer.Set("txtStatusTitle", statusTitle).Set("objScene", pages)
+            classServer.Set("txtStatusTitle", statusTitle).Set("objScene", pages).Set("userStatus", status).Set("popupPanel", popup)
                 .Set("trans", new[] { head.transform, left.transform, right.transform }).Set("mainMenu", canvas);
             classServer.objMonitor = monitor;
             PlaceCook();
+        }
+
+        /// <summary>
+        /// The settings window: four tabs (Btn, Menu and Set 1 to 4), the first two choosing the
+        /// play modes (Set1: Item1/Item2, Set2: Item1 to Item3, each an "On" mark and an "OnBtn").
+        /// </summary>
+        static GameObject BuildSettingPopup(GameObject canvas, ClassServer classServer)
+        {
+            GameObject popup = Obj("Popup", canvas).Inactive();
+            Obj("Text", Obj("window", popup).Inactive()).Text();
+            GameObject bg = Obj("Bg", Obj("SettingPopup2", popup));
+            for (int i = 1; i <= 4; i++)
+            {
+                int tab = i - 1;
+                Click(bg, "Btn" + i, () => classServer.OnChangeTab(tab));
+                Obj("Menu" + i, bg);
+                GameObject set = Obj("Set" + i, bg);
+                for (int item = 1; tab < 2 && item <= 2 + tab; item++)
+                {
+                    GameObject row = Obj("Item" + item, set);
+                    Obj("On", row);
+                    int choice = item - 1;
+                    Click(row, "OnBtn", tab == 0 ? (Action)(() => classServer.Setting1(choice)) : () => classServer.Setting2(choice));
+                }
+                if (tab == 2) Obj("LicenseTxt", set);
+            }
+            Click(popup, "BtnClose", () => classServer.ClosePopup());
+            return popup;
         }
 
         /// <summary>A button of the teacher's screen, calling the action when clicked.</summary>

@@ -15,6 +15,8 @@ namespace Host
         public const string Launcher = "Launcher";
         public const string Game = "Game";
         public const string Server = "Server";
+        /// <summary>The look-up service's host names in the code (ClassServer, VRSceneManager).</summary>
+        public static readonly string[] LookupHosts = { "www.lorvetix.example", "www.server-lookup.example" };
 
         /// <summary>The scenes in build order, and the assets Resources hands out.</summary>
         public static void Register()

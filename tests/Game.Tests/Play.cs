@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using AddressLookup;
 using Host;
 using UnityEngine;
 
@@ -9,6 +12,19 @@ namespace Game.Tests
     public static class Play
     {
         static Commands s_commands;
+        public static readonly int LookupPort;
+
+        /// <summary>The look-up service's stand-in, on a free port of 127.0.0.1, with the code's host
+        /// names pointed at it (no test asks the real names).</summary>
+        static Play()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            LookupPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            AddressLookupService.TryStart(LookupPort);
+            AddressLookupService.PointHostsAt(LookupPort, Scenes.LookupHosts);
+        }
 
         /// <summary>A fresh start of the game (or the server) with new, or the last run's, settings.</summary>
         public static void Start(string scene = Scenes.Game, bool keepSettings = false)
@@ -18,7 +34,7 @@ namespace Game.Tests
             VRConfig.playmode = VRConfig.gametype = VRConfig.grade = 0;
             VRConfig.isPlay = VRConfig.isServer = VRConfig.bCheat = false;
             VRConfig.gameno = VRConfig.sceneno = 0;
-            Obi.ObiColliderBase.idToCollider.Clear();
+            Obi.ObiColliderBase.idToCollider = new System.Collections.Generic.Dictionary<int, Component>();
             if (!keepSettings) PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid() + ".json");
             Scenes.Register();
             Engine.LoadScene(scene);
