@@ -11,7 +11,6 @@ namespace UnityEngine.AI
         bool m_hasPath;
 
         public Vector3 velocity { get; set; }
-        public Vector3 destination { get { return m_destination; } }
 
         public bool SetDestination(Vector3 target)
         {

@@ -154,8 +154,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
-        /// <summary>The clip played last.</summary>
-        public string playing;
 
         public AnimationState this[string name]
         {
@@ -167,9 +165,9 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() { playing = clip != null ? clip.name : ""; return true; }
-        public bool Play(string animation) { playing = animation; return true; }
-        public void Stop() { playing = null; }
+        public bool Play() { return true; }
+        public bool Play(string animation) { return true; }
+        public void Stop() { }
     }
 
     public struct AnimatorClipInfo

@@ -368,13 +368,6 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>Runs frames for the given seconds.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
-        }
-
         /// <summary>Runs frames until the condition holds or the seconds run out; true if it held.</summary>
         public static bool RunUntil(Func<bool> condition, float seconds)
         {

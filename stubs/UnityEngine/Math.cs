@@ -178,7 +178,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
@@ -193,9 +192,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_random = new System.Random();
-
-        /// <summary>Seeds the generator, so a run can be repeated.</summary>
-        public static void InitState(int seed) { s_random = new System.Random(seed); }
 
         /// <summary>An int from min up to, not including, max; min when max is not above it.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }

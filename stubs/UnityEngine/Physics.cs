@@ -94,13 +94,10 @@ namespace UnityEngine
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
-    /// <summary>Reaches the collider straight below it while playing.</summary>
+    /// <summary>Plays while its object is active, reaching the collider straight below it.</summary>
     public class ParticleSystem : Component
     {
-        bool m_playing = true;
-        public bool isPlaying { get { return m_playing && gameObject.activeInHierarchy; } }
-        public void Play() { m_playing = true; }
-        public void Stop() { m_playing = false; }
+        public bool isPlaying { get { return gameObject.activeInHierarchy; } }
     }
 
     /// <summary>A component the engine moves on a bit every frame before the physics step.</summary>

@@ -20,47 +20,39 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Escape = 27 }
 
+    /// <summary>The keyboard the host presses; there is no mouse, so its button is never down.</summary>
     public static class Input
     {
         static HashSet<KeyCode> s_held = new HashSet<KeyCode>();
-        static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
         static HashSet<KeyCode> s_up = new HashSet<KeyCode>();
         static List<KeyValuePair<KeyCode, bool>> s_queued = new List<KeyValuePair<KeyCode, bool>>();
-        static bool s_mouseQueued, s_mouseDown;
 
         public static Vector3 mousePosition;
 
-        /// <summary>The host presses (true) or lets go of (false) a key; seen from the next frame.</summary>
+        /// <summary>The host presses (true) or lets go of (false) a key; one change a frame, from
+        /// the next frame on.</summary>
         public static void SetKey(KeyCode key, bool pressed) { s_queued.Add(new KeyValuePair<KeyCode, bool>(key, pressed)); }
-
-        /// <summary>The host clicks the left mouse button; seen in the next frame.</summary>
-        public static void ClickMouse() { s_mouseQueued = true; }
 
         internal static void BeginFrame()
         {
-            s_down.Clear();
             s_up.Clear();
-            s_mouseDown = s_mouseQueued;
-            s_mouseQueued = false;
             if (s_queued.Count == 0) return;
             KeyValuePair<KeyCode, bool> next = s_queued[0];
             s_queued.RemoveAt(0);
-            if (next.Value && s_held.Add(next.Key)) s_down.Add(next.Key);
-            if (!next.Value && s_held.Remove(next.Key)) s_up.Add(next.Key);
+            if (next.Value) s_held.Add(next.Key);
+            else if (s_held.Remove(next.Key)) s_up.Add(next.Key);
         }
 
         internal static void Reset()
         {
             s_held = new HashSet<KeyCode>();
-            s_down = new HashSet<KeyCode>();
             s_up = new HashSet<KeyCode>();
             s_queued = new List<KeyValuePair<KeyCode, bool>>();
-            s_mouseDown = s_mouseQueued = false;
         }
 
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_mouseDown; }
+        public static bool GetMouseButtonDown(int button) { return false; }
     }
 
     public static class Debug

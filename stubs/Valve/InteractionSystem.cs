@@ -165,8 +165,6 @@ namespace Valve.VR.InteractionSystem
         int m_grabFrame = -1, m_releaseFrame = -1;
         bool m_gripHeld;
 
-        public Interactable hoveringInteractable { get { return m_hovering; } }
-
         public GameObject currentAttachedObject
         {
             get

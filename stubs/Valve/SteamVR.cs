@@ -33,10 +33,6 @@ namespace Valve.VR
 
         public bool GetStateDown(SteamVR_Input_Sources source) { return At(m_downFrame, source); }
         public bool GetStateUp(SteamVR_Input_Sources source) { return At(m_upFrame, source); }
-        public bool GetState(SteamVR_Input_Sources source)
-        {
-            return source == SteamVR_Input_Sources.Any ? m_held.Count > 0 : m_held.Contains(source);
-        }
     }
 
     public class SteamVR_ActionSet { }
@@ -44,7 +40,6 @@ namespace Valve.VR
     public class SteamVR_Input_ActionSet_default_In
     {
         public SteamVR_Action_Boolean GrabPinch = new SteamVR_Action_Boolean();
-        public SteamVR_Action_Boolean GrabGrip = new SteamVR_Action_Boolean();
         public SteamVR_Action_Boolean InteractUI = new SteamVR_Action_Boolean();
         public SteamVR_Action_Boolean Teleport = new SteamVR_Action_Boolean();
     }

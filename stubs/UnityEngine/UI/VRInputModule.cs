@@ -1,20 +1,15 @@
 // Stand-in for the VR input module of the Unity UI Extensions package
 // (UnityEngine.UI.Extensions.VRInputModule), written for this project's scripts: not that package's
-// code. The cursor's position is kept; entering an object hovers it and submitting clicks its Button.
+// code. The cursor's position is kept; submitting an object clicks its Button.
 namespace UnityEngine.UI.Extensions
 {
     public class VRInputModule : MonoBehaviour
     {
         public static Vector3 cursorPosition;
-        /// <summary>The object the cursor is over.</summary>
-        public static GameObject hovered;
 
-        public static void PointerEnter(GameObject obj) { hovered = obj; }
+        public static void PointerEnter(GameObject obj) { }
 
-        public static void PointerExit(GameObject obj)
-        {
-            if (hovered == obj) hovered = null;
-        }
+        public static void PointerExit(GameObject obj) { }
 
         public static void PointerSubmit(GameObject obj)
         {
