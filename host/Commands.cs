@@ -95,18 +95,9 @@ namespace Host
         /// <summary>The object with that name or path: an active one first, else an inactive one.</summary>
         public static GameObject Locate(string path)
         {
-            GameObject found = GameObject.Find(path);
-            if (found != null) return found;
-            string[] parts = path.Split('/');
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                Transform t = go.transform;
-                bool match = true;
-                for (int i = parts.Length - 1; i >= 0 && match; i--, t = match ? t.parent : null)
-                    match = t != null && t.gameObject.name == parts[i];
-                if (match) return go;
-            }
-            throw new ArgumentException("no object " + path);
+            GameObject found = Engine.Find(path) ?? Engine.Find(path, true);
+            if (found == null) throw new ArgumentException("no object " + path);
+            return found;
         }
 
         public static string Describe(GameObject go)

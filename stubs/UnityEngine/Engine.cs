@@ -43,13 +43,14 @@ namespace UnityEngine
         /// <summary>Every live object of the scene, in creation order.</summary>
         public static List<GameObject> SceneObjects() { return new List<GameObject>(s_objects); }
 
-        internal static GameObject Find(string name)
+        /// <summary>GameObject.Find's search; the host also looks among inactive objects.</summary>
+        public static GameObject Find(string name, bool includeInactive = false)
         {
             bool rooted = name.StartsWith("/");
             string[] parts = name.Trim('/').Split('/');
             foreach (GameObject go in s_objects)
             {
-                if (go.m_destroyed || go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
+                if (go.m_destroyed || go.name != parts[parts.Length - 1] || (!includeInactive && !go.activeInHierarchy)) continue;
                 Transform t = go.transform;
                 bool match = true;
                 for (int i = parts.Length - 2; i >= 0 && match; i--)
