@@ -108,7 +108,13 @@ namespace Host
             s.Append(" parent=").Append(go.transform.parent != null ? go.transform.parent.name : "-");
             foreach (Text t in go.GetComponents<Text>()) s.Append(" text=\"").Append(t.text).Append('"');
             foreach (TMPro.TMP_Text t in go.GetComponents<TMPro.TMP_Text>()) s.Append(" text=\"").Append(t.text).Append('"');
-            foreach (Image i in go.GetComponents<Image>()) s.Append(" image=").Append(i.material.name);
+            foreach (Image i in go.GetComponents<Image>())
+            {
+                s.Append(" image=").Append(i.material.name);
+                if (i.material.mainTexture != null) s.Append(" texture=").Append(i.material.mainTexture.name);
+            }
+            foreach (Animation a in go.GetComponents<Animation>())
+                if (go.activeInHierarchy && a.enabled && a.Playing != null) s.Append(" animation=").Append(a.Playing);
             foreach (CanvasGroup g in go.GetComponents<CanvasGroup>()) s.Append(" alpha=").Append(g.alpha.ToString(CultureInfo.InvariantCulture));
             List<string> children = new List<string>();
             foreach (Transform child in go.transform)

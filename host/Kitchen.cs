@@ -1,10 +1,11 @@
 // The kitchen prefab "Thema/Cook" that GameMgr instantiates for every lesson and game, and the
 // prefabs its scripts instantiate ("Thema/..."). Each lesson's part is built in a file beside this
-// one (Kitchen.Prep.cs, ...). The kitchen stands around z = 5.5, the cook (Woman_Set) behind the
-// counter: the fruit lessons at x < 0, the sandwich, ramen and steak at x > 0. The stored fruit
-// pieces (Cook_Sandwich/Props/Tomato and Pineapple, "..._on_stroage") serve the juice and the
-// sandwich; every lesson binds them (GameMgr.Init_Food_ingredients). In the serving game a new
-// dish, glass or bowl comes to its place when the one there is taken (Supply, RespawnCheck).
+// one (Kitchen.Prep.cs, ...); the lesson's result board is here. The kitchen stands around z = 5.5,
+// the cook (Woman_Set) behind the counter: the fruit lessons at x < 0, the sandwich, ramen and
+// steak at x > 0. The stored fruit pieces (Cook_Sandwich/Props/Tomato and Pineapple,
+// "..._on_stroage") serve the juice and the sandwich; every lesson binds them
+// (GameMgr.Init_Food_ingredients). In the serving game a new dish, glass or bowl comes to its place
+// when the one there is taken (Supply, RespawnCheck).
 using UnityEngine;
 using static Host.Build;
 
@@ -37,6 +38,13 @@ namespace Host
                 StoredFruit("tomato_on_stroage", tomatoes, 0.3f * i, 0, 0, Cook_Sandwich.Tomato);
                 StoredFruit("pineapple_on_stroage", pineapples, 0.3f * i, 0, 0, Cook_Sandwich.Idle);
             }
+            // The lesson result (GameMgr finds it each round): the stars shown with their clip.
+            GameObject result = Obj("GameResult", cook, 0, 2, 5.5f);
+            AnimationClip[] stars = new AnimationClip[5];
+            for (int i = 0; i < 5; i++) stars[i] = new AnimationClip { name = "Star" + (i + 1) };
+            GameObject star = Obj("Star", result).Inactive();
+            result.AddComponent<GameResult>().Set("objEffect", Obj("Effect", result).Inactive()).Set("objStar", star)
+                .Set("arrAniClip", stars).Set("anim", star.AddComponent<Animation>());
             BuildPrep(cook);
             BuildJuice(cook);
             BuildSandwich(cook);

@@ -25,6 +25,8 @@ namespace Host
             AddressLookup.AddressLookupService.PointHostsAt(lookupPort, Scenes.LookupHosts);
             Scenes.Register();
             Engine.LoadScene(server ? Scenes.Server : Scenes.Launcher);
+            // The first frame: the launcher opens the game scene before any typed line runs.
+            Engine.Step();
 
             BlockingCollection<string> lines = new BlockingCollection<string>();
             Thread reader = new Thread(() =>
@@ -36,6 +38,7 @@ namespace Host
             reader.Start();
 
             Commands commands = new Commands();
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
             while (!Engine.QuitRequested)
             {
                 string line;
@@ -43,7 +46,9 @@ namespace Host
                     commands.Run(line);
                 if (Engine.QuitRequested) break;
                 Engine.Step();
-                Thread.Sleep((int)(Engine.FrameTime * 1000));
+                // Real time: each frame is due FrameTime after the one before.
+                int ahead = (int)(Time.time * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) Thread.Sleep(ahead);
             }
             PlayerPrefs.Save();
             // The player's process ends here, whatever threads the scripts started.

@@ -176,18 +176,13 @@ namespace Host
 
         /// <summary>
         /// GameManager with the lesson's managers and sound, and what GameMgr shows in the kitchen:
-        /// the lesson result, the free-study timer, the pot gauge, the effects. Both programs have it.
+        /// the free-study timer, the pot gauge, the effects. Both programs have it.
         /// </summary>
         static GameMgr BuildManager(GameObject kitchenPos, Hand[] hands)
         {
             GameObject manager = Obj("GameManager", null);
             GameMgr gameMgr = manager.AddComponent<GameMgr>();
             manager.AddComponent<Guest_Manager>().enabled = false;
-            GameObject result = Obj("GameResult", kitchenPos, 0, 2, 1);
-            AnimationClip[] stars = new AnimationClip[5];
-            for (int i = 0; i < 5; i++) stars[i] = new AnimationClip { name = "Star" + (i + 1) };
-            result.AddComponent<GameResult>().Set("objEffect", Obj("Effect", result).Inactive()).Set("objStar", Obj("Star", result).Inactive())
-                .Set("arrAniClip", stars).Set("anim", result.AddComponent<Animation>());
             GameObject studyUI = Obj("StudyUI", kitchenPos, 0, 2.2f, 1).Inactive();
             Image pot = Obj("PotGauge", kitchenPos, 0.5f, 1.5f, 1).AddComponent<Image>();
             pot.gameObject.SetActive(false);

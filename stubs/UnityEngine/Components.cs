@@ -150,10 +150,14 @@ namespace UnityEngine
         public float time;
     }
 
-    public class Animation : Behaviour
+    /// <summary>Plays its clip when its object is shown (play automatically), or the clip named;
+    /// Playing is the clip last played, which stays at its end pose.</summary>
+    public class Animation : Behaviour, ISimulated
     {
         readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+        int m_shownFrame = -2;
         public AnimationClip clip;
+        public string Playing { get; private set; }
 
         public AnimationState this[string name]
         {
@@ -165,9 +169,16 @@ namespace UnityEngine
             }
         }
 
-        public bool Play() { return true; }
-        public bool Play(string animation) { return true; }
-        public void Stop() { }
+        public bool Play() { Playing = clip != null ? clip.name : null; return clip != null; }
+        public bool Play(string animation) { Playing = animation; return true; }
+        public void Stop() { Playing = null; }
+
+        /// <summary>Runs each frame its object is shown: a frame after one hidden shows it anew.</summary>
+        void ISimulated.Simulate(float deltaTime)
+        {
+            if (m_shownFrame != Engine.FrameCount - 1) Play();
+            m_shownFrame = Engine.FrameCount;
+        }
     }
 
     public struct AnimatorClipInfo

@@ -16,8 +16,9 @@ namespace UnityEngine
         static int s_loading;
         static int s_assetBuilding;
 
-        /// <summary>Seconds a frame lasts; the host's frame rate.</summary>
-        public static float FrameTime = 0.02f;
+        /// <summary>Seconds a frame lasts: 100 frames a second, about a headset's rate, so the
+        /// scripts' 0.01 s ticks (WaitForSeconds(0.01f)) last one frame each.</summary>
+        public static float FrameTime = 0.01f;
         public static int FrameCount;
         public static bool QuitRequested;
         /// <summary>Exceptions thrown by scripts and logged, as Unity's console shows them.</summary>

@@ -174,9 +174,9 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
             Dial("4");
             Pour();
-            Assert.True(Shown("KitchenPos/GameResult/Star"));
+            Do("wait 0.1");
             Assert.Equal(97, Game.nGameScore);
-            Assert.Equal("Star5", Find("KitchenPos/GameResult").GetComponent<Animation>().clip.name);
+            Assert.Contains("animation=Star5", Host.Commands.Describe(Find("Cook/GameResult/Star")));
             Assert.True(Shown("CafeUpgrade/Cafe0"));
 
             Do("wait 9.5");
@@ -184,6 +184,15 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, Find("Player").transform.position);
             Assert.True(Shown("CafeUpgrade/Cafe2"));
             Assert.False(Shown("CafeUpgrade/Cafe0"));
+            // A second lesson in the same run has a new result board: its free study counts down.
+            Lesson(0, 4.5f);
+            Game.StudyResult();
+            Do("wait 7");
+            FreeStudyStarts(0);
+            Do("wait 2");
+            float left = Game.CurrentLimitTimer;
+            Do("wait 10");
+            Assert.Equal(left - 10, Game.CurrentLimitTimer, 0.05f);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -210,7 +219,7 @@ namespace Game.Tests
         public void Result_ScoreIs100LessThreeAFail_StarsAt90_70_50_10()
         {
             Start();
-            Animation stars = Find("KitchenPos/GameResult").GetComponent<Animation>();
+            Animation stars = Find("Cook/GameResult/Star").GetComponent<Animation>();
             int[,] cases = { { 3, 91, 5 }, { 4, 88, 4 }, { 10, 70, 4 }, { 11, 67, 3 }, { 16, 52, 3 }, { 17, 49, 2 }, { 30, 10, 2 }, { 31, 7, 1 } };
             for (int i = 0; i < cases.GetLength(0); i++)
             {
