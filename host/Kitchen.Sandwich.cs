@@ -53,15 +53,19 @@ namespace Host
         /// <summary>
         /// A dish (Dish_Free, tag FoodProp) for the serving game and the free study: its trigger
         /// (Stack/Coll, Dish_Free_Coll) takes a steak or the sandwich's layers and grows with the
-        /// stack (Sandwich_Free shows the layers from its hidden models); a new one comes to its place.
+        /// stack (Sandwich_Free shows the layers from its hidden models, each the stored prop it stands
+        /// for, which the dish's judging reads); a new one comes to its place.
         /// </summary>
         static Dish_Free FreeDish(GameObject parent, float x, float y, float z)
         {
             Dish_Free dish = Takeable<Dish_Free>("Dish", parent, x, y, z);
             dish.tag = "FoodProp";
             dish.Set("objDishEffect", Obj("DishEffect", dish.gameObject).Inactive()).transMaterial = Obj("Layers", dish.gameObject).transform;
-            GameObject coll = Obj("Coll", Obj("Stack", dish.gameObject), 0, 0.03f, 0).Box(0.2f, 0.06f, 0.2f, true);
-            coll.AddComponent<Sandwich_Free>().Set("objMaterial", Children(coll, "bread", "Cabbage", "Ham", "tomato"));
+            GameObject coll = Obj("Coll", Obj("Stack", dish.gameObject), 0, 0.03f, 0).Box(0.2f, 0.06f, 0.2f, true).Layer(StackLayer);
+            GameObject[] layers = Children(coll, "bread", "Cabbage", "Ham", "tomato");
+            Cook_Sandwich[] kinds = { Cook_Sandwich.Bread, Cook_Sandwich.Cabbage, Cook_Sandwich.Ham, Cook_Sandwich.Tomato };
+            for (int i = 0; i < layers.Length; i++) layers[i].AddComponent<stroage_props>().prop = kinds[i];
+            coll.AddComponent<Sandwich_Free>().Set("objMaterial", layers);
             coll.AddComponent<Dish_Free_Coll>().Set("parent", dish).Set("objParticleEffect", Obj("ParticleEffect", coll).Inactive());
             if (parent != null) Supply(dish.gameObject, Respawn_Cook.Dish, p => FreeDish(p, 0, 0, 0).gameObject);
             return dish;

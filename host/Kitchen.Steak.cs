@@ -30,7 +30,7 @@ namespace Host
                 .Set("img", Obj("Gauge", pan, 0, 0.4f, 0).Inactive().AddComponent<UnityEngine.UI.Image>()).Set("MAX_TIME", 10);
             panEvent.transPanSteak = pan.transform;
             panEvent.Set("objSteak_Server", meat.gameObject);
-            GameObject plate = Obj("Dish", drop, 0.5f, 0, 0).Box(0.25f, 0.1f, 0.25f, true);
+            GameObject plate = Obj("Dish", drop, 0.5f, 0, 0).Box(0.25f, 0.1f, 0.25f, true).Layer(PlaceLayer);
             Obj("Effect", plate).Inactive();
             GameObject plated = Obj("Complete", plate).Inactive();
             plate.AddComponent<DropSteakEvent>().Set("objComplete", plated)

@@ -13,8 +13,13 @@ namespace Host
 {
     public static partial class Kitchen
     {
+        /// <summary>Physics layers of the project's settings: a dish's stack trigger does not meet
+        /// the steak's plate, which takes the dish itself.</summary>
+        const int StackLayer = 13, PlaceLayer = 14;
+
         public static void Register()
         {
+            Physics.IgnoreLayerCollision(StackLayer, PlaceLayer);
             RegisterPrep();
             RegisterJuice();
             RegisterSandwich();

@@ -56,10 +56,11 @@ namespace Host
         }
 
         /// <summary>A guest (tag "Players": the respawn zones leave it be) at the door, with its order
-        /// bubble and patience timer hidden; the chairs and the turning-back place as its goals.</summary>
+        /// bubble and patience timer hidden; the chairs and the turning-back place as its goals; its
+        /// kinematic Rigidbody meets the chairs' triggers.</summary>
         static GameObject BuildGuest(Vector3 door, Vector3 kitchen)
         {
-            GameObject go = Obj("Guest", null, door.x, door.y, door.z).Tagged("Players").Box(0.4f, 1.6f, 0.4f);
+            GameObject go = Obj("Guest", null, door.x, door.y, door.z).Tagged("Players").Box(0.4f, 1.6f, 0.4f).Body(true);
             Guest guest = go.AddComponent<Guest>();
             guest.nv = go.AddComponent<NavMeshAgent>();
             guest.vecGoal = new Vector3[4];

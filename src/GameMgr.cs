@@ -1545,10 +1545,10 @@ public class GameMgr : MonoBehaviour
         case ThemaInfo.Cook_Steak:
             switch(nCurStepNo)
             {
-            case 2:
+            case 1:
                 object_name = "Dish";
                 break;
-            case 4: case 10:
+            case 5: case 10:
                 object_name = "Steak";
                 break;
             case 6:

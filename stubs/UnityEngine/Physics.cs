@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics, written for this project's scripts: not Unity's code.
 // Plain on purpose: colliders are axis-aligned boxes, nothing falls or bounces. Each frame the
-// overlaps of a trigger with another collider send OnTriggerEnter/Exit, overlaps of two solid
+// overlaps of a trigger with another collider, one of the two with a Rigidbody (its own or a
+// parent's), send OnTriggerEnter/Exit, overlaps of two solid
 // colliders of which one has a moving (non-kinematic) Rigidbody send OnCollisionEnter/Exit, and a
 // playing ParticleSystem reaches the collider straight below it (OnParticleCollision).
 using System;
@@ -183,6 +184,8 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool aMoving = bodies[i] != null && !bodies[i].isKinematic, bMoving = bodies[j] != null && !bodies[j].isKinematic;
                     if (!trigger && !aMoving && !bMoving) continue;
+                    // Two colliders neither of which has a Rigidbody never meet.
+                    if (bodies[i] == null && bodies[j] == null) continue;
                     if (a.gameObject == b.gameObject || s_ignoredLayers.Contains(LayerKey(a.gameObject.layer, b.gameObject.layer))) continue;
                     if (bodies[i] != null && (object)bodies[i] == bodies[j]) continue;
                     if (mins[i].y > maxs[j].y || mins[j].y > maxs[i].y || mins[i].z > maxs[j].z || mins[j].z > maxs[i].z) continue;

@@ -2,7 +2,8 @@
 // it, written for this project's scripts: not Valve's code. A hand hovers the nearest enabled
 // Interactable within its reach and sends it the hover messages; a grab while hovering lets the
 // Throwable attach the object (OnAttachedToHand), letting go detaches it (OnDetachedFromHand), and
-// the Throwable hands both on to its ThrowObject (OnPickHand/OnDetachHand). A UI press while
+// the Throwable hands both on to its ThrowObject (OnPickHand/OnDetachHand); an object whose
+// Interactable is destroyed is let go of. A UI press while
 // hovering a UIElement invokes its onHandClick. The host moves the hands and presses the actions.
 using System;
 using System.Collections.Generic;
@@ -217,6 +218,8 @@ namespace Valve.VR.InteractionSystem
             foreach (AttachedObject a in attachedObjects.ToArray())
             {
                 if (a.attachedObject == null) continue;
+                // An object whose Interactable was destroyed is let go of.
+                if ((object)a.interactable != null && a.interactable == null) { DetachObject(a.attachedObject); continue; }
                 a.attachedObject.SendMessage("HandAttachedUpdate", this, SendMessageOptions.DontRequireReceiver);
                 if (a.HasAttachFlag(AttachmentFlags.VelocityMovement) && !a.isParentedToHand && ObjectIsAttached(a.attachedObject))
                 {
@@ -312,7 +315,8 @@ namespace Valve.VR.InteractionSystem
             AttachedObject detached = attachedObjects[index];
             attachedObjects.RemoveAt(index);
             if (objectToDetach == null) return;
-            if (detached.isParentedToHand)
+            // What a script has put elsewhere meanwhile stays there.
+            if (detached.isParentedToHand && objectToDetach.transform.parent == transform)
             {
                 Transform parent = restoreOriginalParent && detached.originalParent != null ? detached.originalParent.transform : null;
                 objectToDetach.transform.parent = parent;

@@ -1,3 +1,4 @@
+using Host;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.Play;
@@ -40,16 +41,25 @@ namespace Game.Tests
         static void Sprinkle(string shaker)
         {
             Do("move R " + Steak + "Interactive/" + shaker, "grab R", "wait 0.1", "move R 3.4 1.3 5.5", "turn R 90 0 0", "wait 0.5",
-               "turn R 0 0 0", "release R");
+               "turn R 0 0 0", "release R", "wait 0.1");
         }
 
         /// <summary>The lesson ends in its study result: the free study begins, with the counts.</summary>
-        static void StudyResult(int successes)
+        static void StudyResult(int successes, int fails = 0)
         {
             Assert.True(Engine.RunUntil(() => Shown("KitchenPos/StudyUI"), 20));
             Assert.Equal(2, VRConfig.gamemode);
             Assert.Equal(successes, GameMgr.GetInstance().nResult_Success);
-            Assert.Equal(0, GameMgr.GetInstance().nResult_Failed);
+            Assert.Equal(fails, GameMgr.GetInstance().nResult_Failed);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        /// <summary>The free study ends in its result: no new fail, five stars, no exception.</summary>
+        static void Result(int fails = 0)
+        {
+            Do("wait 0.1");
+            Assert.Equal(fails, GameMgr.GetInstance().nResult_Failed);
+            Assert.Contains("animation=Star5", Host.Commands.Describe(Find("Cook/GameResult/Star")));
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -70,6 +80,11 @@ namespace Game.Tests
                "turn R 0 0 0", "release R");
             Assert.True(Shown(Set + "/sauce"));
             StudyResult(7);
+
+            // Free study: the dish on its place, the sandwich stacked on it, then the result.
+            Put(Sandwich + "Dish", Sandwich + "dish_trigger");
+            foreach (string layer in layers) Put(Sandwich + "Props/" + layer, "Cook/Dish/Stack/Coll");
+            Result();
         }
 
         [Fact]
@@ -99,6 +114,9 @@ namespace Game.Tests
         {
             Lesson(6);
             Step(1);
+            // The step asks for the dish (its hint): the pepper is a wrong grab.
+            Turn(Steak + "Interactive/Pepper");
+            Assert.Equal(1, GameMgr.GetInstance().nResult_Failed);
             Put(Steak + "Interactive/Dish", Steak + "DropObject/Dish");
             Step(4);
             Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
@@ -114,7 +132,19 @@ namespace Game.Tests
             Do("wait 6");
             Assert.Equal(0, VRConfig.gamemode);
             Put("Steak", Steak + "DropObject/Dish");
-            StudyResult(6);
+            StudyResult(6, 1);
+
+            // Free study: the dish on its place (let go of there), the steak baked and seasoned onto it.
+            Put(Steak + "Interactive/Dish", Steak + "DropObject/Dish");
+            Assert.Null(Commands.HandOf("R").currentAttachedObject);
+            Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
+            Put(Steak + "Interactive/Steak", Steak + "DropObject/Pan");
+            Sprinkle("Pepper");
+            Sprinkle("Salt");
+            Do("wait 12");
+            Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
+            Put("Steak", Steak + "Interactive/Dish");
+            Result(1);
         }
 
         [Fact]
