@@ -59,7 +59,7 @@ namespace Host
             trigger.count_text = Obj("count", blender, 0.15f, 0.3f, 0).Tmp("0/3");
 
             // The cup on the blender: its water, the pour (tag "Prop"), the ray that starts it.
-            GameObject cupObj = Obj("blender_cup", juice, -0.3f, 0.2f, 0).Grabbable();
+            GameObject cupObj = Obj("blender_cup", juice, -0.3f, 0.2f, 0).Tagged(ToolTag).Grabbable();
             blender_cup cup = cupObj.AddComponent<blender_cup>();
             GameObject pour = Obj("Juice", cupObj, 0, 0, 0.12f).Tagged("Prop").Inactive();
             pour.AddComponent<ParticleSystem>();

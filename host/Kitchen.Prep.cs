@@ -23,9 +23,7 @@ namespace Host
         static partial void BuildPrep(GameObject cook)
         {
             GameObject tomato = Obj("Pre_Tomato", cook, -1.0f, 1, 5.5f);
-            GameObject knife = Obj("knife", tomato, 0.5f, 0, 0).Grabbable();
-            Obj("Effect", knife).Inactive();
-            ThrowObject cutter = knife.AddComponent<TouchEvent>();
+            ThrowObject cutter = Tool<TouchEvent>("knife", tomato, 0.5f, 0, 0);
             GameObject board = Obj("board_trigger", tomato, 0, 0, -0.3f).Box(0.3f, 0.1f, 0.3f, true);
             Transform onBoard = Obj("board_spawn", board, 0, 0.05f, 0).transform;
             board.AddComponent<board_trigger>().Set("board_spawn_trans_t", onBoard).Set("board_spawn_trans_p", onBoard)

@@ -25,14 +25,14 @@ namespace Host
             GameObject gauge = Obj("Gauge", pot, 0, 0.4f, 0).Inactive();
 
             NoodleEvent noodle = Takeable<NoodleEvent>("noodle", dynamic, -0.4f, 0, 0);
-            RamenLadleEvent ladle = Takeable<RamenLadleEvent>("Ladle", dynamic, 0.4f, 0, -0.3f);
+            RamenLadleEvent ladle = Tool<RamenLadleEvent>("Ladle", dynamic, 0.4f, 0, -0.3f);
             ladle.Set("objContents", Obj("Contents", ladle.gameObject).Inactive());
             pot.AddComponent<DropPotEvent>().Set("objRamen", noodles).Set("objWater", water).Set("bubEffect", bubble)
                 .Set("img", gauge.AddComponent<UnityEngine.UI.Image>()).Set("MAX_TIME", 5)
                 .Set("objNoodle", noodle.gameObject).Set("objLadle", ladle.gameObject);
 
             BowlEvent bowl = Bowl(dynamic, 0.4f, 0, 0.3f);
-            SpoonEvent spoon = Takeable<SpoonEvent>("Ramen_Spoon", dynamic, -0.4f, 0, -0.4f);
+            SpoonEvent spoon = Tool<SpoonEvent>("Ramen_Spoon", dynamic, -0.4f, 0, -0.4f);
             spoon.Set("objSoup", Obj("Soup", spoon.gameObject).Inactive()).Set("objParticle", Obj("Particle", spoon.gameObject).Inactive())
                 .Set("pot", pot.GetComponent<DropPotEvent>()).Set("objRamen", noodles).Set("objWater", water);
             Obj("SpoonRest", ramen, -0.8f, 0, -0.4f).Box(0.15f, 0.1f, 0.15f, true).AddComponent<SpoonReposit>();

@@ -28,7 +28,7 @@ namespace Host
             StoredFruit("bread", bread, 0.25f, 0, 0, Cook_Sandwich.Bread);
             ThrowObject cabbage = StoredFruit("Cabbage_leaves", Obj("Cabbage", props, -0.4f, 0, 0.1f), 0, 0, 0, Cook_Sandwich.Cabbage).GetComponent<ThrowObject>();
             ThrowObject ham = StoredFruit("Ham", Obj("Ham", props, 1.0f, 0, 0), 0, 0, 0, Cook_Sandwich.Ham).GetComponent<ThrowObject>();
-            ketchup bottle = Takeable<ketchup>("ketchup", sandwich, 0.6f, 0, 0);
+            ketchup bottle = Tool<ketchup>("ketchup", sandwich, 0.6f, 0, 0);
             GameObject emitter = Obj("ketchup_emitter", bottle.gameObject).Inactive();
             emitter.AddComponent<Obi.ObiEmitter>();
             emitter.AddComponent<sauce_collision>();
@@ -74,5 +74,16 @@ namespace Host
             Obj("Effect", go).Inactive();
             return go.AddComponent<T>();
         }
+
+        /// <summary>A tool the hand takes (tag "ToolProp": let go of below the floor, RespawnZone sends it
+        /// back to its place).</summary>
+        static T Tool<T>(string name, GameObject parent, float x, float y, float z) where T : ThrowObject
+        {
+            T tool = Takeable<T>(name, parent, x, y, z);
+            tool.tag = ToolTag;
+            return tool;
+        }
+
+        const string ToolTag = "ToolProp";
     }
 }

@@ -46,7 +46,7 @@ namespace Host
         /// nozzle in front of it) while tipped towards the floor.</summary>
         static PowderEvent Shaker(string name, GameObject parent, float x, float z)
         {
-            PowderEvent shaker = Takeable<PowderEvent>(name, parent, x, 0, z);
+            PowderEvent shaker = Tool<PowderEvent>(name, parent, x, 0, z);
             GameObject particle = Obj(name + "_Particle", shaker.gameObject, 0, 0, 0.1f).Tagged("Prop").Inactive();
             particle.AddComponent<ParticleSystem>();
             return shaker.Set("objParticle", particle);

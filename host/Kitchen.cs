@@ -5,7 +5,9 @@
 // steak at x > 0. The stored fruit pieces (Cook_Sandwich/Props/Tomato and Pineapple,
 // "..._on_stroage") serve the juice and the sandwich; every lesson binds them
 // (GameMgr.Init_Food_ingredients). In the serving game a new dish, glass or bowl comes to its place
-// when the one there is taken (Supply, RespawnCheck).
+// when the one there is taken (Supply, RespawnCheck). The tools (the knife, the blender cup, the
+// ladle, the soup spoon, the ketchup, the shakers) are tagged "ToolProp", so the respawn zone
+// under the floor sends them back to their places (Tool).
 using UnityEngine;
 using static Host.Build;
 

@@ -1,6 +1,7 @@
 // The serving game's places (gamemode 1), around the kitchen: the tray on the counter (Tray_Free)
 // where dishes are put, a bell per chair at the counter's front (Bell -> Game_Player.Delivery), the
-// delivery places at its back where a served dish goes, and across the counter three chairs
+// delivery places at its back where a served dish goes (their effects beside them, not under them:
+// a game's end removes what is under a place), and across the counter three chairs
 // ("Chair" triggers) the guests walk to from the door (the guest prefab, GameMgr.prefabGuest; slot 3,
 // "Stop", is where a guest finding every chair taken turns back). Under the kitchen floor the
 // respawn zone, under the guests' floor the delivery respawn zone: a prop let go of there comes back.
@@ -33,7 +34,7 @@ namespace Host
                 bells[i].nIndex = i;
                 bells[i].meshRender = bell.AddComponent<MeshRenderer>();
                 places[i] = Obj("Delivery" + i, kitchen, ChairX[i], 1, 2.1f);
-                effects[i] = Obj("Effect", places[i]).Inactive();
+                effects[i] = Obj("DeliveryEffect" + i, kitchen, ChairX[i], 1, 2.1f).Inactive();
                 Obj("Chair", Obj("Seat" + i, kitchen, ChairX[i], 0, ChairZ), 0, 0.7f, 0).Box(0.5f, 1, 0.5f, true);
             }
             gameMgr.bell = bells;

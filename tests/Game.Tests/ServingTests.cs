@@ -1,5 +1,6 @@
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.Play;
 
@@ -51,6 +52,16 @@ namespace Game.Tests
                "turn R 90 0 0", "wait 0.3", "turn R 0 0 0", "release R", "wait 0.1");
         }
 
+        /// <summary>Makes the juice the guest at chair 0 ordered (as its bubble shows it), puts it on the
+        /// tray and rings the bell.</summary>
+        static void Serve(Guest guest)
+        {
+            string dish = guest.transform.Find("Bubble/Food").GetComponent<Image>().material.mainTexture.name;
+            Juice(dish.EndsWith("PineappleJuice") ? "Pineapple" : "Tomato");
+            Put("Cook/Cook_Juice/glass_cup", "KitchenPos/Trays/Tray");
+            Ring(0);
+        }
+
         [Fact]
         public void G12_AGuestOrdersAJuiceIsServedAtTheBellAndPaysInCoins()
         {
@@ -62,10 +73,7 @@ namespace Game.Tests
             Assert.True(Shown("Guest(Clone)/Bubble"));
             Assert.Equal("135", Text("Guest(Clone)/Timer/Text"));
 
-            Juice(guest.FoodNum == 0 ? "Tomato" : "Pineapple");
-            Assert.Equal(guest.FoodNum, Find("Cook/Cook_Juice/glass_cup").GetComponent<GlassCup>().nFoodNum);
-            Put("Cook/Cook_Juice/glass_cup", "KitchenPos/Trays/Tray");
-            Ring(0);
+            Serve(guest);
             Assert.Equal(PlayerStatus.Eat, guest.State);
             Assert.True(Shown("KitchenPos/Delivery0/DeliveryFood"));
             Assert.True(Engine.RunUntil(() => Text("GamePlayer/GameUI/Score") == "1", 10));
@@ -80,20 +88,24 @@ namespace Game.Tests
         public void G13_TheEndShowsTheRankingThenReplayAndClose()
         {
             StartGame();
-            Do("wait 3");
+            Serve(Ordering(0));
             for (int i = 0; i < 5; i++) Ring(2);
             Assert.False(VRConfig.isPlay);
             Assert.True(Shown("Ranking/Screen"));
-            Assert.Equal("1", Text("Ranking/Screen/Row0/Order"));
-            Assert.Equal("6", Text("Ranking/Screen/MyRow/Order"));
-            Assert.Equal("0", Text("Ranking/Screen/MyRow/Score"));
+            Assert.Equal("1", Text("Ranking/Screen/Row0/Score"));
+            Assert.Equal("0", Text("Ranking/Screen/Row1/Score"));
+            Assert.Equal("1", Text("Ranking/Screen/MyRow/Order"));
 
             Do("move L Ranking/Screen/BtnReplay", "click L", "wait 6.5");
             Assert.False(Shown("Ranking/Screen"));
             Assert.True(VRConfig.isPlay);
             Assert.Equal(5, Mgr.GetPlayer().CurrentLife);
+            Serve(Ordering(0));
+            Assert.True(Engine.RunUntil(() => Text("GamePlayer/GameUI/Score") == "1", 10));
             for (int i = 0; i < 5; i++) Ring(2);
             Assert.True(Shown("Ranking/Screen"));
+            Assert.Equal("1", Text("Ranking/Screen/Row1/Score"));
+            Assert.Equal("2", Text("Ranking/Screen/MyRow/Order"));
             Do("move L Ranking/Screen/BtnClose", "click L", "wait 5");
             Assert.False(Shown("Ranking/Screen"));
             Assert.True(Shown("Player_Canvas/UI/Menu"));
@@ -115,14 +127,17 @@ namespace Game.Tests
             Do("move R 0 -0.1 5", "release R", "wait 0.1");
             Assert.True(taken == null);
 
-            foreach (string prop in new[] { "Cook/Cook_Ramen/Dynamic/Ladle", "Cook/Cook_Ramen/Dynamic/Ramen_Spoon", "Cook/Cook_Juice/blender_cup" })
+            const string Ladle = "Cook/Cook_Ramen/Dynamic/Ladle", Cup = "Cook/Cook_Juice/blender_cup";
+            string[] drops = { Ladle, "0 -0.1 8", "Cook/Cook_Ramen/Dynamic/Ramen_Spoon", "Cook/Cook_Ramen/SpoonRest", Cup, "Cook/Cook_Juice/blender_reposit", Cup, "", Ladle, "" };
+            for (int i = 0; i < drops.Length; i += 2)
             {
-                Vector3 place = Find(prop).transform.position;
-                string zone = prop.EndsWith("Ladle") ? "0 -0.1 8" : prop.EndsWith("Spoon") ? "Cook/Cook_Ramen/SpoonRest" : "Cook/Cook_Juice/blender_reposit";
-                Put(prop, zone);
+                Vector3 place = Find(drops[i]).transform.position;
+                Put(drops[i], drops[i + 1] != "" ? drops[i + 1] : At(new Vector3(place.x, -0.1f, place.z)));
                 Do("wait 1");
-                Assert.Equal(place, Find(prop).transform.position);
+                Assert.Equal(place, Find(drops[i]).transform.position);
             }
+            Juice("Tomato");
+            Assert.Equal(0, Find("Cook/Cook_Juice/glass_cup").GetComponent<GlassCup>().nFoodNum);
             Assert.Empty(Engine.Exceptions);
         }
     }
