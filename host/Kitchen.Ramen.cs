@@ -25,6 +25,7 @@ namespace Host
             GameObject gauge = Obj("Gauge", pot, 0, 0.4f, 0).Inactive();
 
             NoodleEvent noodle = Takeable<NoodleEvent>("noodle", dynamic, -0.4f, 0, 0);
+            noodle.tag = "Prop";
             RamenLadleEvent ladle = Tool<RamenLadleEvent>("Ladle", dynamic, 0.4f, 0, -0.3f);
             ladle.Set("objContents", Obj("Contents", ladle.gameObject).Inactive());
             pot.AddComponent<DropPotEvent>().Set("objRamen", noodles).Set("objWater", water).Set("bubEffect", bubble)

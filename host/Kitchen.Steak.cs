@@ -17,6 +17,7 @@ namespace Host
 
             ThrowObject dish = FreeDish(interactive, 0.5f, 0, 0.5f);
             Steak_Free meat = Takeable<Steak_Free>("Steak", interactive, 0, 0, 0.5f);
+            meat.tag = "Prop";
             Children(meat.gameObject, "objPepper", "objSalt", "objSauce", "ParticleEffect");
             GameObject[] models = Children(meat.gameObject, "Raw", "Boiled");
             models[0].SetActive(true);

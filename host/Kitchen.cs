@@ -7,7 +7,8 @@
 // (GameMgr.Init_Food_ingredients). In the serving game a new dish, glass or bowl comes to its place
 // when the one there is taken (Supply, RespawnCheck). The tools (the knife, the blender cup, the
 // ladle, the soup spoon, the ketchup, the shakers) are tagged "ToolProp", so the respawn zone
-// under the floor sends them back to their places (Tool).
+// under the floor sends them back to their places (Tool); the steak and the noodles are "Prop"s,
+// which it sends back in a lesson.
 using UnityEngine;
 using static Host.Build;
 
