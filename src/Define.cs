@@ -13,8 +13,9 @@ public enum ThemaInfo
     Cook_Steak
 }
 
-// VRConfig.gamemode values: narrated lesson, serving game, free study.
-public enum GameMode { THEMA = 0, STUDY = 1, FREESTUDY = 2, Free = 2 }
+// VRConfig.gamemode values: narrated lesson, serving game, free study. Free is the lesson's mode,
+// in which SoundMgr reports each narrated step to the class server.
+public enum GameMode { THEMA = 0, STUDY = 1, FREESTUDY = 2, Free = 0 }
 
 // VRConfig.playmode values.
 public enum PlayMode { NETWORK = 1, Online = 1 }

@@ -1882,6 +1882,8 @@ public class GameMgr : MonoBehaviour
 	/// </summary>
 	public void ResultToMain()
 	{
+		// The class server's kitchen stays on the student's result: it has no menu to go back to.
+		if(VRConfig.isServer) return;
 		if(VRConfig.gamemode == (int)GameMode.FREESTUDY) VRConfig.gamemode = (int)GameMode.THEMA;
 		isGas_Pan = false;
 		isGas_Pot = false;

@@ -623,8 +623,8 @@ public class SoundMgr : MonoBehaviour
         {
             audioSource.Stop();
         }
-        // Only free mode cancels the pending repeat here, so in other modes a queued
-        // FailRepeatPlay still runs after this fail sound.
+        // Only the lesson (GameMode.Free) cancels the pending repeat here, so in other modes a
+        // queued FailRepeatPlay still runs after this fail sound.
         if (VRConfig.gamemode == (int)GameMode.Free)
         {
             CancelInvoke("FailRepeatPlay");

@@ -22,6 +22,9 @@ public class TransportTCP
     private readonly Queue<byte[]> m_recvQueue = new Queue<byte[]>();
     private byte[] m_recvBuffer = new byte[MAX_PACKET_SIZE * 2];
     private int m_recvLength;
+    // Who is at the other end: the class server for the student's connection, a student for one
+    // the server accepted.
+    private readonly string m_peer = "the server";
 
     public TransportTCP()
     {
@@ -31,6 +34,7 @@ public class TransportTCP
     public TransportTCP(Socket socket)
     {
         m_socket = socket;
+        m_peer = "the student";
         m_socket.NoDelay = true;
         m_isConnected = true;
     }
@@ -173,7 +177,7 @@ public class TransportTCP
             int read = m_socket.Receive(m_recvBuffer, m_recvLength, m_recvBuffer.Length - m_recvLength, SocketFlags.None);
             if (read == 0)
             {
-                Debug.Log("TransportTCP: the server closed the connection.");
+                Debug.Log("TransportTCP: " + m_peer + " closed the connection.");
                 Disconnect();
                 return;
             }

@@ -69,7 +69,13 @@ namespace Game.Tests
             {
                 room.ConnectStudent();
                 room.AtServer("click Canvas/Monitor/User0", "click Canvas/Console/Recipe0");
-                Assert.True(room.Until(() => { room.Client.Enter(); return VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurStepNo == 1; }, 10));
+
+                // Each narrated step of the lesson reaches the server as the student reaches it; the
+                // server plays the same narration.
+                System.Collections.Generic.List<string> steps = new System.Collections.Generic.List<string>();
+                Assert.True(Reach(room, steps, "Pre_Tomato - Step 1", 10));
+                room.Client.Enter();
+                Assert.Equal(0, VRConfig.gamemode);
                 Assert.True(Play.Find("Player_Canvas/UI").GetComponent<NetworkMgr>().enabled);
                 room.AtClient("move head 0.3 1.5 4.6");
                 room.Wait(1);
@@ -77,23 +83,36 @@ namespace Game.Tests
                 Assert.True(Vector3.Distance(new Vector3(0.3f, 1.5f, 4.6f), Play.Find("StudentHead").transform.position) < 0.01f);
                 Assert.True(Play.Shown("Canvas/Status"));
 
-                // The lesson reports its step and its result, as SoundMgr and GameMgr do.
-                room.Client.Enter();
-                Play.Find("Player_Canvas/UI").GetComponent<VRSceneManager>().GameStatus(2, 0);
-                room.Wait(0.2f);
-                room.Server.Enter();
-                Assert.Equal("Pre_Tomato - Step 2", Play.Find("Canvas/Status/Step").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.True(Reach(room, steps, "Pre_Tomato - Step 2", 15));
                 Assert.Equal("Pre_Tomato_02", Play.Find("GameManager/SoundManager/audioSource").GetComponent<AudioSource>().lastPlayed.name);
-                room.Client.Enter();
-                GameMgr.GetInstance().Result();
-                room.Wait(0.2f);
+                room.Wait(1);
+                Carry(room, "Cook/Pre_Tomato/tomato_on_shelf", "Cook/Pre_Tomato/board_trigger");
+                Assert.True(Reach(room, steps, "Pre_Tomato - Step 3", 10));
+                room.Wait(4);
+                Cut(room);
                 room.Server.Enter();
-                Assert.Equal("Success 0 / Fail 0", Play.Find("Canvas/Status/Result/Text").GetComponent<UnityEngine.UI.Text>().text);
-                Assert.Equal("100", PlayerPrefs.GetString("Stu0_Lang0"));
+                Assert.True(GameObject.Find("tomato_on_board(Clone)/tomato_cut0").GetComponent<Valve.VR.InteractionSystem.Interactable>().enabled);
+                Assert.True(Reach(room, steps, "Pre_Tomato - Step 5", 15));
+                Store(room);
+                Assert.Equal(new[] { "Pre_Tomato - Step 0", "Pre_Tomato - Step 1", "Pre_Tomato - Step 2", "Pre_Tomato - Step 3", "Pre_Tomato - Step 4", "Pre_Tomato - Step 5" }, steps);
 
-                // Stop sends the student back to the menu.
+                // The server's kitchen follows into free study, where the student's board and cut are
+                // replayed; the result and score of the free study reach the server.
+                Assert.True(room.Until(() => { room.Server.Enter(); return VRConfig.gamemode == 2; }, 15));
+                room.Wait(6);
+                Carry(room, "Cook/Pre_Tomato/tomato_on_shelf", "Cook/Pre_Tomato/board_trigger");
+                room.Wait(1);
+                Cut(room);
+                room.Wait(1);
+                Store(room);
+                room.Server.Enter();
+                Assert.Equal("Success 3 / Fail 0", Play.Find("Canvas/Status/Result/Text").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal("100", PlayerPrefs.GetString("Stu0_Lang0"));
+                Assert.Empty(Engine.Exceptions);
+
+                // Stop sends the student back to the menu; the server's kitchen stays on the result.
                 room.AtServer("click Canvas/Status/BtnStop");
-                room.Wait(3);
+                room.Wait(6);
                 room.Client.Enter();
                 Assert.Equal(-1, VRConfig.gamemode);
                 Assert.Equal(Vector3.zero, Play.Find("Player").transform.position);
@@ -101,6 +120,7 @@ namespace Game.Tests
                 room.Server.Enter();
                 Assert.True(Play.Shown("Canvas/Console"));
                 Assert.False(Play.Find("Canvas/Monitor/User0").activeSelf);
+                Assert.Empty(Engine.Exceptions);
             }
             finally
             {
@@ -109,43 +129,66 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S3_TheStudentsGrabsReleasesAndCutAreReplayedOnTheServersKitchen()
+        public void S3_TheStudentsGrabsReleasesAndSwitchesAreReplayedOnTheServersKitchenIntoFreeStudy()
         {
             Classroom room = new Classroom();
             try
             {
                 room.ConnectStudent();
-                room.AtServer("click Canvas/Monitor/User0", "click Canvas/Console/Recipe0");
-                room.Until(() => { room.Client.Enter(); return GameMgr.GetInstance().nCurStepNo == 2; }, 20);
-                room.Wait(0.6f);
+                room.AtServer("click Canvas/Monitor/User0", "click Canvas/Console/Recipe2");
+                System.Collections.Generic.List<string> steps = new System.Collections.Generic.List<string>();
+                string Count() { return Play.Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text; }
+                Assert.True(Reach(room, steps, "Cook_Tomato_Juice - Step 2", 20));
+                room.Wait(1);
 
-                // Only the hinted tomato can be taken; the knife is locked.
-                room.AtClient("move L Cook/Pre_Tomato/knife", "grab L");
+                // Only the hinted glass can be taken; the tomato is locked.
+                const string Tomato = "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage";
+                room.AtClient("move L " + Tomato, "grab L");
                 room.Wait(0.1f);
                 Assert.Null(Host.Commands.HandOf("L").currentAttachedObject);
-                room.AtClient("release L", "move R Cook/Pre_Tomato/tomato_on_shelf", "grab R");
-                room.Wait(0.5f);
-                room.Server.Enter();
-                Assert.Equal("StudentRightHand", Play.Find("tomato_on_shelf").transform.parent.name);
-                Assert.False(Play.Shown("StudentRightHand/Hand(R)_Server"));
-
-                room.AtClient("move R Cook/Pre_Tomato/board_trigger", "release R");
-                room.Until(() => { room.Client.Enter(); return GameMgr.GetInstance().nCurStepNo == 3; }, 10);
-                room.Server.Enter();
-                Assert.True(Play.Shown("StudentRightHand/Hand(R)_Server"));
-                Assert.NotNull(GameObject.Find("tomato_on_board(Clone)"));
-
-                room.Wait(4);
-                room.AtClient("move L Cook/Pre_Tomato/knife", "grab L");
+                room.AtClient("release L");
+                MoveRight(room, "Cook/Cook_Juice/glass_cup");
+                room.AtClient("grab R");
                 room.Wait(0.3f);
-                room.AtClient("move L tomato_on_board(Clone)");
-                room.Wait(1);
                 room.Server.Enter();
-                Assert.True(GameObject.Find("tomato_on_board(Clone)/tomato_cut0").GetComponent<Valve.VR.InteractionSystem.Interactable>().enabled);
+                Assert.Equal("StudentRightHand", Play.Find("glass_cup").transform.parent.name);
+                Assert.False(Play.Shown("StudentRightHand/Hand(R)_Server"));
+                MoveRight(room, "Cook/Cook_Juice/glass_trigger");
+                room.AtClient("release R");
+                Assert.True(Reach(room, steps, "Cook_Tomato_Juice - Step 3", 10));
+                Assert.True(Play.Shown("StudentRightHand/Hand(R)_Server"));
 
-                // A switch: in the ramen lesson the student's gas knob turns the server's.
+                // The fruit the student puts into the blender is counted by the server's blender.
+                room.Wait(1);
+                Juice(room, Tomato, 5.5f, 7.5f);
+                Assert.True(Reach(room, steps, "Cook_Tomato_Juice - Step 5", 10));
+                Assert.Equal(new[] { "Cook_Tomato_Juice - Step 0", "Cook_Tomato_Juice - Step 1", "Cook_Tomato_Juice - Step 2", "Cook_Tomato_Juice - Step 3", "Cook_Tomato_Juice - Step 4", "Cook_Tomato_Juice - Step 5" }, steps);
+                Assert.Equal("3/3", Count());
+                room.Wait(1);
+                Pour(room);
+
+                // The server's kitchen follows into free study and replays the student's juice there.
+                Assert.True(room.Until(() => { room.Server.Enter(); return VRConfig.gamemode == 2; }, 20));
+                room.Wait(6);
+                Carry(room, "Cook/Cook_Juice/glass_cup", "Cook/Cook_Juice/glass_trigger");
+                Juice(room, Tomato, 0.5f, 4);
+                room.Server.Enter();
+                Assert.Equal("3/3", Count());
+                Pour(room);
+                room.Server.Enter();
+                Assert.True(Play.Shown("glass_cup/t_juice"));
+                Assert.Equal("100", PlayerPrefs.GetString("Stu0_Lang2"));
+                room.Wait(8);
+                room.Server.Enter();
+                Assert.Empty(Engine.Exceptions);
+
+                // A switch: in the ramen lesson the student's gas knob turns the server's. The stop
+                // sends the student to the menu, which leaves the server, and the server logs who closed.
+                System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+                Engine.LogWritten += log.Add;
                 room.AtServer("click Canvas/Status/BtnStop");
                 room.Wait(3);
+                Assert.Contains("TransportTCP: the student closed the connection.", log);
                 room.AtClient("move L Player_Canvas/UI/Online/BtnQuit", "click L");
                 room.Wait(0.2f);
                 room.AtClient("move L Player_Canvas/UI/Menu/BtnSolo", "click L");
@@ -168,6 +211,93 @@ namespace Game.Tests
             {
                 room.Close();
             }
+        }
+
+        /// <summary>Both programs run until the server shows the step (or the seconds pass); each
+        /// step it shows on the way is added to the list.</summary>
+        static bool Reach(Classroom room, System.Collections.Generic.List<string> seen, string step, float seconds)
+        {
+            return room.Until(() =>
+            {
+                room.Server.Enter();
+                string text = Play.Find("Canvas/Status/Step").GetComponent<UnityEngine.UI.Text>().text;
+                if (text != "" && (seen.Count == 0 || seen[seen.Count - 1] != text)) seen.Add(text);
+                return text == step;
+            }, seconds);
+        }
+
+        /// <summary>The student's right hand reaches the object, takes it, carries it to the place and
+        /// lets go; each time the server's mirrored hand (the 0.1 s pose sync) has followed first.</summary>
+        static void Carry(Classroom room, string what, string where)
+        {
+            MoveRight(room, what);
+            room.AtClient("grab R");
+            room.Wait(0.3f);
+            MoveRight(room, where);
+            room.AtClient("release R");
+            room.Wait(0.3f);
+        }
+
+        static void MoveRight(Classroom room, string path)
+        {
+            room.AtClient("move R " + path);
+            Vector3 p = Play.Find(path).transform.position;
+            room.Until(() => { room.Server.Enter(); return Vector3.Distance(Play.Find("StudentRightHand").transform.position, p) < 0.01f; }, 3);
+            room.Wait(0.1f);
+        }
+
+        /// <summary>The student cuts the tomato on the board twice.</summary>
+        static void Cut(Classroom room)
+        {
+            room.AtClient("move L Cook/Pre_Tomato/knife");
+            room.Wait(0.3f);
+            room.AtClient("grab L");
+            room.Wait(0.3f);
+            room.AtClient("move L tomato_on_board(Clone)");
+            room.Wait(0.5f);
+            room.AtClient("move L -1 1.5 5.2");
+            room.Wait(0.1f);
+            room.AtClient("move L tomato_on_board(Clone)");
+            room.Wait(0.5f);
+            room.AtClient("release L");
+        }
+
+        /// <summary>The student puts the three pieces into the store.</summary>
+        static void Store(Classroom room)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Carry(room, "tomato_on_board(Clone)/tomato_cut" + i, "Cook/Pre_Tomato/store");
+            }
+        }
+
+        /// <summary>The student puts three tomatoes into the blender and presses its dial.</summary>
+        static void Juice(Classroom room, string tomato, float beforeDial, float afterDial)
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Carry(room, tomato, "Cook/Cook_Juice/blender/blender_trigger");
+                room.Until(() => { room.Server.Enter(); return Play.Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text == (i + 1) + "/3"; }, 3);
+            }
+            room.Wait(beforeDial);
+            room.AtClient("move L Cook/Cook_Juice/blender/blender_dial", "grab L");
+            room.Wait(0.1f);
+            room.AtClient("release L");
+            room.Wait(afterDial);
+        }
+
+        /// <summary>The student tips the blender cup over the glass.</summary>
+        static void Pour(Classroom room)
+        {
+            room.Client.Enter();
+            Vector3 p = Play.Find("Cook/Cook_Juice/glass_trans").transform.position;
+            MoveRight(room, "Cook/Cook_Juice/blender_cup");
+            room.AtClient("grab R");
+            room.Wait(0.3f);
+            room.AtClient(string.Format(System.Globalization.CultureInfo.InvariantCulture, "move R {0} {1} {2}", p.x, p.y + 0.3f, p.z), "turn R 90 0 0");
+            room.Wait(0.3f);
+            room.AtClient("turn R 0 0 0", "release R");
+            room.Wait(0.3f);
         }
 
         static void Frames(int count)
