@@ -188,6 +188,7 @@ namespace Game.Tests
                 Engine.LogWritten += log.Add;
                 room.AtServer("click Canvas/Status/BtnStop");
                 room.Wait(3);
+                Engine.LogWritten -= log.Add;
                 Assert.Contains("TransportTCP: the student closed the connection.", log);
                 room.AtClient("move L Player_Canvas/UI/Online/BtnQuit", "click L");
                 room.Wait(0.2f);
