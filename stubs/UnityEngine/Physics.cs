@@ -1,9 +1,9 @@
 // Stand-in for the Unity engine's physics, written for this project's scripts: not Unity's code.
 // Plain on purpose: colliders are axis-aligned boxes, nothing falls or bounces. Each frame the
 // overlaps of a trigger with another collider, one of the two with a Rigidbody (its own or a
-// parent's), send OnTriggerEnter/Exit, overlaps of two solid
-// colliders of which one has a moving (non-kinematic) Rigidbody send OnCollisionEnter/Exit, and a
-// playing ParticleSystem reaches the collider straight below it (OnParticleCollision).
+// parent's), send OnTriggerEnter/Exit, overlaps of two solid colliders of which one has a moving
+// (non-kinematic) Rigidbody send OnCollisionEnter/Exit, and a playing ParticleSystem reaches the
+// collider straight below it (OnParticleCollision).
 using System;
 using System.Collections.Generic;
 

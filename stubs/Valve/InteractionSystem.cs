@@ -3,8 +3,8 @@
 // Interactable within its reach and sends it the hover messages; a grab while hovering lets the
 // Throwable attach the object (OnAttachedToHand), letting go detaches it (OnDetachedFromHand), and
 // the Throwable hands both on to its ThrowObject (OnPickHand/OnDetachHand); an object whose
-// Interactable is destroyed is let go of. A UI press while
-// hovering a UIElement invokes its onHandClick. The host moves the hands and presses the actions.
+// Interactable is destroyed is let go of. A UI press while hovering a UIElement invokes its
+// onHandClick. The host moves the hands and presses the actions.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

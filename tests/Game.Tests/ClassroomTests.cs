@@ -137,7 +137,6 @@ namespace Game.Tests
                 room.ConnectStudent();
                 room.AtServer("click Canvas/Monitor/User0", "click Canvas/Console/Recipe2");
                 System.Collections.Generic.List<string> steps = new System.Collections.Generic.List<string>();
-                string Count() { return Play.Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text; }
                 Assert.True(Reach(room, steps, "Cook_Tomato_Juice - Step 2", 20));
                 room.Wait(1);
 
@@ -163,7 +162,7 @@ namespace Game.Tests
                 Juice(room, Tomato, 5.5f, 7.5f);
                 Assert.True(Reach(room, steps, "Cook_Tomato_Juice - Step 5", 10));
                 Assert.Equal(new[] { "Cook_Tomato_Juice - Step 0", "Cook_Tomato_Juice - Step 1", "Cook_Tomato_Juice - Step 2", "Cook_Tomato_Juice - Step 3", "Cook_Tomato_Juice - Step 4", "Cook_Tomato_Juice - Step 5" }, steps);
-                Assert.Equal("3/3", Count());
+                Assert.Equal("3/3", BlenderCount());
                 room.Wait(1);
                 Pour(room);
 
@@ -173,7 +172,7 @@ namespace Game.Tests
                 Carry(room, "Cook/Cook_Juice/glass_cup", "Cook/Cook_Juice/glass_trigger");
                 Juice(room, Tomato, 0.5f, 4);
                 room.Server.Enter();
-                Assert.Equal("3/3", Count());
+                Assert.Equal("3/3", BlenderCount());
                 Pour(room);
                 room.Server.Enter();
                 Assert.True(Play.Shown("glass_cup/t_juice"));
@@ -278,13 +277,19 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++)
             {
                 Carry(room, tomato, "Cook/Cook_Juice/blender/blender_trigger");
-                room.Until(() => { room.Server.Enter(); return Play.Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text == (i + 1) + "/3"; }, 3);
+                room.Until(() => { room.Server.Enter(); return BlenderCount() == (i + 1) + "/3"; }, 3);
             }
             room.Wait(beforeDial);
             room.AtClient("move L Cook/Cook_Juice/blender/blender_dial", "grab L");
             room.Wait(0.1f);
             room.AtClient("release L");
             room.Wait(afterDial);
+        }
+
+        /// <summary>The fruit count the blender shows, in the world entered.</summary>
+        static string BlenderCount()
+        {
+            return Play.Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text;
         }
 
         /// <summary>The student tips the blender cup over the glass.</summary>

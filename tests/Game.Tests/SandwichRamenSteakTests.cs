@@ -59,7 +59,7 @@ namespace Game.Tests
         {
             Do("wait 0.1");
             Assert.Equal(fails, GameMgr.GetInstance().nResult_Failed);
-            Assert.Contains("animation=Star5", Host.Commands.Describe(Find("Cook/GameResult/Star")));
+            Assert.Contains("animation=Star5", Commands.Describe(Find("Cook/GameResult/Star")));
             Assert.Empty(Engine.Exceptions);
         }
 
