@@ -334,8 +334,41 @@ namespace Game.Tests
         {
             byte[] packet = new byte[64];
             if (s.Receive(packet, 0, 8, SocketFlags.None) == 0) return -1;
-            s.Receive(packet, 8, BitConverter.ToInt32(packet, 0) - 8, SocketFlags.None);
+            int size = BitConverter.ToInt32(packet, 0);
+            if (size > 8) s.Receive(packet, 8, size - 8, SocketFlags.None);
             return BitConverter.ToInt32(packet, 4);
+        }
+
+        [Fact]
+        public void S2_TheStudentsEndRequestIsAnsweredAndTheServerLeavesTheLessonForTheRecipes()
+        {
+            Play.Start(Host.Scenes.Server);
+            Play.Do("click Canvas/Title/BtnStart");
+            try
+            {
+                using (Socket s = Student())
+                {
+                    s.Send(PacketUtil.makeRequestUser("student"));
+                    Frames(10);
+                    Assert.Equal((int)PacketType.RES_USER, Reply(s));
+                    Play.Do("click Canvas/Monitor/User0", "click Canvas/Console/Recipe0");
+                    Frames(10);
+                    Assert.Equal((int)PacketType.RES_START, Reply(s));
+                    Assert.True(Play.Shown("Canvas/Status"));
+
+                    s.Send(PacketUtil.makeRequestEnd());
+                    Frames(10);
+                    Assert.Equal((int)PacketType.RES_END, Reply(s));
+                    Assert.False(Play.Shown("Canvas/Status"));
+                    Assert.True(Play.Shown("Canvas/Console"));
+                    Assert.Empty(Engine.Exceptions);
+                }
+            }
+            finally
+            {
+                Object.Destroy(Play.Find("ServerManager"));
+                Engine.Step();
+            }
         }
 
         [Fact]
