@@ -260,7 +260,7 @@ public class ClassServer : MonoBehaviour
     {
         Debug.Log("OnSelectStudent: no=" + no);
         m_selectNode = no;
-        VRConfig.userid = "Stu" + 0;
+        VRConfig.userid = m_members[no].userid;
     }
     public void OnSelectStudent(int no)
     {
@@ -274,7 +274,10 @@ public class ClassServer : MonoBehaviour
         var pkBuf = PacketUtil.makeResponseStart(no);
         m_serverMgr.Send(m_selectNode, pkBuf);
 
-        m_members[m_selectNode].gameNo = no;
+        if (m_members.ContainsKey(m_selectNode))
+        {
+            m_members[m_selectNode].gameNo = no;
+        }
 
         m_isEmulation = true;
     }
@@ -696,6 +699,10 @@ public class ClassServer : MonoBehaviour
         if (m_isEmulation && m_members.ContainsKey(node))
         {
             int hand = BitConverter.ToInt32(data, 8);
+            if ((hand == 1 ? LeftHoldObj : RightHoldObj) == null)
+            {
+                return;
+            }
             Vector3 pos;
             Quaternion rot;
             Vector3 vel;
@@ -827,11 +834,11 @@ public class ClassServer : MonoBehaviour
         {
             GameObject.Find("Cook/glass_cup_on_tray_juice(Clone)").transform.SendMessage("Set_juice", SendMessageOptions.DontRequireReceiver);
 
-            if (RightHoldObj != null)
+            if (RightHoldObj != null && RightHoldObj.transform.Find("blender_water") != null)
             {
                 RightHoldObj.transform.Find("blender_water").gameObject.SetActive(false);
             }
-            if (LeftHoldObj != null)
+            if (LeftHoldObj != null && LeftHoldObj.transform.Find("blender_water") != null)
             {
                 LeftHoldObj.transform.Find("blender_water").gameObject.SetActive(false);
             }
