@@ -5,7 +5,8 @@
 // ("Chair" triggers) the guests walk to from the door (the guest prefab, GameMgr.prefabGuest; slot 3,
 // "Stop", is where a guest finding every chair taken turns back). Under the kitchen floor the
 // respawn zone, under the guests' floor the delivery respawn zone: a prop let go of there comes back.
-// The ready cue's clip, and the coin clips whose events pay the coins one by one (CoinReceiver).
+// The ready cue's clip, the coin clips whose events pay the coins one by one (CoinReceiver), and
+// the guest's clips for sitting down and for being happy.
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -58,7 +59,8 @@ namespace Host
 
         /// <summary>A guest (tag "Players": the respawn zones leave it be) at the door, with its order
         /// bubble and patience timer hidden; the chairs and the turning-back place as its goals; its
-        /// kinematic Rigidbody meets the chairs' triggers.</summary>
+        /// kinematic Rigidbody meets the chairs' triggers; its animator (parameter State) plays a clip
+        /// for sitting down (0) and one for being happy (5).</summary>
         static GameObject BuildGuest(Vector3 door, Vector3 kitchen)
         {
             GameObject go = Obj("Guest", null, door.x, door.y, door.z).Tagged("Players").Box(0.4f, 1.6f, 0.4f).Body(true);
@@ -70,7 +72,11 @@ namespace Host
             GameObject bubble = Obj("Bubble", go, 0, 2, 0).Inactive();
             GameObject timer = Obj("Timer", go, 0, 1.8f, 0).Inactive();
             guest.gst = timer.AddComponent<GuestTimer>().Set("text", Obj("Text", timer).Tmp()).Set("imgFill", Obj("Fill", timer).AddComponent<Image>());
-            return guest.Set("anim", go.AddComponent<Animator>()).Set("objBubble", bubble).Set("objCoinEffect", Obj("Coin", go).Inactive())
+            Animator anim = go.AddComponent<Animator>();
+            anim.StateParameter = "State";
+            anim.States[0] = new AnimationClip { name = "cat_sit", length = 1 };
+            anim.States[5] = new AnimationClip { name = "cat_happy", length = 1 };
+            return guest.Set("anim", anim).Set("objBubble", bubble).Set("objCoinEffect", Obj("Coin", go).Inactive())
                 .Set("matRecipe", Mat("Recipe")).Set("matFood", Mat("Food"))
                 .Set("imgFood", Obj("Food", bubble).AddComponent<Image>()).Set("imgRecipe", Obj("Recipe", bubble).AddComponent<Image>()).gameObject;
         }

@@ -20,7 +20,8 @@ public class Bell : ThrowObject
     public MeshRenderer meshRender;
 
     /// <summary>
-    /// Reset on disable so the bell can be rung again after it is reactivated.
+    /// Set while the bell is held, so a second hand taking it rings nothing; reset when it is let
+    /// go of, and on disable so the bell can be rung again after it is reactivated.
     /// </summary>
     private bool isTouch;
 
@@ -51,7 +52,14 @@ public class Bell : ThrowObject
 
                 gamePlayer.Delivery(nIndex);
             }
+            isTouch = true;
         }
+    }
+
+    public override void OnDetachHand(Valve.VR.InteractionSystem.Hand hand)
+    {
+        isTouch = false;
+        base.OnDetachHand(hand);
     }
 
     public override void OnHover()

@@ -163,15 +163,15 @@ public class GameMgr : MonoBehaviour
 
 	}
     /// <summary>
-    /// Losing focus while paused counts as a resume. In network thema or free-study mode it tells
-    /// the server to switch VR back on. Any other change just copies the focus flag into isPause.
+    /// Regaining focus while paused counts as a resume. In network thema or free-study mode it tells
+    /// the server to switch VR back on. Any other change sets isPause to the loss of focus.
     /// </summary>
     void OnApplicationFocus(bool focus)
     {
-        if(isPause == true && focus == false)
+        if(isPause == true && focus == true)
         {
 			Debug.Log("Call Resume");
-			isPause = focus;
+			isPause = !focus;
 			if(VRConfig.gamemode == (int)GameMode.THEMA || VRConfig.gamemode == (int)GameMode.FREESTUDY)
 			{
 				if(VRConfig.isServer == false && VRConfig.playmode == (int)PlayMode.NETWORK)
@@ -183,7 +183,7 @@ public class GameMgr : MonoBehaviour
         else
         {
 			Debug.Log("Call Pause");
-			isPause = focus;
+			isPause = !focus;
         }
         
     }
@@ -492,8 +492,7 @@ public class GameMgr : MonoBehaviour
 		nOrderCnt++;
 	}
 	/// <summary>
-	/// Fades the bell material's alpha from 0 to 1. The whole loop runs inside a single frame
-	/// because there is no yield inside it, so the bell appears fully opaque at once.
+	/// Fades the bell material's alpha from 0 to 1, one step a frame.
 	/// </summary>
 	public IEnumerator ShowBell(int index)
 	{
@@ -506,6 +505,7 @@ public class GameMgr : MonoBehaviour
         {
 			alpha.a += Time.deltaTime;
 			bell[index].meshRender.material.SetColor("_Color", alpha);
+			yield return null;
         } while (alpha.a < 1f);
 
         yield return null;

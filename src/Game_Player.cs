@@ -99,7 +99,7 @@ public class Game_Player : MonoBehaviour
         animCoin.SetInteger("EarnCoin", num);
 
         // 애니메이션이 끝나면..
-        yield return new WaitUntil(() => animCoin.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f);
+        yield return new WaitUntil(() => animCoin.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f);
 
         // 픽업 끝나고 다시 idle로 돌려줌
         animCoin.SetInteger("EarnCoin", (int)MG1.AnimationID.Null);
@@ -254,11 +254,13 @@ public class Game_Player : MonoBehaviour
         // 받은 생명 값에 따라 사용가능한 생명의 개수가 변경됨
         set
         {
-            // A value of 0 clears the count without hiding any heart icons; any other value only
-            // lowers the count by one, whatever value is given.
+            // A value of 0 clears the count and hides the hearts left; any other value only lowers
+            // the count by one, whatever value is given.
             if (value == 0)
             {
-                nCurLife = 0;
+                animHeart.enabled = false;
+                while (nCurLife > 0)
+                    objLife[--nCurLife].gameObject.SetActive(false);
             }
             else
             {

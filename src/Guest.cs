@@ -340,7 +340,7 @@ public class Guest : MonoBehaviour
     }
 
     /// <summary>
-    /// Example: row {50,50,0,0,0} has sum 100. With rand in 0..99, 0..50 picks dish 0 and 51..99
+    /// Example: row {50,50,0,0,0} has sum 100. With rand in 0..99, 0..49 picks dish 0 and 50..99
     /// picks dish 1. The loop stops at the first zero weight. If it runs past the last column, the
     /// result is clamped to 4.
     /// </summary>
@@ -363,7 +363,7 @@ public class Guest : MonoBehaviour
 
         for (i = 0; i < arr.Length && arr[i] != 0; ++i)
         {
-            if (rand <= arr[i] + sum)
+            if (rand < arr[i] + sum)
                 break;
 
             sum += arr[i];
@@ -476,7 +476,7 @@ public class Guest : MonoBehaviour
         if (state == 5) Debug.Log("in OnCompleteAnimation()");
 
         yield return new WaitUntil(()=>
-            (anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f && state != 6) || 
+            (anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f && state != 6) || 
             (state == 6 && !anim.GetCurrentAnimatorClipInfo(0)[0].clip.name.Equals("cat_angry")));
 
         if (state == 5) Debug.Log("in OnCompleteAnimation() 222");

@@ -42,18 +42,17 @@ public class Interactive_Hover : Interactable
     }
 
     /// <summary>
-    /// isHovering is cleared every frame, so OnRelease is sent on each frame with no hover update
-    /// between two Update calls.
+    /// isHovering is cleared every frame, so OnRelease is sent once, on the first frame with no
+    /// hover update between two Update calls after one with it.
     /// </summary>
     protected override void Update()
     {
-        wasHovering = isHovering;
-
-        if (wasHovering == false && isHovering == false)
+        if (wasHovering == true && isHovering == false)
         {
             gameObject.SendMessage("OnRelease", null, SendMessageOptions.DontRequireReceiver);
         }
 
+        wasHovering = isHovering;
         isHovering = false;
     }
 }

@@ -381,8 +381,8 @@ public class SoundMgr : MonoBehaviour
     public void MixerOn()
     {
         PlayOneshotSound(SoundEffect.MixerOn);
-        // The running loop starts only after the start-up clip has fully played; MixerOff does not
-        // cancel this Invoke, so a quick on/off can leave the loop running.
+        // The running loop starts only after the start-up clip has fully played; MixerOff cancels
+        // this Invoke, so a quick on/off leaves the mixer quiet.
         Invoke("Mixer_Ing", lstEffectClip[(int)SoundEffect.MixerOn].length);
     }
 
@@ -395,6 +395,7 @@ public class SoundMgr : MonoBehaviour
     public void MixerOff()
     {
         PlayOneshotSound(SoundEffect.MixerOff);
+        CancelInvoke("Mixer_Ing");
 
         PlayMixer(false);
     }
@@ -665,6 +666,7 @@ public class SoundMgr : MonoBehaviour
     {
         CancelInvoke("NextPlay");
         CancelInvoke("RepeatPlay");
+        CancelInvoke("FailRepeatPlay");
 
         if (audioSource.isPlaying)
         {

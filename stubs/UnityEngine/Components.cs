@@ -195,8 +195,9 @@ namespace UnityEngine
     /// Keeps its parameters. States (the host's controller) maps values of the integer parameter
     /// named StateParameter to clips. Setting the parameter to a mapped value plays that clip once,
     /// to its end whatever the parameter does meanwhile (exit time), and sends its events by name to
-    /// the object as its time passes them; otherwise the state shown is the clip of the parameter's
-    /// value (the default state), at normalized time 0.
+    /// the object as its time passes them; played to its end, it stays, its normalized time past 1,
+    /// while the parameter keeps the value that started it; otherwise the state shown is the clip of
+    /// the parameter's value (the default state), at normalized time 0.
     /// </summary>
     public class Animator : Behaviour, ISimulated
     {
@@ -250,7 +251,8 @@ namespace UnityEngine
         {
             while (m_playing != null && m_nextEvent < m_playing.events.Length && m_playing.events[m_nextEvent].time <= Elapsed)
                 gameObject.SendMessage(m_playing.events[m_nextEvent++].functionName);
-            if (m_playing != null && Elapsed >= m_playing.length) m_playing = null;
+            AnimationClip held;
+            if (m_playing != null && Elapsed >= m_playing.length && !(States.TryGetValue(GetInteger(StateParameter), out held) && held == m_playing)) m_playing = null;
         }
     }
 }

@@ -92,6 +92,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHandTakesAnObjectWithABodyButNoInteractable()
+        {
+            Start();
+            GameObject box = new GameObject("Box");
+            Rigidbody body = box.AddComponent<Rigidbody>();
+            Valve.VR.InteractionSystem.Hand hand = Host.Commands.HandOf("R");
+            hand.AttachObject(box, Valve.VR.InteractionSystem.GrabTypes.Scripted);
+            Assert.True(hand.ObjectIsAttached(box));
+            Assert.True(body.isKinematic);
+            hand.DetachObject(box);
+            Assert.False(body.isKinematic);
+        }
+
+        [Fact]
         public void G15_TheMovieShowsAfterThirtySecondsStillInTheMenu()
         {
             Start();

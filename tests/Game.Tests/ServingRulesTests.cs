@@ -26,6 +26,10 @@ namespace Game.Tests
             Ring(1);
             Assert.Equal(3, Mgr.GetPlayer().CurrentLife);
             Assert.Equal("0", Text("GamePlayer/GameUI/Score"));
+
+            // Held by both hands at once, the bell rings once.
+            Do("move L KitchenPos/Bell1", "grab L", "move R KitchenPos/Bell1", "grab R", "wait 0.1", "release R", "release L", "wait 2");
+            Assert.Equal(2, Mgr.GetPlayer().CurrentLife);
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -76,10 +76,19 @@ namespace Game.Tests
             Serve(guest);
             Assert.Equal(PlayerStatus.Eat, guest.State);
             Assert.True(Shown("KitchenPos/Delivery0/DeliveryFood"));
+            // Happy, the guest shows its coins to the end of its clip, then pays; the coin clip's
+            // state holds to its end.
+            Assert.True(Engine.RunUntil(() => guest.State == PlayerStatus.Wait, 10));
+            Do("wait 0.5");
+            Assert.True(guest.transform.Find("Coin").gameObject.activeInHierarchy);
+            Assert.Equal("0", Text("GamePlayer/GameUI/Score"));
+            Animator coin = Find("GamePlayer/GameUI/Coin").GetComponent<Animator>();
             Assert.True(Engine.RunUntil(() => Text("GamePlayer/GameUI/Score") == "1", 10));
+            Assert.Equal(1, coin.GetInteger("EarnCoin"));
             Assert.Equal(1, Mgr.nEarnCoin);
             Assert.Equal(5, Mgr.GetPlayer().CurrentLife);
             Assert.True(Engine.RunUntil(() => guest == null, 10));
+            Assert.Equal(0, coin.GetInteger("EarnCoin"));
             Assert.Null(Mgr.nChairGuestIdx[0]);
             Assert.Empty(Engine.Exceptions);
         }

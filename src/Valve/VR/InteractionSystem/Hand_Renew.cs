@@ -149,7 +149,7 @@ namespace Valve.VR.InteractionSystem
                 // When another hand holds it, the kinematic, gravity and parent values come from
                 // that hand's record, because the live Rigidbody has already been changed by that
                 // grab.
-                if (attachedObject.interactable.attachedToHand != null)
+                if (attachedObject.interactable != null && attachedObject.interactable.attachedToHand != null)
                 {
                     for (int i = 0; i < attachedObject.interactable.attachedToHand.attachedObjects.Count; i++)
                     {
