@@ -15,7 +15,8 @@ namespace Host
         {
             GameObject cutEffect = Engine.BuildAsset(() => Obj("knife_effect", null));
             Prefab("Thema/tomato_on_shelf", () => Fruit<TouchEvent>("tomato_on_shelf", null, 0, 0, 0));
-            Prefab("Thema/Pineapple_on_shelf", () => Fruit<TouchEvent>("pineapple_on_shelf", null, 0, 0, 0));
+            // Unity names a prefab after its file, so the shelf pineapple made from it has a capital P.
+            Prefab("Thema/Pineapple_on_shelf", () => Fruit<TouchEvent>("Pineapple_on_shelf", null, 0, 0, 0));
             Prefab("Thema/tomato_on_board", () => BoardFruit<Tomato, cutted_tomato>("tomato_on_board", "tomato_cut", 3, cutEffect));
             Prefab("Thema/pineapple_on_board", () => BoardFruit<Pineapple, cutted_pineapples>("pineapple_on_board", "pineapple_cut", 6, cutEffect));
         }

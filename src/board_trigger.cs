@@ -37,9 +37,10 @@ public class board_trigger : MonoBehaviour
                         GameMgr.GetInstance().SuccessPlay();
                         // The prefab names must match the Resources folder exactly, including the
                         // capital P in "Pineapple_on_shelf"; a missing prefab makes Instantiate
-                        // fail.
+                        // fail. The new shelf pineapple is renamed so the name checks know it.
                         GameObject On_Board_Obj = Instantiate(Resources.Load<GameObject>("Thema/pineapple_on_board") , board_spawn_trans_p.position , board_spawn_trans_p.rotation);
                         GameObject On_Shelf_Obj = Instantiate(Resources.Load<GameObject>("Thema/Pineapple_on_shelf") , shelf_spawn_trans_p.position , shelf_spawn_trans_p.rotation);
+                        On_Shelf_Obj.name = "pineapple_on_shelf(Clone)";
                         // New objects are parented under "Cook", which must exist in the scene.
                         On_Board_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
@@ -56,6 +57,7 @@ public class board_trigger : MonoBehaviour
                         GetComponent<Collider>().enabled = false;
                         GameObject On_Board_Obj = Instantiate(Resources.Load<GameObject>("Thema/pineapple_on_board") , board_spawn_trans_p.position , board_spawn_trans_p.rotation);
                         GameObject On_Shelf_Obj = Instantiate(Resources.Load<GameObject>("Thema/Pineapple_on_shelf") , shelf_spawn_trans_p.position , shelf_spawn_trans_p.rotation);
+                        On_Shelf_Obj.name = "pineapple_on_shelf(Clone)";
                         On_Board_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     } else {
@@ -63,11 +65,12 @@ public class board_trigger : MonoBehaviour
                         other.gameObject.GetComponent<ThrowObject>().Reposit();
                     }
                 } else {
-                    // Unlike the tomato path here, this branch does not call FinishEvent.
+                    other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                     Destroy(other.gameObject);
                     GetComponent<Collider>().enabled = false;
                     GameObject On_Board_Obj = Instantiate(Resources.Load<GameObject>("Thema/pineapple_on_board") , board_spawn_trans_p.position , board_spawn_trans_p.rotation);
                     GameObject On_Shelf_Obj = Instantiate(Resources.Load<GameObject>("Thema/Pineapple_on_shelf") , shelf_spawn_trans_p.position , shelf_spawn_trans_p.rotation);
+                    On_Shelf_Obj.name = "pineapple_on_shelf(Clone)";
                     On_Board_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                 }
