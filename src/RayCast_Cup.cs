@@ -38,7 +38,7 @@ public class RayCast_Cup : MonoBehaviour
                     objParticle.SetActive(true);
 
             }
-            else if (isRight)
+            if (isRight)
             {
                 string objName = hit2.transform.name;
 
@@ -46,7 +46,7 @@ public class RayCast_Cup : MonoBehaviour
                     objParticle.SetActive(true);
 
             }
-            else
+            else if (!isFront)
             {
                 objParticle.SetActive(false);
             }

@@ -108,7 +108,8 @@ public class blender_blade : MonoBehaviour
         // Clearing this stops the rotation in Update and allows the next Switch_On.
         switch_on = false;
 
-        if (VRConfig.gamemode == (int)VRConfig.GameMode.Free)
+        // Free mode has juice to hand over only when Switch_On mixed some.
+        if (VRConfig.gamemode == (int)VRConfig.GameMode.Free && juice != null)
         {
             cover.SetActive(false);
             cup.TurnOn_Throwable();
@@ -143,7 +144,8 @@ public class blender_blade : MonoBehaviour
             cup.TurnOn_Throwable();
         }
 
-        if (VRConfig.gamemode == (int)VRConfig.GameMode.Cook || VRConfig.gamemode == (int)VRConfig.GameMode.Client)
+        // The prebuilt juice shows only while a mix runs; without it the cup stays empty.
+        if ((VRConfig.gamemode == (int)VRConfig.GameMode.Cook || VRConfig.gamemode == (int)VRConfig.GameMode.Client) && (tomato_juice.activeSelf || pineapple_juice.activeSelf))
         {
             tomato_juice.SetActive(false);
             pineapple_juice.SetActive(false); ;

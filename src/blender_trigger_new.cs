@@ -115,6 +115,12 @@ public class blender_trigger_new : MonoBehaviour
                 other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
             }
         } else if(VRConfig.gamemode == 2){
+            // As in the lesson, a fourth cut fruit goes back as a failure; the blender holds three.
+            if(fruit_count >= 3 && (other.name.Contains("tomato") || other.name.Contains("pineapple")) && other.name.Contains("stroage")){
+                other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
+                gamemgr.FailPlay();
+                return;
+            }
             if(GameMgr.GetInstance().nCurThemaNo == 2){  
                 if(other.name.Contains("tomato") && other.name.Contains("stroage")){
                     if(VRConfig.isServer && VRConfig.playmode == 1){

@@ -65,6 +65,10 @@ public class obi_collision : MonoBehaviour
     void OnEnable()
 	{
 		solver.OnCollision += Solver_OnCollision;
+		// An emitter shown again after a pour counts the next pour from the start.
+		success = spill = false;
+		glass_collision = floor_collision = 0;
+		System.Array.Clear(emitter_collision_check, 0, emitter_collision_check.Length);
 	}
 	
 	void OnDisable()
@@ -124,7 +128,7 @@ public class obi_collision : MonoBehaviour
                         break;
                     }
                 }
-                else if (col.gameObject.transform.parent.name.Contains("Obi_with_Respawn") && !emitter_collision_check[p.indexInActor])
+                else if (col.gameObject.transform.parent != null && col.gameObject.transform.parent.name.Contains("Obi_with_Respawn") && !emitter_collision_check[p.indexInActor])
                 {
                     emitter_collision_check[p.indexInActor] = true;
                     ++floor_collision;

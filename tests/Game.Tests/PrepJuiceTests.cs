@@ -137,6 +137,55 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void G4_FreeStudy_TheNewShelfPineappleGoesOnTheBoardAfterTheFifthCut()
+        {
+            Start();
+            Lesson(1, 4.5f);
+            Game.StudyResult();
+            Do("wait 7");
+            Carry("R", "Cook/Pre_Pineapple/pineapple_on_shelf", "Cook/Pre_Tomato/board_trigger");
+            Do("move L Cook/Pre_Tomato/knife", "grab L", "wait 0.1");
+            for (int i = 0; i < 5; i++) Do("move L pineapple_on_board(Clone)", "wait 0.4", "move L -1 1.5 5.2", "wait 0.1");
+            Collider board = Find("Cook/Pre_Tomato/board_trigger").GetComponent<Collider>();
+            Assert.True(board.enabled);
+            Carry("R", "Cook/Pre_Pineapple/shelf_spawn", "Cook/Pre_Tomato/board_trigger");
+            Assert.False(board.enabled);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void G5_FreeStudy_TheBlenderRunEmptyMakesNoJuice_AFourthFruitGoesBack()
+        {
+            Start();
+            Lesson(2, 4.5f);
+            Game.StudyResult();
+            Do("wait 7");
+            // The class server's switch (REQ_SWITCH) turns the blender on and off with no fruit in.
+            GameObject dial = Find("Cook/Cook_Juice/blender/blender_dial");
+            Transform blade = Find("Cook/Cook_Juice/blender/blender_blade").transform;
+            dial.SendMessage("handleSwitch");
+            Do("wait 0.2");
+            dial.SendMessage("handleSwitch");
+            Do("wait 0.6");
+            Quaternion stopped = blade.rotation;
+            Do("wait 0.2");
+            Assert.Equal(stopped, blade.rotation);
+            Assert.False(Shown("Cook/Cook_Juice/blender_cup/water"));
+
+            for (int i = 0; i < 3; i++) Carry("R", "Cook/Cook_Sandwich/Props/Tomato/tomato_on_stroage", Blender);
+            // A fourth stored tomato, as the store makes one for each piece put in it.
+            Vector3 shelf = Find("Cook/Cook_Sandwich/Props/Tomato").transform.position;
+            Object.Instantiate(Resources.Load<GameObject>("Thema/tomato_on_stroage"), shelf, Quaternion.identity);
+            Do("wait 0.1");
+            Carry("R", "tomato_on_stroage(Clone)", Blender);
+            Do("wait 1");
+            Assert.Equal(1, Game.nResult_Failed);
+            Assert.Equal(shelf, Find("tomato_on_stroage(Clone)").transform.position);
+            Assert.Equal("3/3", Find("Cook/Cook_Juice/blender/count").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void G10_FreeStudy_AMistakeIsCounted_TheTimeoutCountsAndRestartsTheRound()
         {
             Start();

@@ -52,6 +52,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBlenderRunEmptyMakesNoJuice_ItsJuiceMayMeetAColliderAtTheSceneRoot()
+        {
+            StartGame();
+            blender_blade blade = Find("Cook/Cook_Juice/blender/blender_blade").GetComponent<blender_blade>();
+            blade.Switch_On();
+            blade.Switch_Off();
+            Assert.False(Shown("Cook/Cook_Juice/blender_cup/water"));
+
+            // A counter at the scene's root, an Obi collider, under the juice the blender makes.
+            Vector3 juice = Find("Cook/Cook_Juice/blender/juice_trans").transform.position;
+            Host.Build.Box(Host.Build.Obj("counter", null, juice.x, juice.y - 1, juice.z), 0.3f, 0.05f, 0.3f).AddComponent<Obi.ObiCollider>();
+            Vector3 row = Find("Cook/Cook_Sandwich/Props/Tomato").transform.position;
+            for (int i = 0; i < 3; i++) Put(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", row.x + 0.3f * i, row.y, row.z), "Cook/Cook_Juice/blender/blender_trigger");
+            Do("move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait 3.5");
+            Assert.True(Shown("Cook/Cook_Juice/blender_cup/water"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void AfterSixMinutesGuestsStillOrderAndTheSixMinuteGameEndsAtNoTime()
         {
             StartGame();
