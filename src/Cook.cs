@@ -62,6 +62,7 @@ public class Cook : MonoBehaviour
             else
             {
                 GameMgr.GetInstance().FailPlay();
+                return;
             }
 
             isDish = true;

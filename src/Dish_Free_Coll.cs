@@ -526,6 +526,10 @@ public class Dish_Free_Coll : MonoBehaviour {
 
                 if (in_dish_sandwich.ContainsKey(other.gameObject.GetInstanceID()))
                     in_dish_sandwich.Remove(other.gameObject.GetInstanceID());
+
+                // The item left the plate, so it no longer counts toward the scale or the timer.
+                if (in_dish_object.Remove(other.gameObject.GetInstanceID()))
+                    DynamicScale();
             }
         }
     }

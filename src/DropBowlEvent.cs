@@ -9,7 +9,7 @@ public class DropBowlEvent : DropEvent {
 
     /// <summary>
     /// Mode 0 swaps a filled bowl for the ramen prop; mode 2 does the same on the client only and
-    /// penalises anything that is not a bowl.
+    /// penalises any prop that is not a bowl.
     /// </summary>
     void OnTriggerEnter(Collider other) {
         Debug.Log("trigger other name : " + other.gameObject.name);
@@ -64,10 +64,13 @@ public class DropBowlEvent : DropEvent {
                     }
                 }
                 else {
-                    // Any other object dropped here counts as a failure and is sent back; it must
-                    // carry ThrowObject or GetComponent returns null and this throws.
-                    GameMgr.GetInstance().Fail_Renew();
-                    other.gameObject.GetComponent<ThrowObject>().Reposit();
+                    // Any other prop dropped here counts as a failure and is sent back; a hand or
+                    // any other collider without ThrowObject is ignored.
+                    ThrowObject prop = other.gameObject.GetComponent<ThrowObject>();
+                    if (prop != null) {
+                        GameMgr.GetInstance().Fail_Renew();
+                        prop.Reposit();
+                    }
                 }
             }
         }

@@ -39,12 +39,11 @@ public class DropPotEvent : DropEvent {
     private bool          isCooked;
 
     /// <summary>
-    /// curTime counts down from FILL_WATER_TIME (3 s), not MAX_TIME; the gauge still divides by
-    /// MAX_TIME.
+    /// curTime counts down from MAX_TIME, so the gauge fills from empty over the cook time.
     /// </summary>
     public void DrawGauge() {
         Debug.Log("Call DrawGauge");
-        curTime = FILL_WATER_TIME;
+        curTime = MAX_TIME;
         img.gameObject.SetActive(true);
     }
 
@@ -102,8 +101,8 @@ public class DropPotEvent : DropEvent {
                     }
                     if (img.gameObject.activeSelf) {
                         curTime -= Time.deltaTime;
-                        // With MAX_TIME 5 the bar starts at (5-3)/5 = 0.4 and reaches 1 at zero.
-                        // MAX_TIME 0 gives a division by zero.
+                        // The bar starts at 0 and reaches 1 at zero. MAX_TIME 0 gives a division
+                        // by zero.
                         img.fillAmount = (MAX_TIME - curTime) / MAX_TIME;
                         if (curTime <= 0.0f) {
                             CallEvent();

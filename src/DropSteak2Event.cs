@@ -139,8 +139,8 @@ public class DropSteak2Event : DropEvent
         }
         else if (VRConfig.gamemode == 2)
         {
-            // In gamemode 2 anything entering the pan outside theme 6, or any object whose name
-            // lacks "Steak", counts as a failure and is repositioned.
+            // In gamemode 2 anything entering the pan outside theme 6, or any prop whose name
+            // lacks "Steak", counts as a failure; the prop is repositioned.
             if (GameMgr.GetInstance().nCurThemaNo != 6)
             {
                 GameMgr.GetInstance().Fail_Renew();
@@ -152,10 +152,14 @@ public class DropSteak2Event : DropEvent
                 string str = other.gameObject.name;
                 if (!str.Contains("Steak"))
                 {
-                    GameMgr.GetInstance().Fail_Renew();
-                    // Assumes every non-steak object that can reach the pan carries a ThrowObject;
-                    // otherwise GetComponent returns null and this throws.
-                    other.gameObject.GetComponent<ThrowObject>().Reposit();
+                    // Only a prop (a ThrowObject) counts as a failure and is sent back; a hand
+                    // or any other collider is ignored.
+                    ThrowObject prop = other.gameObject.GetComponent<ThrowObject>();
+                    if (prop != null)
+                    {
+                        GameMgr.GetInstance().Fail_Renew();
+                        prop.Reposit();
+                    }
                     return;
                 }
 
@@ -211,6 +215,7 @@ public class DropSteak2Event : DropEvent
             isBaked = false;
 
             curTime = 0;
+            img.gameObject.SetActive(false);
 
             GameMgr.GetInstance().PlayBake(false);
 
@@ -224,9 +229,8 @@ public class DropSteak2Event : DropEvent
     /// </summary>
     public void DrawGauge()
     {
-        // The gauge always starts from 3 seconds rather than MAX_TIME, so with MAX_TIME 10 the
-        // fill begins at (10 - 3) / 10 = 0.7.
-        curTime = 3;
+        // The gauge starts from MAX_TIME, so the fill begins at 0.
+        curTime = MAX_TIME;
         img.gameObject.SetActive(true);
     }
 
@@ -264,8 +268,8 @@ public class DropSteak2Event : DropEvent
                 if (GameMgr.GetInstance().IsGasrange("Pan") && !objSteak.nCurBakeState.Equals(Steak_State.Boil) && img.gameObject.activeSelf)
                 {
                     curTime -= Time.deltaTime;
-                    // Fill rises from (MAX_TIME - 3) / MAX_TIME toward 1 as curTime falls; a
-                    // MAX_TIME of 0 would divide by zero.
+                    // Fill rises from 0 toward 1 as curTime falls; a MAX_TIME of 0 would divide
+                    // by zero.
                     img.fillAmount = (MAX_TIME - curTime) / MAX_TIME;
                     if (curTime <= 0)
                     {

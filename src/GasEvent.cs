@@ -213,6 +213,8 @@ public class GasEvent : ThrowObject
     /// </summary>
     public void GasOn()
     {
+        // A GasOff still pending from a close within the last 0.5 s would undo this opening.
+        CancelInvoke("GasOff");
         Vector3 BigLeftGasrangeOut = new Vector3(0, 100, 0);
         transform.localRotation = Quaternion.Euler(BigLeftGasrangeOut);
         SetFireEffect(true);

@@ -63,6 +63,10 @@ public class RamenSet : MonoBehaviour {
         RamenLadleEvent ladle = obj.GetComponent<RamenLadleEvent>();
         if (!ladle.GetInTheContents()) {
             ladle.InThePotEvent();
+            // A ladle that stayed empty (on a client, one not held) takes no noodles.
+            if (!ladle.GetInTheContents()) {
+                return false;
+            }
             objContents[--curContentsIdx].SetActive(false);
             // Moving ramen resets the step sequence to the start.
             curStep = 0;

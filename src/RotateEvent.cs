@@ -36,9 +36,8 @@ public class RotateEvent : ThrowObject
     public void SetEvent(bool state)
     {
         isEvent = state;
-        // The first arm wires OnSwitch to onMaxAngle. Each later arm replaces the listener with
-        // CloseSwitch on onMinAngle. Because the same UnityEvent is shared, onMaxAngle then also
-        // fires CloseSwitch.
+        // The first arm wires OnSwitch to onMaxAngle. Each later arm clears that listener and wires
+        // CloseSwitch on a new UnityEvent to onMinAngle, so onMaxAngle then fires nothing.
         if(state)
         {
             if(!isFirst)
@@ -50,6 +49,7 @@ public class RotateEvent : ThrowObject
             else
             {
                 uevent.RemoveAllListeners();
+                uevent = new UnityEvent();
                 uevent.AddListener(CloseSwitch);
                 cirularDriver.onMinAngle = uevent;
             }

@@ -76,7 +76,7 @@ public class SpoonEvent : ThrowObject {
         base.ImmediatelyReposit();
         if (!objSoup.activeSelf) {
             objSoup.SetActive(true);
-            isDrawParticle = false;
         }
+        isDrawParticle = false;
     }
 }

@@ -21,8 +21,8 @@ public class make_sandwich : MonoBehaviour
     private int nIdBread = 0;
 
     /// <summary>
-    /// The expected order of layers; its length must be at least objProp.Length, because curStep
-    /// indexes both.
+    /// The expected order of layers; curStep indexes it and objProp, whose layers past its end
+    /// (the sauce) take no prop.
     /// </summary>
     string[] arrStrProp = {
         "bread",
@@ -98,9 +98,8 @@ public class make_sandwich : MonoBehaviour
             if (VRConfig.gamemode != VRConfig.Gamemode.Test)
             {
                 // Only the prop named for the current step is accepted; the wrong one costs a fail
-                // but stays in the scene. After the last layer, a further prop would index past
-                // arrStrProp.
-                if (other_obj.name.Contains(arrStrProp[curStep]))
+                // but stays in the scene. After the last layer every further prop is a wrong one.
+                if (curStep < arrStrProp.Length && other_obj.name.Contains(arrStrProp[curStep]))
                 {
                     AddProp();
 

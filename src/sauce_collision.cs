@@ -47,7 +47,7 @@ public class sauce_collision : MonoBehaviour {
                 {
                     ObiSolver.ParticleInActor pa = solver.particleToActor[e.contacts.Data[i].particle];
 
-                    // Particles that hit anything other than the sandwich are removed, so sauce
+                    // A particle that hits anything other than the sandwich is removed, so sauce
                     // never piles up elsewhere.
                     if (other.name.Contains("sandwich_set"))
                     {           
@@ -71,7 +71,7 @@ public class sauce_collision : MonoBehaviour {
                         }
                     }
                     else
-                        emitter.KillAll();
+                        emitter.KillParticle(pa.indexInActor);
                 }
             }
         }

@@ -21,8 +21,8 @@ public class steak_sauce_collision : sauce_collision
                     ObiSolver.ParticleInActor pa = solver.particleToActor[e.contacts.Data[i].particle];
                     if (VRConfig.gamemode == 0)
                     {
-                        // In mode 0, anything other than the theme-6 dish kills the particles,
-                        // just like the base class does.
+                        // In mode 0, a particle that hits anything other than the theme-6 dish
+                        // is killed, just like the base class does.
                         if (other.name.Contains("Dish") && GameMgr.GetInstance().nCurThemaNo == 6)
                         {
                             dish_collision++;
@@ -38,7 +38,7 @@ public class steak_sauce_collision : sauce_collision
                             }
                         }
                         else
-                            emitter.KillAll();
+                            emitter.KillParticle(pa.indexInActor);
                     }
                     else if (VRConfig.gamemode == 1)
                     {

@@ -57,6 +57,14 @@ namespace Obi
         internal float m_alive;
 
         public void KillAll() { m_alive = 0; }
+
+        /// <summary>Kills one live particle (its index in the emitter); false if none lives there.</summary>
+        public bool KillParticle(int index)
+        {
+            if (index < 0 || index >= (int)m_alive) return false;
+            m_alive--;
+            return true;
+        }
     }
 
     public class ObiSolver : MonoBehaviour, ISimulated

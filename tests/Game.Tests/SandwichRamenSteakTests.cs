@@ -1,7 +1,9 @@
 using Host;
 using UnityEngine;
+using Valve.VR.InteractionSystem;
 using Xunit;
 using static Game.Tests.Play;
+using static Host.Build;
 
 namespace Game.Tests
 {
@@ -44,6 +46,16 @@ namespace Game.Tests
                "turn R 0 0 0", "release R", "wait 0.1");
         }
 
+        /// <summary>A hand's collider (no prop) touches the place: no fail, no exception.</summary>
+        static void Touch(string where)
+        {
+            int fails = GameMgr.GetInstance().nResult_Failed;
+            Obj("HandCollider", null).Box(0.05f, 0.05f, 0.05f).Body(true).transform.position = Find(where).transform.position;
+            Do("wait 0.1");
+            Assert.Equal(fails, GameMgr.GetInstance().nResult_Failed);
+            Assert.Empty(Engine.Exceptions);
+        }
+
         /// <summary>The lesson ends in its study result: the free study begins, with the counts.</summary>
         static void StudyResult(int successes, int fails = 0)
         {
@@ -76,15 +88,18 @@ namespace Game.Tests
                 Put(Sandwich + "Props/" + layers[i], Set);
             }
             Step(8);
+            // A further prop on the finished layers is a wrong one (a fail), not a fault.
+            Put(Sandwich + "Props/Tomato/tomato_on_stroage", Set);
+            Assert.Empty(Engine.Exceptions);
             Do("move R " + Sandwich + "ketchup", "grab R", "wait 0.1", "move R 1.0 1.4 5.3", "turn R 0 0 180", "wait 2",
                "turn R 0 0 0", "release R");
             Assert.True(Shown(Set + "/sauce"));
-            StudyResult(7);
+            StudyResult(7, 1);
 
             // Free study: the dish on its place, the sandwich stacked on it, then the result.
             Put(Sandwich + "Dish", Sandwich + "dish_trigger");
             foreach (string layer in layers) Put(Sandwich + "Props/" + layer, "Cook/Dish/Stack/Coll");
-            Result();
+            Result(1);
         }
 
         [Fact]
@@ -96,6 +111,8 @@ namespace Game.Tests
             Step(4);
             Do("wait 3.5");
             Put(Ramen + "Dynamic/noodle", Ramen + "Drop/Pot");
+            Do("wait 4");
+            Assert.True(Shown(Ramen + "Drop/Pot/Gauge"));
             Step(6);
             Turn(Ramen + "Interactive/Gasrange/Gasrange_Switch");
             Step(7);
@@ -107,6 +124,7 @@ namespace Game.Tests
             Do("release R", "move L " + Ramen + "Drop/Tray", "wait 0.1", "release L");
             Assert.True(Shown(Ramen + "Drop/Tray/Ramen"));
             StudyResult(4);
+            Touch(Ramen + "Drop/Tray");
         }
 
         [Fact]
@@ -126,6 +144,8 @@ namespace Game.Tests
             Sprinkle("Pepper");
             Step(7);
             Sprinkle("Salt");
+            Step(8);
+            Assert.True(Shown(Steak + "DropObject/Pan/Gauge"));
             Step(9);
             Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
             Step(10);
@@ -137,6 +157,7 @@ namespace Game.Tests
             // Free study: the dish on its place (let go of there), the steak baked and seasoned onto it.
             Put(Steak + "Interactive/Dish", Steak + "DropObject/Dish");
             Assert.Null(Commands.HandOf("R").currentAttachedObject);
+            Touch(Steak + "DropObject/Pan");
             Turn(Steak + "Interactive/Gasrange/Meat_Gasrange_Switch");
             Put(Steak + "Interactive/Steak", Steak + "DropObject/Pan");
             Sprinkle("Pepper");
@@ -175,6 +196,66 @@ namespace Game.Tests
             Assert.Equal(3, GameMgr.GetInstance().nCurStepNo);
             Assert.Equal(1, GameMgr.GetInstance().nResult_Failed);
             Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void AWrongDishOnTheDishPlaceIsNoSuccess()
+        {
+            Lesson(5);
+            Step(3);
+            GameObject place = Obj("dish", null, 0, 3, 0).Box(0.2f, 0.1f, 0.2f, true);
+            Cook cook = place.AddComponent<Cook>().Set("objDish", new[] { Obj("dish_01", place), Obj("dish_02", place), Obj("dish_03", place) });
+            cook.dish_transform = place.transform;
+            cook.effect = Obj("Effect", place);
+            Do("wait 0.1");
+            Obj("cup", null, 0, 3, 0).Box(0.05f, 0.05f, 0.05f).Body(true);
+            Do("wait 0.1");
+            Assert.False(cook.isDish);
+            Assert.Equal(0, GameMgr.GetInstance().nResult_Success);
+            Assert.Equal(3, GameMgr.GetInstance().nCurStepNo);
+        }
+
+        [Fact]
+        public void TheRamenGoesOnlyIntoALadleThatFills()
+        {
+            Start();
+            GameObject go = Obj("Ramen", null);
+            GameObject full = Obj("Full", go);
+            RamenSet ramen = go.AddComponent<RamenSet>().Set("objSet", new[] { Obj("noodle", go) }).Set("objContents", new[] { Obj("Low", go), Obj("Middle", go), full });
+            RamenLadleEvent ladle = Obj("Ladle", null).AddComponent<RamenLadleEvent>().Set("objContents", Obj("Contents", null).Inactive());
+            Assert.True(ramen.AddProp("noodle"));
+            Assert.False(ramen.MoveRamen(ladle.gameObject));
+            Assert.True(full.activeSelf);
+        }
+
+        [Fact]
+        public void CabbageLeavesGoBackToWhereTheyStarted()
+        {
+            Start();
+            GameObject go = Obj("Cabbage_leaves", null, 1, 1, 1).Grabbable();
+            CabbageLeaves cabbage = go.AddComponent<CabbageLeaves>();
+            Do("wait 0.1");
+            go.transform.position = new Vector3(0, 3, 0);
+            cabbage.ImmediatelyReposit();
+            Assert.Equal(new Vector3(1, 1, 1), go.transform.position);
+        }
+
+        [Fact]
+        public void ARearmedKnobClosesAtItsMinimumAngleOnly()
+        {
+            Start();
+            GameObject go = Obj("Knob", null).Box(0.05f, 0.05f, 0.05f);
+            Obj("Effect", go);
+            CircularDrive drive = go.AddComponent<CircularDrive>();
+            RotateEvent knob = go.AddComponent<RotateEvent>();
+            Do("wait 0.1");
+            knob.SetDrag(true);
+            drive.onMaxAngle.Invoke();
+            knob.SetDrag(true);
+            drive.onMaxAngle.Invoke();
+            Assert.True(go.GetComponent<Collider>().enabled);
+            drive.onMinAngle.Invoke();
+            Assert.False(go.GetComponent<Collider>().enabled);
         }
     }
 }

@@ -52,6 +52,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASteakTakenOffThePanWhileItBakesStopsTheBake()
+        {
+            StartGame();
+            const string T = "Cook/Cook_Steak/";
+            Do("move L " + T + "Interactive/Gasrange/Meat_Gasrange_Switch", "grab L", "wait 0.1", "release L", "wait 0.1");
+            Put(T + "Interactive/Steak", T + "DropObject/Pan");
+            Assert.True(Shown(T + "DropObject/Pan/Gauge"));
+            Put(T + "Interactive/Steak", "3.4 1.5 6.5");
+            Do("wait 0.5");
+            Assert.False(Shown(T + "DropObject/Pan/Gauge"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void AfterSixMinutesGuestsStillOrderAndTheSixMinuteGameEndsAtNoTime()
         {
             StartGame();
