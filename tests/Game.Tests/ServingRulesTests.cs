@@ -42,7 +42,7 @@ namespace Game.Tests
             Put(S + "Props/Bread/bread", S + "Dish");
             Put(S + "Props/Cabbage/Cabbage_leaves", S + "Dish");
             Put(S + "Props/Tomato/tomato_on_stroage", S + "Dish");
-            Put(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", second.x, second.y, second.z), S + "Dish");
+            Put(At(second), S + "Dish");
             Dish_Free sandwich = Find(S + "Dish").GetComponent<Dish_Free>();
             Assert.False(sandwich.GetSuccess());
             Assert.Equal(-1, sandwich.nFoodNum);
@@ -68,7 +68,7 @@ namespace Game.Tests
             Vector3 juice = Find("Cook/Cook_Juice/blender/juice_trans").transform.position;
             Host.Build.Box(Host.Build.Obj("counter", null, juice.x, juice.y - 1, juice.z), 0.3f, 0.05f, 0.3f).AddComponent<Obi.ObiCollider>();
             Vector3 row = Find("Cook/Cook_Sandwich/Props/Tomato").transform.position;
-            for (int i = 0; i < 3; i++) Put(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", row.x + 0.3f * i, row.y, row.z), "Cook/Cook_Juice/blender/blender_trigger");
+            for (int i = 0; i < 3; i++) Put(At(row + new Vector3(0.3f * i, 0, 0)), "Cook/Cook_Juice/blender/blender_trigger");
             Do("move L Cook/Cook_Juice/blender/blender_dial", "grab L", "wait 0.1", "release L", "wait 3.5");
             Assert.True(Shown("Cook/Cook_Juice/blender_cup/water"));
             Assert.Empty(Engine.Exceptions);

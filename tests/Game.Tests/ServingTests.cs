@@ -39,7 +39,7 @@ namespace Game.Tests
             Do("move L KitchenPos/Bell" + chair, "grab L", "wait 0.1", "release L", "wait 2");
         }
 
-        static string At(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", p.x, p.y, p.z); }
+        internal static string At(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", p.x, p.y, p.z); }
 
         /// <summary>Three stored pieces of the fruit into the blender, the dial, then the juice poured
         /// into the glass at its place.</summary>
