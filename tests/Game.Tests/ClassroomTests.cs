@@ -9,7 +9,7 @@ namespace Game.Tests
     public class ClassroomTests
     {
         [Fact]
-        public void S1_G17_TheStudentFindsTheServerConnectsIsListedAndIsDroppedAfterThirtySilentSeconds()
+        public void TheStudentFindsTheServerConnectsIsListedAndIsDroppedAfterThirtySilentSeconds()
         {
             Classroom room = new Classroom();
             try
@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S4_TheServerSettingsChooseThePlayModeAndKeepIt()
+        public void TheServerSettingsChooseThePlayModeAndKeepIt()
         {
             Play.Start(Host.Scenes.Server);
             const string Set = "Canvas/Popup/SettingPopup2/Bg/";
@@ -62,7 +62,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S2_TheTeacherStartsTheLessonSeesItsStepAndResultAndStopsIt()
+        public void TheTeacherStartsTheLessonSeesItsStepAndResultAndStopsIt()
         {
             Classroom room = new Classroom();
             try
@@ -129,7 +129,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S3_TheStudentsGrabsReleasesAndSwitchesAreReplayedOnTheServersKitchenIntoFreeStudy()
+        public void TheStudentsGrabsReleasesAndSwitchesAreReplayedOnTheServersKitchenIntoFreeStudy()
         {
             Classroom room = new Classroom();
             try
@@ -340,7 +340,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void S2_TheStudentsEndRequestIsAnsweredAndTheServerLeavesTheLessonForTheRecipes()
+        public void TheStudentsEndRequestIsAnsweredAndTheServerLeavesTheLessonForTheRecipes()
         {
             Play.Start(Host.Scenes.Server);
             Play.Do("click Canvas/Title/BtnStart");

@@ -30,7 +30,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G1_TheLauncherOpensTheGameOnlyWhenTheCommandLineHoldsStartUnity()
+        public void TheLauncherOpensTheGameOnlyWhenTheCommandLineHoldsStartUnity()
         {
             string started = RunHost("Start_Unity", "wait 0.5\nscene\nquit\n");
             Assert.Contains("scene: Game", started);

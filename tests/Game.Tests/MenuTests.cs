@@ -11,7 +11,7 @@ namespace Game.Tests
         static string Image(string toggle) { return Host.Commands.Describe(Find(UI + "Setting/" + toggle + "/State")); }
 
         [Fact]
-        public void G2_MenuPanelsAndTheChosenPlaySettingsComeBackAtTheNextStart()
+        public void MenuPanelsAndTheChosenPlaySettingsComeBackAtTheNextStart()
         {
             Start();
             Do("move L " + UI + "Menu/BtnSolo", "click L", "wait 0.2");
@@ -50,7 +50,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G14_PauseExitQuestionAndTheWaysBackToTheMenu()
+        public void PauseExitQuestionAndTheWaysBackToTheMenu()
         {
             Start();
             StartLesson();
@@ -106,7 +106,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G15_TheMovieShowsAfterThirtySecondsStillInTheMenu()
+        public void TheMovieShowsAfterThirtySecondsStillInTheMenu()
         {
             Start();
             Do("wait 29");

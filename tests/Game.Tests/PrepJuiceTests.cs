@@ -50,7 +50,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G3_TomatoPrep_BoardCutStore_ThenFreeStudy()
+        public void TomatoPrep_BoardCutStore_ThenFreeStudy()
         {
             Start();
             Lesson(0, 11.5f);
@@ -73,7 +73,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_PineapplePrep_FiveCutsSixPieces_ThenFreeStudy()
+        public void PineapplePrep_FiveCutsSixPieces_ThenFreeStudy()
         {
             Start();
             Lesson(1, 11.5f);
@@ -90,7 +90,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_TomatoJuice_GlassFruitDialPour_ThenFreeStudy()
+        public void TomatoJuice_GlassFruitDialPour_ThenFreeStudy()
         {
             Start();
             Lesson(2, 11.5f);
@@ -116,7 +116,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G6_PineappleJuice_AWrongFruitIsAFailAndGoesBack_ThenFreeStudy()
+        public void PineappleJuice_AWrongFruitIsAFailAndGoesBack_ThenFreeStudy()
         {
             Start();
             Lesson(3, 11.5f);
@@ -137,7 +137,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G4_FreeStudy_TheNewShelfPineappleGoesOnTheBoardAfterTheFifthCut()
+        public void FreeStudy_TheNewShelfPineappleGoesOnTheBoardAfterTheFifthCut()
         {
             Start();
             Lesson(1, 4.5f);
@@ -154,7 +154,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G5_FreeStudy_TheBlenderRunEmptyMakesNoJuice_AFourthFruitGoesBack()
+        public void FreeStudy_TheBlenderRunEmptyMakesNoJuice_AFourthFruitGoesBack()
         {
             Start();
             Lesson(2, 4.5f);
@@ -186,7 +186,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G10_FreeStudy_AMistakeIsCounted_TheTimeoutCountsAndRestartsTheRound()
+        public void FreeStudy_AMistakeIsCounted_TheTimeoutCountsAndRestartsTheRound()
         {
             Start();
             Lesson(0, 4.5f);
@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G11_Result_ScoreAndStars_ThenTheMenuWithTheCafeGrade()
+        public void Result_ScoreAndStars_ThenTheMenuWithTheCafeGrade()
         {
             Start();
             VRConfig.grade = 2;

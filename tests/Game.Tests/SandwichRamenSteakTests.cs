@@ -76,7 +76,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G7_SandwichFromDishToSauce()
+        public void SandwichFromDishToSauce()
         {
             Lesson(4);
             Step(1);
@@ -103,7 +103,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G8_RamenFromGasToServing()
+        public void RamenFromGasToServing()
         {
             Lesson(5);
             Step(3);
@@ -128,7 +128,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G9_SteakFromDishToPlate()
+        public void SteakFromDishToPlate()
         {
             Lesson(6);
             Step(1);

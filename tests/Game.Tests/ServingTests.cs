@@ -63,7 +63,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G12_AGuestOrdersAJuiceIsServedAtTheBellAndPaysInCoins()
+        public void AGuestOrdersAJuiceIsServedAtTheBellAndPaysInCoins()
         {
             StartGame();
             Assert.True(Shown("KitchenPos/Ready"));
@@ -94,7 +94,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G13_TheEndShowsTheRankingThenReplayAndClose()
+        public void TheEndShowsTheRankingThenReplayAndClose()
         {
             StartGame();
             Serve(Ordering(0));
@@ -122,7 +122,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void G16_PropsComeBackToTheirPlaces()
+        public void PropsComeBackToTheirPlaces()
         {
             StartGame();
             const string Dish = "Cook/Cook_Sandwich/Dish";
