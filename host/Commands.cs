@@ -35,8 +35,7 @@ namespace Host
                 switch (w[0])
                 {
                     case "move":
-                        Transform mover = Part(w[1]);
-                        mover.position = w.Length == 5 ? new Vector3(Num(w[2]), Num(w[3]), Num(w[4])) : Locate(w[2]).transform.position;
+                        Part(w[1]).position = w.Length == 5 ? new Vector3(Num(w[2]), Num(w[3]), Num(w[4])) : Locate(w[2]).transform.position;
                         break;
                     case "turn":
                         Part(w[1]).rotation = Quaternion.Euler(Num(w[2]), Num(w[3]), Num(w[4]));
