@@ -339,7 +339,7 @@ public class Game_Player : MonoBehaviour
     // 초기화...
     void Init()
     {
-        if(VRConfig.gamemode == 1)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             objGameUI.SetActive(true);
         }

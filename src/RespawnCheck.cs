@@ -32,7 +32,7 @@ public class RespawnCheck : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if(VRConfig.gamemode == 1 && prop_type == Respawn_Cook.Dish)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test && prop_type == Respawn_Cook.Dish)
         {
             GameMgr.GetInstance().dishmanager.lst_Dish.Add(instanceObj);
         }
@@ -40,7 +40,7 @@ public class RespawnCheck : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if(VRConfig.gamemode == 1)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             ThrowObject obj = other.GetComponent<ThrowObject>();
 
@@ -56,7 +56,7 @@ public class RespawnCheck : MonoBehaviour
 
     void Update()
     {
-        if(VRConfig.gamemode == 1)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // Replaces the prop at once if it was destroyed; isRespawn blocks InitRespwan from
             // making a second one in between.
@@ -77,7 +77,7 @@ public class RespawnCheck : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if(VRConfig.gamemode == 1)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // Matched by name, since spawned copies are renamed to the prefab name without
             // "(Clone)".

@@ -20,7 +20,7 @@ public class RespawnZone : MonoBehaviour
             {
                 other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
             }
-            else if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+            else if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
             {
 				other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
 			}
@@ -31,7 +31,7 @@ public class RespawnZone : MonoBehaviour
         }
         else if (strTag.Equals("FoodProp") && other.gameObject.name.Equals("Bowl"))
         {
-            if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+            if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
             {
 				other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
 			}
@@ -42,7 +42,7 @@ public class RespawnZone : MonoBehaviour
 		}
         else if (strTag.Equals("FoodProp") && (other.gameObject.name.Equals("glass_cup") || other.gameObject.name.Equals("Dish")))
         {
-			if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+			if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
 			{
 				other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
 			}
@@ -53,7 +53,7 @@ public class RespawnZone : MonoBehaviour
 		}
         else if (strTag.Equals("Prop") && (other.gameObject.name.Contains("tomato_on_stroage") || other.gameObject.name.Contains("pineapple_on_stroage")))
         {
-			if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+			if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
 			{
 				other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
 			}
@@ -65,7 +65,7 @@ public class RespawnZone : MonoBehaviour
         else if (strTag.Equals("Prop") && (other.gameObject.name.Equals("Steak") || other.gameObject.name.Equals("noodle") || other.gameObject.name.Equals("bread") ||
             other.gameObject.name.Equals("Ham") || other.gameObject.name.Equals("Cabbage_leaves")))
         {
-			if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+			if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
 			{
 				other.gameObject.SendMessage("Reposit", SendMessageOptions.DontRequireReceiver);
 			}

@@ -357,12 +357,12 @@ public class ThrowObject : MonoBehaviour
 
         // Pick-up is reported for gamemode 0, or for gamemode 2 as a non-server client in playmode
         // 1. Other combinations report nothing.
-        if (VRConfig.gamemode == 0)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             GameMgr.GetInstance().PickUp(gameObject, hand);
         }
-        else if (VRConfig.gamemode == 2 && VRConfig.isServer == false &&
-            VRConfig.playmode == 1)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free && VRConfig.isServer == false &&
+            VRConfig.playmode == VRConfig.Playmode.Classroom)
         {
             GameMgr.GetInstance().PickUp_Network_Free(gameObject, hand);
         }

@@ -26,14 +26,14 @@ namespace Valve.VR.InteractionSystem
                 }
                 
             }
-            else if (this.gameObject.name.Equals("BtnOnline") && VRConfig.playmode == 1)
+            else if (this.gameObject.name.Equals("BtnOnline") && VRConfig.playmode == VRConfig.Playmode.Classroom)
             {
                 for (int i = 0; i < imgState.Length; i++)
                 {
                     imgState[i].material = matImg[1];
                 }                
             }
-            else if (this.gameObject.name.Equals("BtnSix") && VRConfig.gametype == 0)
+            else if (this.gameObject.name.Equals("BtnSix") && VRConfig.gametype == (int)VRConfig.GameType.Time)
             {
                 for (int i = 0; i < imgState.Length; i++)
                 {
@@ -67,11 +67,11 @@ namespace Valve.VR.InteractionSystem
             }
             else if (this.gameObject.name.Equals("BtnOnline"))
             {
-                VRConfig.playmode = 1;
+                VRConfig.playmode = VRConfig.Playmode.Classroom;
             }
             else if (this.gameObject.name.Equals("BtnSix"))
             {
-                VRConfig.gametype = 0;
+                VRConfig.gametype = (int)VRConfig.GameType.Time;
             }
             else if (this.gameObject.name.Equals("BtnUnlimit"))
             {
