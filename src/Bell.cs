@@ -47,8 +47,8 @@ public class Bell : ThrowObject
             if (VRConfig.isPlay && !isTouch)
             {
                 // 고객 부르는 파티클
-                GameObject temp = Instantiate(objParticle, tranChild);
-                Destroy(temp, 0.5f);
+                GameObject particle = Instantiate(objParticle, tranChild);
+                Destroy(particle, 0.5f);
 
                 gamePlayer.Delivery(nIndex);
             }

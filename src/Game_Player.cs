@@ -76,15 +76,15 @@ public class Game_Player : MonoBehaviour
     }
 
     // 서빙 효과
-    public void Delivery(int num)
+    public void Delivery(int chairIndex)
     {
-        StartCoroutine(Delivery_Food(num));
+        StartCoroutine(Delivery_Food(chairIndex));
     }
 
     // 돈 획득 연출
-    public void EarnCoin(int num)
+    public void EarnCoin(int coinCount)
     {
-        StartCoroutine(EarnCoinAnimation(num));
+        StartCoroutine(EarnCoinAnimation(coinCount));
     }
 
     public void EarnCoinText()
@@ -93,10 +93,10 @@ public class Game_Player : MonoBehaviour
         txtScore.text = string.Format("{0}", ++GameMgr.GetInstance().nEarnCoin);
     }
 
-    private IEnumerator EarnCoinAnimation(int num)
+    private IEnumerator EarnCoinAnimation(int coinCount)
     {
         // 애니메이션
-        animCoin.SetInteger("EarnCoin", num);
+        animCoin.SetInteger("EarnCoin", coinCount);
 
         // 애니메이션이 끝나면..
         yield return new WaitUntil(() => animCoin.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f);
@@ -128,10 +128,10 @@ public class Game_Player : MonoBehaviour
                 // 음식을 찾으려면 그릇만 찾는다.
                 if (obj != null)
                 {
-                    ThrowObject temp_obj = obj.GetComponent<ThrowObject>();
-                    if (temp_obj != null)
+                    ThrowObject trayItem = obj.GetComponent<ThrowObject>();
+                    if (trayItem != null)
                     {
-                        switch (temp_obj.gameObject.name)
+                        switch (trayItem.gameObject.name)
                         {
                             // 보틀은 필요 없음.
                             case "Dish":
@@ -140,14 +140,14 @@ public class Game_Player : MonoBehaviour
                                 {
                                     // An ordernum of -1 matches nothing, so with no guest ordering
                                     // the whole tray is cleared as wrong food.
-                                    if (ordernum != -1 && temp_obj.nFoodNum == ordernum)
+                                    if (ordernum != -1 && trayItem.nFoodNum == ordernum)
                                     {
                                         if (!isFindFood)
                                         {
                                             isFindFood = true;
                                             canDelete = true;
-                                            temp_obj.isDelivery = true;
-                                            ret_obj = temp_obj;
+                                            trayItem.isDelivery = true;
+                                            ret_obj = trayItem;
                                         }
                                     }
                                 }
@@ -185,7 +185,7 @@ public class Game_Player : MonoBehaviour
         return null;
     }
 
-    private IEnumerator Delivery_Food(int num)
+    private IEnumerator Delivery_Food(int chairIndex)
     {
         int ordernum = -1;
 
@@ -198,17 +198,17 @@ public class Game_Player : MonoBehaviour
         ThrowObject throw_obj = null;
 
         // A chair that is empty or not ordering costs a life and clears the tray.
-        if (GameMgr.GetInstance().nChairGuestIdx[num] != null && GameMgr.GetInstance().nChairGuestIdx[num].State == PlayerStatus.Order)
+        if (GameMgr.GetInstance().nChairGuestIdx[chairIndex] != null && GameMgr.GetInstance().nChairGuestIdx[chairIndex].State == PlayerStatus.Order)
         {
-            ordernum = GameMgr.GetInstance().nChairGuestIdx[num].FoodNum;
+            ordernum = GameMgr.GetInstance().nChairGuestIdx[chairIndex].FoodNum;
             throw_obj = GetTrayObject(ordernum);
             if(throw_obj == null)
             {
-                GameMgr.GetInstance().nChairGuestIdx[num].Angry_Fail();
+                GameMgr.GetInstance().nChairGuestIdx[chairIndex].Angry_Fail();
             }
             else if(throw_obj != null && !throw_obj.GetSuccess())
             {
-                GameMgr.GetInstance().nChairGuestIdx[num].Angry_Fail();
+                GameMgr.GetInstance().nChairGuestIdx[chairIndex].Angry_Fail();
             }
         }
         else
@@ -225,19 +225,19 @@ public class Game_Player : MonoBehaviour
             {
                 yield return new WaitForSeconds(0.25f);
                 GameMgr.GetInstance().PlayEffect(SoundEffect.Rank);
-                objDeliveryEffect[num].SetActive(true);
+                objDeliveryEffect[chairIndex].SetActive(true);
 
                 yield return new WaitForSeconds(0.5f);
 
                 GameObject obj = throw_obj.gameObject;
-                obj.transform.SetParent(objDeliveryParent[num].transform);
+                obj.transform.SetParent(objDeliveryParent[chairIndex].transform);
                 // ClearFood and ClearAllFood find served food by this exact name.
                 obj.name = "DeliveryFood"; // 지울 대상 이름 저장
                 obj.tag = "FoodProp";
                 obj.transform.localPosition = Vector3.zero;
 
-                objDeliveryEffect[num].SetActive(false);
-                GameMgr.GetInstance().nChairGuestIdx[num].Eat();
+                objDeliveryEffect[chairIndex].SetActive(false);
+                GameMgr.GetInstance().nChairGuestIdx[chairIndex].Eat();
             }
         }
     }
@@ -386,9 +386,9 @@ public class Game_Player : MonoBehaviour
         Invoke("ClearAllFood", time);
     }
 
-    public void ClearFood(int num)
+    public void ClearFood(int chairIndex)
     {
-        Transform trans = objDeliveryEffect[num].transform.parent.Find("DeliveryFood");
+        Transform trans = objDeliveryEffect[chairIndex].transform.parent.Find("DeliveryFood");
 
         if (trans != null)
         {

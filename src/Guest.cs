@@ -213,8 +213,8 @@ public class Guest : MonoBehaviour
             else
             {
                 nWaitingCount -= 0.01f;
-                float fTemp = 1 - ((enduranceTime[nLevel] - nWaitingCount) / enduranceTime[nLevel]);
-                gst.SetText(fTemp, WaitingTime);
+                float progress = 1 - ((enduranceTime[nLevel] - nWaitingCount) / enduranceTime[nLevel]);
+                gst.SetText(progress, WaitingTime);
             }
         }
     }
