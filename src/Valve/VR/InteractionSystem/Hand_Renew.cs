@@ -153,12 +153,12 @@ namespace Valve.VR.InteractionSystem
                 {
                     for (int i = 0; i < attachedObject.interactable.attachedToHand.attachedObjects.Count; i++)
                     {
-                        Hand.AttachedObject attachedObject2 = attachedObject.interactable.attachedToHand.attachedObjects[i];
-                        if (attachedObject2.interactable == attachedObject.interactable)
+                        Hand.AttachedObject otherHandRecord = attachedObject.interactable.attachedToHand.attachedObjects[i];
+                        if (otherHandRecord.interactable == attachedObject.interactable)
                         {
-                            attachedObject.attachedRigidbodyWasKinematic = attachedObject2.attachedRigidbodyWasKinematic;
-                            attachedObject.attachedRigidbodyUsedGravity = attachedObject2.attachedRigidbodyUsedGravity;
-                            attachedObject.originalParent = attachedObject2.originalParent;
+                            attachedObject.attachedRigidbodyWasKinematic = otherHandRecord.attachedRigidbodyWasKinematic;
+                            attachedObject.attachedRigidbodyUsedGravity = otherHandRecord.attachedRigidbodyUsedGravity;
+                            attachedObject.originalParent = otherHandRecord.originalParent;
                         }
                     }
                 }
@@ -185,10 +185,10 @@ namespace Valve.VR.InteractionSystem
             {
                 if (attachmentOffset != null)
                 {
-                    Quaternion quaternion = Quaternion.Inverse(attachmentOffset.transform.rotation) * objectToAttach.transform.rotation;
-                    objectToAttach.transform.rotation = attachedObject.handAttachmentPointTransform.rotation * quaternion;
-                    Vector3 vector = objectToAttach.transform.position - attachmentOffset.transform.position;
-                    objectToAttach.transform.position = attachedObject.handAttachmentPointTransform.position + vector;
+                    Quaternion rotationOffset = Quaternion.Inverse(attachmentOffset.transform.rotation) * objectToAttach.transform.rotation;
+                    objectToAttach.transform.rotation = attachedObject.handAttachmentPointTransform.rotation * rotationOffset;
+                    Vector3 positionOffset = objectToAttach.transform.position - attachmentOffset.transform.position;
+                    objectToAttach.transform.position = attachedObject.handAttachmentPointTransform.position + positionOffset;
                 }
                 else
                 {
@@ -197,22 +197,22 @@ namespace Valve.VR.InteractionSystem
                 }
                 // The offset is measured from handFollowTransform when the interactable has one,
                 // not from the object's own pivot.
-                Transform transform = objectToAttach.transform;
+                Transform followTransform = objectToAttach.transform;
                 if (attachedObject.interactable != null && attachedObject.interactable.handFollowTransform != null)
                 {
-                    transform = attachedObject.interactable.handFollowTransform;
+                    followTransform = attachedObject.interactable.handFollowTransform;
                 }
-                attachedObject.initialPositionalOffset = attachedObject.handAttachmentPointTransform.InverseTransformPoint(transform.position);
-                attachedObject.initialRotationalOffset = Quaternion.Inverse(attachedObject.handAttachmentPointTransform.rotation) * transform.rotation;
+                attachedObject.initialPositionalOffset = attachedObject.handAttachmentPointTransform.InverseTransformPoint(followTransform.position);
+                attachedObject.initialRotationalOffset = Quaternion.Inverse(attachedObject.handAttachmentPointTransform.rotation) * followTransform.rotation;
             }
             else if (attachmentOffset != null)
             {
-                Quaternion quaternion2 = Quaternion.Inverse(attachmentOffset.transform.rotation) * objectToAttach.transform.rotation;
-                rotation = attachedObject.handAttachmentPointTransform.rotation * quaternion2;
-                Quaternion rhs = rotation * Quaternion.Inverse(objectToAttach.transform.rotation);
-                Vector3 b = rhs * objectToAttach.transform.position - rhs * attachmentOffset.transform.position;
-                attachedObject.initialPositionalOffset = attachedObject.handAttachmentPointTransform.InverseTransformPoint(attachedObject.handAttachmentPointTransform.position + b);
-                attachedObject.initialRotationalOffset = Quaternion.Inverse(attachedObject.handAttachmentPointTransform.rotation) * (attachedObject.handAttachmentPointTransform.rotation * quaternion2);
+                Quaternion rotationOffset = Quaternion.Inverse(attachmentOffset.transform.rotation) * objectToAttach.transform.rotation;
+                rotation = attachedObject.handAttachmentPointTransform.rotation * rotationOffset;
+                Quaternion rotationChange = rotation * Quaternion.Inverse(objectToAttach.transform.rotation);
+                Vector3 positionOffset = rotationChange * objectToAttach.transform.position - rotationChange * attachmentOffset.transform.position;
+                attachedObject.initialPositionalOffset = attachedObject.handAttachmentPointTransform.InverseTransformPoint(attachedObject.handAttachmentPointTransform.position + positionOffset);
+                attachedObject.initialRotationalOffset = Quaternion.Inverse(attachedObject.handAttachmentPointTransform.rotation) * (attachedObject.handAttachmentPointTransform.rotation * rotationOffset);
             }
             else
             {
