@@ -172,14 +172,11 @@ public class Game_Player : MonoBehaviour
 
                 for (int i = 0; i < objList.Count; i++)
                 {
-                    Destroy(objList[i].gameObject);
+                    Destroy(objList[i]);
                 }
             }
 
-            if (ret_obj == null)
-                return null;
-            else
-                return ret_obj;
+            return ret_obj;
         }
 
         return null;

@@ -154,8 +154,6 @@ public class Guest : MonoBehaviour
     {
         int nRandomEyes = Random.Range(0, 3);
         int nRandomCloth = Random.Range(0, 5);
-        Material[] mat = meshChar.materials;
-        GameObject temp = GameMgr.GetInstance().GetPlayer().objDeliveryParent[index];
 
         meshChar.materials[0].mainTexture = Instantiate(GameMgr.GetInstance().GetGuest().GetTextureClothes(nRandomCloth));
         meshChar.materials[1].mainTexture = Instantiate(GameMgr.GetInstance().GetGuest().GetTextureEyes(nRandomEyes));
@@ -176,8 +174,6 @@ public class Guest : MonoBehaviour
         {
             if (State.Equals(PlayerStatus.Idle) || State.Equals(PlayerStatus.Exit))
             {
-                float v = nv.velocity.magnitude;
-
                 anim.SetInteger("State", 1);
             }
         }
