@@ -21,9 +21,9 @@ public class CheatBell : ThrowObject
             selHand = hand;
             Invoke("DelayRun", fDelay);
             uiPause.SetActive(false);
-            // In mode 1, play is stopped, the result is flagged and the player's life is set to 0
-            // before returning to main.
-            if(VRConfig.gamemode == 1)
+            // In the serving game, play is stopped, the result is flagged and the player's life is
+            // set to 0 before returning to main.
+            if(VRConfig.gamemode == (int)GameMode.STUDY)
             {
                 GameMgr.GetInstance().StopBgm();
                 VRConfig.isPlay = false;

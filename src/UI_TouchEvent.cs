@@ -164,9 +164,9 @@ public class UI_TouchEvent : MonoBehaviour
                 // The fade takes two seconds while OnGame waits only one before moving the player,
                 // so the move happens under a partly dark view.
                 SteamVR_Fade.View(Color.black, 2);
-                // Gamemode 1 marks a timed or unlimited game, which makes OnMenuUI reopen the main
-                // menu on return.
-                VRConfig.gamemode = 1;
+                // The serving game (timed or unlimited) makes OnMenuUI reopen the main menu on
+                // return.
+                VRConfig.gamemode = (int)GameMode.STUDY;
                 InitUI();
                 StartCoroutine("OnGame");
                 break;
@@ -239,9 +239,8 @@ public class UI_TouchEvent : MonoBehaviour
 
     private IEnumerator OnStudy()
     {
-        // Gamemode 0 marks study play, which makes OnMenuUI reopen the solo or online panel on
-        // return.
-        VRConfig.gamemode = 0;
+        // The lesson makes OnMenuUI reopen the solo or online panel on return.
+        VRConfig.gamemode = (int)GameMode.THEMA;
 
         // Waits for the two-second fade to black to finish so the player is moved while the view
         // is dark.
@@ -282,8 +281,8 @@ public class UI_TouchEvent : MonoBehaviour
 
         GameMgr.GetInstance().ui_upgrade.ShowCafe(0);
 
-        // Gametype 0 gives a 360 limit; any other value gives 999.
-        if (VRConfig.gametype == 0)
+        // The story game gives a 360 limit; any other game type gives 999.
+        if (VRConfig.gametype == (int)GameType.STORY)
         {
             GameMgr.GetInstance().GetPlayer().CurrentLimitTimer = 360;
         }
@@ -320,11 +319,11 @@ public class UI_TouchEvent : MonoBehaviour
 
         yield return new WaitForSeconds(1);
 
-        // Gamemode 0 and 2 return to the solo or online panel, 1 returns to the main menu, and any
-        // other value only shows the disconnected message.
-        if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+        // The lesson and free study return to the solo or online panel, the serving game returns
+        // to the main menu, and any other value only shows the disconnected message.
+        if (VRConfig.gamemode == (int)GameMode.THEMA || VRConfig.gamemode == (int)GameMode.FREESTUDY)
         {
-            if (VRConfig.playmode == 1)
+            if (VRConfig.playmode == (int)PlayMode.NETWORK)
             {
                 GameMgr.GetInstance().AllStopEffect();
                 DrawServerMsg(3);
@@ -335,7 +334,7 @@ public class UI_TouchEvent : MonoBehaviour
                 objSolo.SetActive(true);
             }
         }
-        else if (VRConfig.gamemode == 1)
+        else if (VRConfig.gamemode == (int)GameMode.STUDY)
         {
             objMenu.SetActive(true);
         }
