@@ -527,9 +527,9 @@ public class SoundMgr : MonoBehaviour
         CancelInvoke("NextPlay");
         CancelInvoke("SendState");
 
-        // Theme 0 reuses clip 6 for steps 1 and 4, and theme 1 uses clip 11 for step 1, so the
-        // step number and the clip index differ there.
-        if (GameMgr.GetInstance().nCurThemaNo == 0)
+        // The tomato prep reuses clip 6 for steps 1 and 4, and the pineapple prep uses clip 11 for
+        // step 1, so the step number and the clip index differ there.
+        if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato)
         {
             if (currentStep == 1 || currentStep == 4)
             {
@@ -540,7 +540,7 @@ public class SoundMgr : MonoBehaviour
                 PlaySound(currentStep);
             }
         }
-        else if (GameMgr.GetInstance().nCurThemaNo == 1 && currentStep == 1)
+        else if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple && currentStep == 1)
         {
             PlaySound(11);
         }
