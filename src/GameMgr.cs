@@ -401,8 +401,7 @@ public class GameMgr : MonoBehaviour
                 }
                 if(!obj.Equals(Cook_Tomato_Juice.Idle))
                 {
-                    ThemaMgr th = nCurThema;
-                    th.ShowEffect(obj, this);
+                    nCurThema.ShowEffect(obj, this);
                     sHintName = obj.ToString();
                 }
             }
@@ -429,8 +428,7 @@ public class GameMgr : MonoBehaviour
                 }
                 if(!obj.Equals(Cook_Pineapple_Juice.Idle))
                 {
-                    ThemaMgr th = nCurThema;
-                    th.ShowEffect(obj, this);
+                    nCurThema.ShowEffect(obj, this);
                     sHintName = obj.ToString();
                 }
             }

@@ -581,8 +581,7 @@ public class SoundMgr : MonoBehaviour
             // A failed step is not reported, so the online status stays on the last good step.
             if (isFail) return;
 
-            VRSceneManager networkMgr = GameMgr.GetInstance().GetNetworkMgr();
-            networkMgr.GameStatus(currentStep, (int)ConnState.Play);
+            GameMgr.GetInstance().GetNetworkMgr().GameStatus(currentStep, (int)ConnState.Play);
         }
     }
 
@@ -927,8 +926,7 @@ public class SoundMgr : MonoBehaviour
     // 이벤트 힌트 출력
     public void ShowHint()
     {
-        GameMgr gameMgr = GameMgr.GetInstance();
-        gameMgr.ShowHint();
+        GameMgr.GetInstance().ShowHint();
     }
 
     // 냄비에 게이지 그려주기
@@ -940,8 +938,7 @@ public class SoundMgr : MonoBehaviour
     // 이벤트 설명 출력 종료
     public void OffExplain()
     {
-        GameMgr gameMgr = GameMgr.GetInstance();
-        gameMgr.isEventExplain = false;
+        GameMgr.GetInstance().isEventExplain = false;
     }
 
     public void StudyToFreePlay()

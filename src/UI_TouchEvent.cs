@@ -359,8 +359,6 @@ public class UI_TouchEvent : MonoBehaviour
         {
             objUI.SetActive(true);
         }
-
-        GameMgr gameMgr = GameMgr.GetInstance();
     }
 
     public void DrawServerMsg(int msgIdx)
