@@ -459,12 +459,12 @@ public class GameMgr : MonoBehaviour
                     // other objects shows the ladle hint. With empty hands nothing is shown.
                     if(objAttchLeft != null || objAttchRight != null)
                     {
-                        GameObject obj1 = null;
-                        if(objAttchLeft != null && objAttchLeft.name.Contains("Ladle")) obj1 = objAttchLeft;
-                        if(objAttchRight != null && objAttchRight.name.Contains("Ladle")) obj1 = objAttchRight;
-                        if(obj1 != null)
+                        GameObject heldLadle = null;
+                        if(objAttchLeft != null && objAttchLeft.name.Contains("Ladle")) heldLadle = objAttchLeft;
+                        if(objAttchRight != null && objAttchRight.name.Contains("Ladle")) heldLadle = objAttchRight;
+                        if(heldLadle != null)
                         {
-                            RamenLadleEvent le = obj1.GetComponent<RamenLadleEvent>();
+                            RamenLadleEvent le = heldLadle.GetComponent<RamenLadleEvent>();
                             if(le.GetInTheContents()) le.NextEffect_Bowl();
                             else le.NextEffect();
                         }
@@ -669,7 +669,7 @@ public class GameMgr : MonoBehaviour
     /// </summary>
     IEnumerator GameLoop()
     {
-        float   nIndex = 0;
+        float   spawnTimer = 0;
 		int		nCount = 0;
 		isResult = false;
         int     nGuestCount = 0;
@@ -695,12 +695,12 @@ public class GameMgr : MonoBehaviour
             // for the level-based delay.
             if (isFirst || (nOrderCnt >= 1) || nGuestCount == 0)
             {
-                if (nIndex >= GetWaitTime(GetLevel(), isFirst))
+                if (spawnTimer >= GetWaitTime(GetLevel(), isFirst))
                 {
                     if (isFirst) isFirst = false;
 					else if (nOrderCnt > 0) nOrderCnt--;
 
-                    nIndex = 0;
+                    spawnTimer = 0;
                     GameObject obj = Instantiate(prefabGuest);
                     obj.transform.SetParent(transParentGuest);
                     Guest guest = obj.GetComponent<Guest>();
@@ -739,7 +739,7 @@ public class GameMgr : MonoBehaviour
                         }
                     }
                 }
-                else nIndex += 0.01f;
+                else spawnTimer += 0.01f;
             }
             for (int i = 0; i < lstGuest.Count; i++)
             {
@@ -911,16 +911,16 @@ public class GameMgr : MonoBehaviour
 		CancelInvoke("StudyFree");
 
 		soundMgr.StudyToFreePlay();
-		int num = 1;
+		int stars = 1;
 		GameResult result = GameObject.Find("GameResult").GetComponent<GameResult>();
 		nGameScore = 100 - nResult_Failed * 3;
-		if(nGameScore >= 90 && nGameScore <= 100) num = 5;
-		else if(nGameScore >= 70) num = 4;
-		else if(nGameScore >= 50) num = 3;
-		else if(nGameScore >= 10) num = 2;
+		if(nGameScore >= 90 && nGameScore <= 100) stars = 5;
+		else if(nGameScore >= 70) stars = 4;
+		else if(nGameScore >= 50) stars = 3;
+		else if(nGameScore >= 10) stars = 2;
 
 		if(!VRConfig.isServer && VRConfig.playmode == (int)PlayMode.NETWORK) networkMgr.GameResultAction(nResult_Success, nResult_Failed, true);
-		result.ShowResult(num);
+		result.ShowResult(stars);
 		
 		if(VRConfig.gamemode == (int)GameMode.THEMA)
 		{

@@ -72,14 +72,14 @@ public class RankingManager : MonoBehaviour
         if (strrankscore == null || strrankscore == string.Empty)
         {
             // Five zero-score rows with orders 1 to 5.
-            RankData[] temp = new RankData[5];
-            for (int i = 0; i < temp.Length; i++)
+            RankData[] defaultRows = new RankData[5];
+            for (int i = 0; i < defaultRows.Length; i++)
             {
-                temp[i] = new RankData();
-                temp[i].order = i + 1;
-                temp[i].regtime = System.DateTime.Now.ToString("yyyy.MM.dd HH:mm");
+                defaultRows[i] = new RankData();
+                defaultRows[i].order = i + 1;
+                defaultRows[i].regtime = System.DateTime.Now.ToString("yyyy.MM.dd HH:mm");
             }
-            PlayerPrefs.SetString("RankingScore", Serializer.ObjectToStringSerialize(temp));
+            PlayerPrefs.SetString("RankingScore", Serializer.ObjectToStringSerialize(defaultRows));
         }
         // Calls Start again to load what was just written into rRankData.
         Start();
@@ -137,7 +137,7 @@ public class RankingManager : MonoBehaviour
         isSort = true;
 
         bool isChange = false;
-        RankData tempdata = new RankData();
+        RankData displaced = new RankData();
         for (int i = 0; i < rRankData.Length; i++)
         {
             
@@ -146,8 +146,8 @@ public class RankingManager : MonoBehaviour
             // falls off the bottom. Ties do not displace.
             if (rRankData[i].score < mydata.score)
             {
-                tempdata = rRankData[i];
-                tempdata.order = mydata.order;
+                displaced = rRankData[i];
+                displaced.order = mydata.order;
                 mydata.order = i + 1;
                 rRankData[i] = mydata;
 
@@ -158,7 +158,7 @@ public class RankingManager : MonoBehaviour
         }
 
         if (isChange)
-            SortOrder(tempdata);
+            SortOrder(displaced);
         else
             isSort = false;
     }
