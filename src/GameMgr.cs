@@ -824,7 +824,7 @@ public class GameMgr : MonoBehaviour
             Debug.Log("pineapple, tomato");
             GameObject obj = GameObject.Find("Cook/Cook_Sandwich/Props/Pineapple");
             Debug.Log("pineapple name : " + obj.name);
-            obj.gameObject.SetActive(false);
+            obj.SetActive(false);
             GameObject.Find("Cook/Cook_Sandwich/Props/Tomato").SetActive(false);
         }
 		if(VRConfig.gamemode == (int)GameMode.THEMA || VRConfig.gamemode == (int)GameMode.FREESTUDY)
@@ -832,7 +832,7 @@ public class GameMgr : MonoBehaviour
 			GameObject cook = GameObject.Find("Cook");
 			if(cook != null)
 			{
-				Transform set = cook.gameObject.transform.Find("Woman_Set");
+				Transform set = cook.transform.Find("Woman_Set");
 				if(set != null)
 				{
 					set.gameObject.SetActive(true);
@@ -955,7 +955,7 @@ public class GameMgr : MonoBehaviour
 			Debug.Log("Send Silsup Mode");
 			// BroadcastMessage reaches every component under Cook. DontRequireReceiver stops an
 			// error for objects that have no SetSilsup.
-			GameObject.Find("Cook").gameObject.BroadcastMessage("SetSilsup", SendMessageOptions.DontRequireReceiver);
+			GameObject.Find("Cook").BroadcastMessage("SetSilsup", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	public void LoadFreeSound()
@@ -1994,7 +1994,7 @@ public class GameMgr : MonoBehaviour
         obj.name = "Cook";
 		if(VRConfig.gamemode == (int)GameMode.STUDY)
 		{
-			obj.gameObject.transform.Find("Woman_Set").gameObject.SetActive(false);
+			obj.transform.Find("Woman_Set").gameObject.SetActive(false);
 			player.CreatePlayer();
 		}
 		else

@@ -251,7 +251,7 @@ public class UI_TouchEvent : MonoBehaviour
         {
             // Local position and rotation of the marker are applied as world values, so the
             // markers should sit at the root or under an untransformed parent.
-            player.gameObject.transform.SetPositionAndRotation(transPos[1].localPosition, transPos[1].localRotation);
+            player.transform.SetPositionAndRotation(transPos[1].localPosition, transPos[1].localRotation);
         }
         GameMgr.GetInstance().ui_upgrade.ShowCafe(0);
         GameMgr.GetInstance().StartThema();
@@ -270,7 +270,7 @@ public class UI_TouchEvent : MonoBehaviour
 
         if (player != null)
         {
-            player.gameObject.transform.SetPositionAndRotation(transPos[1].localPosition, transPos[1].localRotation);
+            player.transform.SetPositionAndRotation(transPos[1].localPosition, transPos[1].localRotation);
         }
         Destroy(GameObject.Find("Cook"));
         // The dish list is cleared before a new cook spawns so dishes from the last round do not
@@ -311,7 +311,7 @@ public class UI_TouchEvent : MonoBehaviour
 
         if (player != null)
         {
-            player.gameObject.transform.SetPositionAndRotation(transPos[0].localPosition, transPos[0].localRotation);
+            player.transform.SetPositionAndRotation(transPos[0].localPosition, transPos[0].localRotation);
         }
         
         // 화면 밝기...
