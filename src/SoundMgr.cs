@@ -527,9 +527,9 @@ public class SoundMgr : MonoBehaviour
         CancelInvoke("NextPlay");
         CancelInvoke("SendState");
 
-        // Theme 0 reuses clip 6 for steps 1 and 4, and theme 1 uses clip 11 for step 1, so the
-        // step number and the clip index differ there.
-        if (GameMgr.GetInstance().nCurThemaNo == 0)
+        // The tomato prep reuses clip 6 for steps 1 and 4, and the pineapple prep uses clip 11 for
+        // step 1, so the step number and the clip index differ there.
+        if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato)
         {
             if (currentStep == 1 || currentStep == 4)
             {
@@ -540,7 +540,7 @@ public class SoundMgr : MonoBehaviour
                 PlaySound(currentStep);
             }
         }
-        else if (GameMgr.GetInstance().nCurThemaNo == 1 && currentStep == 1)
+        else if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple && currentStep == 1)
         {
             PlaySound(11);
         }
@@ -581,8 +581,7 @@ public class SoundMgr : MonoBehaviour
             // A failed step is not reported, so the online status stays on the last good step.
             if (isFail) return;
 
-            VRSceneManager networkMgr = GameMgr.GetInstance().GetNetworkMgr();
-            networkMgr.GameStatus(currentStep, (int)ConnState.Play);
+            GameMgr.GetInstance().GetNetworkMgr().GameStatus(currentStep, (int)ConnState.Play);
         }
     }
 
@@ -927,8 +926,7 @@ public class SoundMgr : MonoBehaviour
     // 이벤트 힌트 출력
     public void ShowHint()
     {
-        GameMgr gameMgr = GameMgr.GetInstance();
-        gameMgr.ShowHint();
+        GameMgr.GetInstance().ShowHint();
     }
 
     // 냄비에 게이지 그려주기
@@ -940,8 +938,7 @@ public class SoundMgr : MonoBehaviour
     // 이벤트 설명 출력 종료
     public void OffExplain()
     {
-        GameMgr gameMgr = GameMgr.GetInstance();
-        gameMgr.isEventExplain = false;
+        GameMgr.GetInstance().isEventExplain = false;
     }
 
     public void StudyToFreePlay()
