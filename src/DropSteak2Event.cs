@@ -57,7 +57,7 @@ public class DropSteak2Event : DropEvent
     /// <param name="other"></param>
     private void OnParticleCollision(GameObject other)
     {
-        if (VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo != 6)
+        if (VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
         {
             return;
         }
@@ -110,7 +110,7 @@ public class DropSteak2Event : DropEvent
         // "Reposit".
         if (VRConfig.gamemode == 0)
         {
-            if (GameMgr.GetInstance().nCurThemaNo != 6)
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
                 return;
             }
@@ -141,7 +141,7 @@ public class DropSteak2Event : DropEvent
         {
             // In gamemode 2 anything entering the pan outside theme 6, or any prop whose name
             // lacks "Steak", counts as a failure; the prop is repositioned.
-            if (GameMgr.GetInstance().nCurThemaNo != 6)
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
                 GameMgr.GetInstance().Fail_Renew();
                 return;

@@ -124,7 +124,7 @@ public class DropSteakEvent : DropEvent
         Debug.Log("gamemode : " + VRConfig.gamemode);
         if(VRConfig.gamemode == 0)
         {
-            if (GameMgr.GetInstance().nCurThemaNo != 6)
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
                 return;
             }
@@ -168,7 +168,7 @@ public class DropSteakEvent : DropEvent
         }
         else if(VRConfig.gamemode == 2)
         {
-            if (GameMgr.GetInstance().nCurThemaNo == 6)
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak)
             {
                 // In gamemode 2 the server ignores local triggers; it places the dish through
                 // Server_Steak_Dish instead.

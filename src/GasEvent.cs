@@ -94,7 +94,7 @@ public class GasEvent : ThrowObject
 
                 // Only these four theme/step pairs react; any other step in mode 0 leaves the knob
                 // unchanged but still sends its current state to peers.
-                if(GameMgr.GetInstance().nCurThemaNo == 5 && GameMgr.GetInstance().nCurStepNo == 3)
+                if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Ramen && GameMgr.GetInstance().nCurStepNo == 3)
                 {
                     objEffect2.SetActive(false);
                     isEvent = false;
@@ -102,7 +102,7 @@ public class GasEvent : ThrowObject
                     gmMgr.SuccessPlay();
                     GasOn();
                 }
-                else if(GameMgr.GetInstance().nCurThemaNo == 5 && GameMgr.GetInstance().nCurStepNo == 6)
+                else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Ramen && GameMgr.GetInstance().nCurStepNo == 6)
                 {
                     objEffect2.SetActive(false);
                     isEvent = false;
@@ -110,7 +110,7 @@ public class GasEvent : ThrowObject
                     gmMgr.SuccessPlay();
                     GasOff_Effect();
                 }
-                else if(GameMgr.GetInstance().nCurThemaNo == 6 && GameMgr.GetInstance().nCurStepNo == 4)
+                else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && GameMgr.GetInstance().nCurStepNo == 4)
                 {
                     objEffect2.SetActive(false);
                     isEvent = false;
@@ -118,7 +118,7 @@ public class GasEvent : ThrowObject
                     gmMgr.SuccessPlay();
                     GasOn();
                 }
-                else if(GameMgr.GetInstance().nCurThemaNo == 6 && GameMgr.GetInstance().nCurStepNo == 9)
+                else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && GameMgr.GetInstance().nCurStepNo == 9)
                 {
                     objEffect2.SetActive(false);
                     isEvent = false;
@@ -144,7 +144,7 @@ public class GasEvent : ThrowObject
         {
             // In mode 2 the named switch is the valid one for theme 5 and every other knob is the
             // valid one for theme 6; grabbing the wrong knob triggers Fail_Renew.
-            if(GameMgr.GetInstance().nCurThemaNo == 5)
+            if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Ramen)
             {
                 if(gameObject.name.Equals("Gasrange_Switch"))
                 {
@@ -164,7 +164,7 @@ public class GasEvent : ThrowObject
                     GameMgr.GetInstance().Fail_Renew();
                 }
             }
-            else if(GameMgr.GetInstance().nCurThemaNo == 6)
+            else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak)
             {
                 if(!gameObject.name.Equals("Gasrange_Switch"))
                 {

@@ -19,7 +19,7 @@ public class GetSteakEvent : DropEvent
 
     private void OnTriggerEnter(Collider other)
     {
-        if (GameMgr.GetInstance().nCurThemaNo != 6)
+        if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
         {
             return;
         }

@@ -158,7 +158,7 @@ public class Steak_Free : ThrowObject
                 {
                     // In gamemode 0 on theme 6, pepper counts only at step 6, and salt only at
                     // step 7 below.
-                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == 6 && gameMgr.nCurStepNo != 6)
+                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 6)
                     {
                         return;
                     }
@@ -194,7 +194,7 @@ public class Steak_Free : ThrowObject
             {
                 if(!isSalt)
                 {
-                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == 6 && gameMgr.nCurStepNo != 7)
+                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 7)
                     {
                         return;
                     }

@@ -19,7 +19,7 @@ public class dish_trigger : MonoBehaviour
         {
             // Only theme 4 accepts dishes; anything else entering this trigger is ignored in every
             // mode.
-            if (GameMgr.GetInstance().nCurThemaNo == 4 && other.name.Contains("Dish"))
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Sandwich && other.name.Contains("Dish"))
             {
                 // The server drops the hand's hold on the object by name before it is destroyed,
                 // so the classroom copy is not left attached to a deleted object.
@@ -42,7 +42,7 @@ public class dish_trigger : MonoBehaviour
             }
         } else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
-            if (GameMgr.GetInstance().nCurThemaNo == 4 && other.name.Contains("Dish"))
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Sandwich && other.name.Contains("Dish"))
             {
                 // Free mode keeps the learner's own dish and snaps it to the slot; objects without
                 // Dish_Free are left alone.

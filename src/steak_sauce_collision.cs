@@ -23,7 +23,7 @@ public class steak_sauce_collision : sauce_collision
                     {
                         // In mode 0, a particle that hits anything other than the theme-6 dish
                         // is killed, just like the base class does.
-                        if (other.name.Contains("Dish") && GameMgr.GetInstance().nCurThemaNo == 6)
+                        if (other.name.Contains("Dish") && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak)
                         {
                             dish_collision++;
                             // After more than 100 touching contacts, the sauce step finishes once

@@ -19,7 +19,7 @@ public class stroage_props : ThrowObject
     public void Set_NextEffect()
     {
         objNextEffect = GameObject.Find("Cook/Cook_Sandwich/dish_trigger/Effect");
-        if (GameMgr.GetInstance().nCurThemaNo == 3 || GameMgr.GetInstance().nCurThemaNo == 2)
+        if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice)
         {
             objNextEffect = GameObject.Find("Cook/Cook_Juice/blender/Effect");    
         }
