@@ -38,7 +38,7 @@ public class BowlEvent : ThrowObject
             if(ladle.IsInTheBowlEvent() && nCount < objComplete_Free.Length && !VRConfig.isServer)
             {
                 DrawContents();
-                if(VRConfig.playmode == 1)
+                if(VRConfig.playmode == VRConfig.Playmode.Classroom)
                 {
                     // Tells peers to count a ladleful; the server applies it through
                     // Server_DrawContents.
@@ -73,7 +73,7 @@ public class BowlEvent : ThrowObject
             objParticleEffect.SetActive(true);
             // After one second both the particles and the counter UI are hidden.
             Invoke("CloseParticleEffect", 1f);
-            if(VRConfig.gamemode == 0)
+            if(VRConfig.gamemode == VRConfig.Gamemode.Study)
             {
                 for(int i = 0; i < objComplete_Free.Length; i++)
                 {
@@ -82,7 +82,7 @@ public class BowlEvent : ThrowObject
                 objComplete.SetActive(true);
                 NextEffect();
             }
-            else if(VRConfig.gamemode == 2 && isTrigger)
+            else if(VRConfig.gamemode == VRConfig.Gamemode.Free && isTrigger)
             {
                 ReleaseComponent();
                 if(!VRConfig.isServer)
@@ -110,7 +110,7 @@ public class BowlEvent : ThrowObject
 
             objParticleEffect.SetActive(true);
             Invoke("CloseParticleEffect", 1f);
-            if(VRConfig.gamemode == 0)
+            if(VRConfig.gamemode == VRConfig.Gamemode.Study)
             {
                 for(int i = 0; i < objComplete_Free.Length; i++)
                 {
@@ -119,7 +119,7 @@ public class BowlEvent : ThrowObject
                 objComplete.SetActive(true);
                 NextEffect();
             }
-            else if(VRConfig.gamemode == 2 && isTrigger)
+            else if(VRConfig.gamemode == VRConfig.Gamemode.Free && isTrigger)
             {
                 ReleaseComponent();
                 if(!VRConfig.isServer)
@@ -163,7 +163,7 @@ public class BowlEvent : ThrowObject
     
     public override void Reposit()
     {
-        if(VRConfig.gamemode == 0)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             base.Reposit();
         }

@@ -16,7 +16,7 @@ public class CookRamen : ThemaMgr {
 
         // Only a client in playmode 1 releases the silhouette; the server shows the hint alone.
         if (!VRConfig.isServer) {
-            if (VRConfig.playmode == 1) {
+            if (VRConfig.playmode == VRConfig.Playmode.Classroom) {
                 objTEvent[(int)obj].ReleaseSilsup();
             }
         }
@@ -26,7 +26,7 @@ public class CookRamen : ThemaMgr {
         objTEvent[(int)Cook_Ramen.Cook_Noodles_2].OnHint();
 
         if (!VRConfig.isServer) {
-            if (VRConfig.playmode == 1) {
+            if (VRConfig.playmode == VRConfig.Playmode.Classroom) {
                 objTEvent[(int)Cook_Ramen.Cook_Ladle_2].ReleaseSilsup();
                 objTEvent[(int)Cook_Ramen.Cook_Noodles_2].ReleaseSilsup();
             }

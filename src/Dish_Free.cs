@@ -55,7 +55,7 @@ public class Dish_Free : ThrowObject
     {
         objDishEffect.SetActive(state);
 
-        if(!VRConfig.isServer && VRConfig.playmode == 1)
+        if(!VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom)
         {
             ReleaseSilsup();
         }
@@ -80,7 +80,7 @@ public class Dish_Free : ThrowObject
                         steak.objPepper.SetActive(true);
                     }
 
-                    if(VRConfig.gamemode == 2 && isTrigger && GetSuccess())
+                    if(VRConfig.gamemode == VRConfig.Gamemode.Free && isTrigger && GetSuccess())
                     {
                         GameMgr.GetInstance().Result();
                     }
@@ -97,7 +97,7 @@ public class Dish_Free : ThrowObject
                         steak.objSalt.SetActive(true);
                     }
 
-                    if (VRConfig.gamemode == 2 && isTrigger && GetSuccess())
+                    if (VRConfig.gamemode == VRConfig.Gamemode.Free && isTrigger && GetSuccess())
                     {
                         GameMgr.GetInstance().Result();
                     }

@@ -64,7 +64,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             if (parent.isGlue && !parent.isDelivery)
             {
@@ -102,7 +102,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // 스테이크는 충돌체 그대로 보존
             if (other.gameObject.name.Contains("Steak"))
@@ -222,7 +222,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                 }
             }
         }
-        else if (VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             if (other.gameObject.name.Contains("Steak"))
             {
@@ -245,7 +245,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                             return;
                         }
 
-                        if(VRConfig.playmode == 1)
+                        if(VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch(9);
                         }
@@ -261,7 +261,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                     }
                     else
                     {
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch(9);
                         }
@@ -504,7 +504,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // 스테이크는 충돌체 그대로 보존
             if (other.gameObject.name.Contains("Steak"))

@@ -13,7 +13,7 @@ public class DropBowlEvent : DropEvent {
     /// </summary>
     void OnTriggerEnter(Collider other) {
         Debug.Log("trigger other name : " + other.gameObject.name);
-        if (VRConfig.gamemode == 0) {
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study) {
             if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Ramen) {
                 return;
             }
@@ -31,7 +31,7 @@ public class DropBowlEvent : DropEvent {
                 }
             }
         }
-        else if(VRConfig.gamemode == 2) {
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free) {
             if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Ramen) {
                 if (VRConfig.isServer) {
                     return;
@@ -48,7 +48,7 @@ public class DropBowlEvent : DropEvent {
                     {
                         if (!VRConfig.isServer)
                         {
-                            if (VRConfig.playmode == 1)
+                            if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                             {
                                 GameMgr.GetInstance().SendSwitch((int)RecvProtocol.Protocol_Server_HandObject, 0);
                             }

@@ -65,7 +65,7 @@ public class DropEvent : MonoBehaviour
                     collision.transform.SendMessage("Reposit", SendMessageOptions.RequireReceiver);
 
                     // Mode 0 is the training mode that reports each step as a pass or a fail.
-                    if(VRConfig.gamemode == 0)
+                    if(VRConfig.gamemode == VRConfig.Gamemode.Study)
                     {
                         GameMgr.GetInstance().FailPlay();
                     }
@@ -82,7 +82,7 @@ public class DropEvent : MonoBehaviour
                 coll.enabled = false;
                 Destroy(collision.gameObject);
 
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     GameMgr.GetInstance().SuccessPlay();
                 }
@@ -91,7 +91,7 @@ public class DropEvent : MonoBehaviour
             {
                 collision.transform.SendMessage("Reposit", SendMessageOptions.RequireReceiver);
 
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     GameMgr.GetInstance().FailPlay();
                 }

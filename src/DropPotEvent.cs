@@ -135,7 +135,7 @@ public class DropPotEvent : DropEvent {
                 }
             }
         }
-        else if(VRConfig.gamemode == 0) {
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Study) {
             if (!isCooked && isWater && isBoil) {
                 if (!isCook && isInTheNoodle) {
                     isCook = true;
@@ -258,7 +258,7 @@ public class DropPotEvent : DropEvent {
                 }
             }
         }
-        else if (VRConfig.gamemode == 0) {
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Study) {
             if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Ramen) {
                 return;
             }
@@ -278,12 +278,12 @@ public class DropPotEvent : DropEvent {
                         GameMgr.GetInstance().SuccessPlay();
                         if (VRConfig.isServer)
                         {
-                            if (VRConfig.playmode == 1)
+                            if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                             {
                                 GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                             }
                         }
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch((int)RecvProtocol.Protocol_Server_Sound, 0);
                         }
@@ -297,7 +297,7 @@ public class DropPotEvent : DropEvent {
                     nMoveCnt--;
                     isInTheLadle = true;
                     other.gameObject.SendMessage("InThePotEvent", SendMessageOptions.DontRequireReceiver);
-                    if(VRConfig.playmode == 1)
+                    if(VRConfig.playmode == VRConfig.Playmode.Classroom)
                     {
                         GameMgr.GetInstance().SendSwitch((int)RecvProtocol.Protocol_Server_Position, 0);
                     }

@@ -57,7 +57,7 @@ public class DropSteak2Event : DropEvent
     /// <param name="other"></param>
     private void OnParticleCollision(GameObject other)
     {
-        if (VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study && GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
         {
             return;
         }
@@ -108,7 +108,7 @@ public class DropSteak2Event : DropEvent
     {
         // gamemode 0 accepts the steak only at step 5 of theme 6; earlier it is sent back with
         // "Reposit".
-        if (VRConfig.gamemode == 0)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
@@ -137,7 +137,7 @@ public class DropSteak2Event : DropEvent
                 }
             }
         }
-        else if (VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             // In gamemode 2 anything entering the pan outside theme 6, or any prop whose name
             // lacks "Steak", counts as a failure; the prop is repositioned.
@@ -179,7 +179,7 @@ public class DropSteak2Event : DropEvent
                     GameMgr.GetInstance().PlayEffect_MeatBake();
 
                     // The drop is mirrored to the network only in playmode 1.
-                    if (VRConfig.playmode == 1)
+                    if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                     {
                         GameMgr.GetInstance().SendSwitch((int)Event_Type.Steak_Drop_Pan, 0);
                     }
@@ -206,7 +206,7 @@ public class DropSteak2Event : DropEvent
     {
         // Only gamemode 1 lets the steak be lifted out again; removing it resets bake time, gauge
         // and flags so the next steak starts from zero.
-        if (VRConfig.gamemode == 1 && isInTheSteak && objSteak.gameObject.GetInstanceID() == other.gameObject.GetInstanceID())
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test && isInTheSteak && objSteak.gameObject.GetInstanceID() == other.gameObject.GetInstanceID())
         {
             isInTheSteak = false;
             objSteak.fBakeTime = 0;
@@ -306,7 +306,7 @@ public class DropSteak2Event : DropEvent
         curTime = 0;
         img.fillAmount = curTime;
 
-        if (VRConfig.gamemode == 0)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             // Requires objSteak to be set; in gamemode 0 this path also advances the lesson to the
             // Bake step.
@@ -320,7 +320,7 @@ public class DropSteak2Event : DropEvent
             objSteak.SetSteakState(Steak_State.Boil);
             isBaked = true;
 
-            if(VRConfig.gamemode == 2)
+            if(VRConfig.gamemode == VRConfig.Gamemode.Free)
             {
                 // In gamemode 2 the cooked steak gets its components back so it can be picked up
                 // again.

@@ -122,7 +122,7 @@ public class DropSteakEvent : DropEvent
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log("gamemode : " + VRConfig.gamemode);
-        if(VRConfig.gamemode == 0)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
@@ -143,7 +143,7 @@ public class DropSteakEvent : DropEvent
                 // When hosting in playmode 1, the hand holding the dish is released by name; the
                 // object is already queued for destruction but its name is still readable this
                 // frame.
-                if (VRConfig.isServer && VRConfig.playmode == 1)
+                if (VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom)
                 {
                     GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                 }
@@ -166,7 +166,7 @@ public class DropSteakEvent : DropEvent
                 }
             }
         }
-        else if(VRConfig.gamemode == 2)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak)
             {
@@ -192,7 +192,7 @@ public class DropSteakEvent : DropEvent
                         other.gameObject.transform.position = transform.position;
                         other.gameObject.transform.rotation = transform.rotation;
 
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch((int)Event_Type.Steak_Drop_Dish, 0);
                         }

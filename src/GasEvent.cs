@@ -82,7 +82,7 @@ public class GasEvent : ThrowObject
         this.hand = hand;
         isHandAttach = true;
 
-        if(VRConfig.gamemode == 0)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             // In mode 0 a grab outside an armed event does nothing, not even the network send
             // below.
@@ -127,7 +127,7 @@ public class GasEvent : ThrowObject
                     GasOff_Effect();
                 }
         }
-        else if(VRConfig.gamemode == 1)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             if(isOpen)
             {
@@ -140,7 +140,7 @@ public class GasEvent : ThrowObject
                 GasOn();
             }
         }
-        else if(VRConfig.gamemode == 2)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             // In mode 2 the named switch is the valid one for theme 5 and every other knob is the
             // valid one for theme 6; grabbing the wrong knob triggers Fail_Renew.
@@ -188,7 +188,7 @@ public class GasEvent : ThrowObject
 
         // Clients in playmode 1 mirror the new state to peers: channel 3 for a knob whose name
         // contains "Meat", channel 2 for all others.
-        if(!VRConfig.isServer && VRConfig.playmode == 1)
+        if(!VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom)
         {
             if(gameObject.name.Contains("Meat"))
             {
@@ -220,7 +220,7 @@ public class GasEvent : ThrowObject
         SetFireEffect(true);
         GameMgr.GetInstance().PlayEffect(SoundEffect.Button);
 
-        if(VRConfig.gamemode == 0)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             // "Meat" knobs drive the pan and all others the pot; mode 0 passes whether the dish is
             // complete, while modes 1 and 2 always pass true.
@@ -233,7 +233,7 @@ public class GasEvent : ThrowObject
                 GameMgr.GetInstance().GasOn("Pot", objComplete.activeSelf);
             }
         }
-        else if(VRConfig.gamemode == 2)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             string strPan = string.Empty;
             if(gameObject.name.Contains("Meat"))
@@ -246,7 +246,7 @@ public class GasEvent : ThrowObject
             }
             GameMgr.GetInstance().GasOn(strPan, true);
         }
-        else if(VRConfig.gamemode == 1)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             string strPan = string.Empty;
             if(gameObject.name.Contains("Meat"))
@@ -279,7 +279,7 @@ public class GasEvent : ThrowObject
         SetFireEffect(false);
 
         // Modes 1 and 2 report the burner off; every other mode only stops the repeating sound.
-        if(VRConfig.gamemode == 1)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             string strPan = string.Empty;
             if(gameObject.name.Contains("Meat"))
@@ -292,7 +292,7 @@ public class GasEvent : ThrowObject
             }
             GameMgr.GetInstance().GasOn(strPan, false);
         }
-        else if(VRConfig.gamemode == 2)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             string strPan = string.Empty;
             if(gameObject.name.Contains("Meat"))

@@ -102,7 +102,7 @@ public class RamenLadleEvent : ThrowObject {
             }
         }
 
-        if (VRConfig.gamemode == 0) {
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study) {
             if (nEventCount >= MAX_EVENT_COUNT) {
                 return false;
             }
@@ -143,7 +143,7 @@ public class RamenLadleEvent : ThrowObject {
     /// </summary>
     public override void Reposit() {
 
-        if(VRConfig.gamemode == 0) {
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study) {
             base.Reposit();
         }
         else {

@@ -25,7 +25,7 @@ public class SpoonEvent : ThrowObject {
         yield return new WaitForSeconds(1.0f);
         objParticle.SetActive(false);
         if (objSoup.activeSelf) {
-            if(VRConfig.gamemode == 0) {
+            if(VRConfig.gamemode == VRConfig.Gamemode.Study) {
                 objSoup.SetActive(false);
                 // In mode 0 success needs the ramen step to be Spoon; otherwise the soup is used
                 // up with no progress.
@@ -36,7 +36,7 @@ public class SpoonEvent : ThrowObject {
                     GameMgr.GetInstance().SuccessPlay();
                 }
             }
-            else if(VRConfig.gamemode == 1) {
+            else if(VRConfig.gamemode == VRConfig.Gamemode.Test) {
                 objSoup.SetActive(false);
                 pot.meshWater.material = pot.matArrWater[(int)DropPotEvent.WaterState.Ramen_Water];
             }

@@ -56,7 +56,7 @@ public class Steak_Free : ThrowObject
     {
         isInThePan = state;
         // In training, placing the steak in the pan ends the step at once and shows smoke.
-        if(VRConfig.gamemode == (int)VRConfig.GameMode.Training)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             FinishEvent();
             objSmoke.SetActive(true);
@@ -158,7 +158,7 @@ public class Steak_Free : ThrowObject
                 {
                     // In gamemode 0 on theme 6, pepper counts only at step 6, and salt only at
                     // step 7 below.
-                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 6)
+                    if(VRConfig.gamemode == VRConfig.Gamemode.Study && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 6)
                     {
                         return;
                     }
@@ -168,7 +168,7 @@ public class Steak_Free : ThrowObject
                         objPepper.SetActive(true);
                     }
 
-                    if (VRConfig.gamemode == (int)VRConfig.GameMode.Training)
+                    if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                     {
                         gameMgr.SuccessPlay();
                         other.gameObject.SendMessage("FinishEvent", SendMessageOptions.DontRequireReceiver);
@@ -176,7 +176,7 @@ public class Steak_Free : ThrowObject
                     }
                     else
                     {
-                        if (VRConfig.gamemode == 2)
+                        if (VRConfig.gamemode == VRConfig.Gamemode.Free)
                         {
                             // In gamemode 2 the result is sent when this seasoning completes the
                             // set, pepper and salt both present and isTrigger set.
@@ -194,7 +194,7 @@ public class Steak_Free : ThrowObject
             {
                 if(!isSalt)
                 {
-                    if(VRConfig.gamemode == 0 && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 7)
+                    if(VRConfig.gamemode == VRConfig.Gamemode.Study && GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak && gameMgr.nCurStepNo != 7)
                     {
                         return;
                     }
@@ -204,7 +204,7 @@ public class Steak_Free : ThrowObject
                         objSalt.SetActive(true);
                     }
 
-                    if (VRConfig.gamemode == (int)VRConfig.GameMode.Training)
+                    if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                     {
                         gameMgr.Success();
                         // Points the next-step effect at the salt-stage effect before the hint for
@@ -218,7 +218,7 @@ public class Steak_Free : ThrowObject
                     }
                     else
                     {
-                        if (VRConfig.gamemode == 2)
+                        if (VRConfig.gamemode == VRConfig.Gamemode.Free)
                         {
                             if (isPepper && isTrigger)
                             {

@@ -19,7 +19,7 @@ public class steak_sauce_collision : sauce_collision
                 if (ObiColliderBase.idToCollider.TryGetValue(e.contacts.Data[i].other, out other))
                 {
                     ObiSolver.ParticleInActor pa = solver.particleToActor[e.contacts.Data[i].particle];
-                    if (VRConfig.gamemode == 0)
+                    if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                     {
                         // In mode 0, a particle that hits anything other than the theme-6 dish
                         // is killed, just like the base class does.
@@ -40,7 +40,7 @@ public class steak_sauce_collision : sauce_collision
                         else
                             emitter.KillParticle(pa.indexInActor);
                     }
-                    else if (VRConfig.gamemode == 1)
+                    else if (VRConfig.gamemode == VRConfig.Gamemode.Test)
                     {
                         // In mode 1, particles that miss the steak are left alive.
                         if (other.name.Contains("Steak"))
