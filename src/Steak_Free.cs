@@ -139,7 +139,7 @@ public class Steak_Free : ThrowObject
 
     public void ShowBake()
     {
-        gameMgr.nCurStepNo = 8;
+        gameMgr.nCurStepNo = (int)GameMgr.Concept6.Bake;
         gameMgr.ShowHint();
     }
 
