@@ -27,16 +27,16 @@ public class DishManager : MonoBehaviour {
         {
             if(lst_Dish[i] != null)
             {
-                Dish_Free temp = lst_Dish[i].GetComponent<Dish_Free>();
-                if(temp != null)
+                Dish_Free dish = lst_Dish[i].GetComponent<Dish_Free>();
+                if(dish != null)
                 {
-                    if (temp.isSteak)
+                    if (dish.isSteak)
                         continue;
 
-                    if (temp.nIdBread == 0)
+                    if (dish.nIdBread == 0)
                     {
                         Debug.Log("here effect");
-                        temp.SetDishEffect(state);
+                        dish.SetDishEffect(state);
                     }
                 }
             }

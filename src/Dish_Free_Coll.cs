@@ -286,11 +286,11 @@ public class Dish_Free_Coll : MonoBehaviour {
                 {
                     if (parent.nIdBread < 2)
                     {
-                        stroage_props others = other.GetComponent<stroage_props>();
-                        string name = others != null ? others.prop.ToString() : null;
-                        if (others != null)
+                        stroage_props prop = other.GetComponent<stroage_props>();
+                        string propName = prop != null ? prop.prop.ToString() : null;
+                        if (prop != null)
                         {
-                            switch (name)
+                            switch (propName)
                             {
                                 case ("Bread"):
                                     {
@@ -305,7 +305,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                             if(!ChkSuccess())
                                             {
                                                 GameMgr.GetInstance().Fail_Renew();
-                                                others.ImmediatelyReposit();
+                                                prop.ImmediatelyReposit();
                                                 return;
                                             }
                                         }
@@ -330,7 +330,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                         if (parent.nIdBread == 0)
                                         {
                                             GameMgr.GetInstance().Fail_Renew();
-                                            others.ImmediatelyReposit();
+                                            prop.ImmediatelyReposit();
                                             return;
                                         }
 
@@ -341,12 +341,12 @@ public class Dish_Free_Coll : MonoBehaviour {
                                 default:
                                     {
                                         GameMgr.GetInstance().Fail_Renew();
-                                        others.ImmediatelyReposit();
+                                        prop.ImmediatelyReposit();
                                         return;
                                     }
                             }
 
-                            if (parent.nIdBread == 1 && others.prop.ToString().Equals("Bread"))
+                            if (parent.nIdBread == 1 && prop.prop.ToString().Equals("Bread"))
                             {
                                 other.gameObject.SendMessage("SetHoldCollider_Interval", true, SendMessageOptions.DontRequireReceiver);
                             }
@@ -359,7 +359,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                 // matching mesh or material in its place.
                                 Destroy(other.gameObject);
 
-                                sand_free.MakeMaterial(name);
+                                sand_free.MakeMaterial(propName);
 
                                 Invoke("ShowCompleteParticle", 0.5f);
 
@@ -369,7 +369,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                             {
                                 Destroy(other.gameObject);
 
-                                sand_free.MakeMaterial(name);
+                                sand_free.MakeMaterial(propName);
                             }
                         }
                     }
@@ -445,7 +445,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
         isRemove = true;
 
-        bool isStrWb = false;
+        bool hasPineapple = false;
         int tomato = 0;
         int ham = 0;
         int cabbage = 0;
@@ -456,7 +456,7 @@ public class Dish_Free_Coll : MonoBehaviour {
             // all the fillings are present.
             if(in_dish_sandwich[key].name.Contains("pineapple"))
             {
-                isStrWb = true;
+                hasPineapple = true;
             }
 
             GameObject obj = in_dish_sandwich[key];
@@ -485,7 +485,7 @@ public class Dish_Free_Coll : MonoBehaviour {
             in_dish_sandwich[key].SendMessage("RemoveAllComponent_Interval", true, SendMessageOptions.DontRequireReceiver);
         }
 
-        if (!isStrWb && tomato > 0 && ham > 0 && cabbage > 0)
+        if (!hasPineapple && tomato > 0 && ham > 0 && cabbage > 0)
         {
             // Order code 2 is a correct sandwich; nFoodNum is left unchanged on failure.
             parent.nFoodNum = 2;

@@ -57,9 +57,9 @@ public class DropEvent : MonoBehaviour
         {
             if (isBaseCheck)
             {
-                GameMgr gmeMgr = GameMgr.GetInstance();
+                GameMgr gameMgr = GameMgr.GetInstance();
 
-                if (collision.gameObject.name.Equals(gmeMgr.GetMoveObject().name))
+                if (collision.gameObject.name.Equals(gameMgr.GetMoveObject().name))
                 {
                     // RequireReceiver logs an error if the dropped object has no Reposit method.
                     collision.transform.SendMessage("Reposit", SendMessageOptions.RequireReceiver);

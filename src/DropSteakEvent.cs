@@ -180,14 +180,14 @@ public class DropSteakEvent : DropEvent
                 string nameStr = other.name;
                 if (nameStr.Contains("Dish"))
                 {
-                    Dish_Free s = other.gameObject.GetComponent<Dish_Free>();
-                    if (s != null)
+                    Dish_Free dish = other.gameObject.GetComponent<Dish_Free>();
+                    if (dish != null)
                     {
-                        s.SetTrigger(true);
+                        dish.SetTrigger(true);
 
-                        s.RemoveAllComponent_NoColiider();
+                        dish.RemoveAllComponent_NoColiider();
 
-                        s.FinishEvent();
+                        dish.FinishEvent();
 
                         other.gameObject.transform.position = transform.position;
                         other.gameObject.transform.rotation = transform.rotation;
@@ -197,7 +197,7 @@ public class DropSteakEvent : DropEvent
                             GameMgr.GetInstance().SendSwitch((int)Event_Type.Steak_Drop_Dish, 0);
                         }
 
-                        if (s.GetSuccess())
+                        if (dish.GetSuccess())
                         {
                             GameMgr.GetInstance().PlayEffect2(SoundEffect.Drop);
                             GameMgr.GetInstance().Result();

@@ -35,8 +35,8 @@ public class GetSteakEvent : DropEvent
 
             if (other.name.Contains("Tongs"))
             {
-                StickEvent s = other.gameObject.GetComponent<StickEvent>();
-                if (s.IsAttachedObject() && s.CheckEvent(gameObject.name))
+                StickEvent tongs = other.gameObject.GetComponent<StickEvent>();
+                if (tongs.IsAttachedObject() && tongs.CheckEvent(gameObject.name))
                 {
                     objSteak.SetActive(false);
                 }

@@ -51,8 +51,8 @@ public class Sandwich_Free : MonoBehaviour
         {
             fBase += fCalc;
             
-            Dish_Free_Coll components = gameObject.GetComponent<Dish_Free_Coll>();
-            Dish_Free parent = components.GetParent();
+            Dish_Free_Coll dishColl = gameObject.GetComponent<Dish_Free_Coll>();
+            Dish_Free parent = dishColl.GetParent();
             GameObject prefab_instance = Instantiate(objMaterial[index], parent.transMaterial);
 
             Transform pos = prefab_instance.transform;
@@ -60,20 +60,20 @@ public class Sandwich_Free : MonoBehaviour
             prefab_instance.transform.localPosition = new Vector3(pos.localPosition.x, pos.localPosition.y, fBase);
             prefab_instance.SetActive(true);
 
-            if (!components.in_dish_object.ContainsKey(prefab_instance.GetInstanceID()))
+            if (!dishColl.in_dish_object.ContainsKey(prefab_instance.GetInstanceID()))
             {
-                components.in_dish_object.Add(prefab_instance.GetInstanceID(), prefab_instance);
+                dishColl.in_dish_object.Add(prefab_instance.GetInstanceID(), prefab_instance);
             }
 
             // The layer is added to the sandwich set only once a bread ID is recorded on the dish.
-            if (parent.nIdBread != 0 && !components.in_dish_sandwich.ContainsKey(prefab_instance.GetInstanceID()))
+            if (parent.nIdBread != 0 && !dishColl.in_dish_sandwich.ContainsKey(prefab_instance.GetInstanceID()))
             {
-                components.in_dish_sandwich.Add(prefab_instance.GetInstanceID(), prefab_instance);
+                dishColl.in_dish_sandwich.Add(prefab_instance.GetInstanceID(), prefab_instance);
             }
 
             // The Rigidbody is removed after half a second so the layer stays fixed in the stack.
             Destroy(prefab_instance.GetComponent<Rigidbody>(), 0.5f);
-            components.DynamicScale();
+            dishColl.DynamicScale();
         }
     }
 }

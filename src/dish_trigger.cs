@@ -3,14 +3,14 @@ using UnityEngine;
 public class dish_trigger : MonoBehaviour
 {
     [SerializeField] Transform dish_trans;
-    GameObject new_dish;
+    GameObject pfbCompletedDish;
     [SerializeField] GameObject pfbDish;
     [SerializeField] private GameObject pfbCompleteSandwich; 
     void Start()
     {
         // Loaded once here; in Study mode the grabbed dish is replaced by this completed dish
         // prefab rather than moved.
-        new_dish = Resources.Load<GameObject>("Thema/completed_dish");
+        pfbCompletedDish = Resources.Load<GameObject>("Thema/completed_dish");
     }
 
     private void OnTriggerEnter(Collider other)
@@ -33,8 +33,8 @@ public class dish_trigger : MonoBehaviour
                 other.GetComponent<ThrowObject>().FinishEvent();
                 Destroy(other.gameObject);
 
-                var new_dish_ = Instantiate(new_dish, dish_trans.position, dish_trans.rotation);
-                new_dish_.transform.SetParent(GameObject.Find("Cook").transform);
+                var completedDish = Instantiate(pfbCompletedDish, dish_trans.position, dish_trans.rotation);
+                completedDish.transform.SetParent(GameObject.Find("Cook").transform);
 
                 Debug.Log("create");
 

@@ -138,18 +138,18 @@ public class make_sandwich : MonoBehaviour
             }
             else
             {
-                stroage_props anObj;
-                anObj = other_obj.GetComponent<stroage_props>();
+                stroage_props prop;
+                prop = other_obj.GetComponent<stroage_props>();
 
-                if (anObj != null)
+                if (prop != null)
                 {
-                    switch (anObj.prop.ToString())
+                    switch (prop.prop.ToString())
                     {
                         case "Tomato":
 
                             other_obj.transform.SetParent(transform);
                             other_obj.transform.localRotation = Quaternion.Euler(Vector3.zero);
-                            other_obj.transform.localPosition = GetPosition(anObj.prop.ToString(), other_obj.transform.localPosition);
+                            other_obj.transform.localPosition = GetPosition(prop.prop.ToString(), other_obj.transform.localPosition);
 
 
                             break;
@@ -157,7 +157,7 @@ public class make_sandwich : MonoBehaviour
 
                             other_obj.transform.SetParent(transform);
                             other_obj.transform.localRotation = Quaternion.Euler(Vector3.right*90);
-                            other_obj.transform.localPosition = GetPosition(anObj.prop.ToString(), other_obj.transform.localPosition);
+                            other_obj.transform.localPosition = GetPosition(prop.prop.ToString(), other_obj.transform.localPosition);
 
                             // The first bread placed is remembered by instance ID; a different
                             // bread means the stack is closed, so every child is released after
@@ -180,7 +180,7 @@ public class make_sandwich : MonoBehaviour
 
                             other_obj.transform.SetParent(transform);
                             other_obj.transform.localRotation = Quaternion.Euler(Vector3.right*90);
-                            other_obj.transform.localPosition = GetPosition(anObj.prop.ToString(), other_obj.transform.localPosition);
+                            other_obj.transform.localPosition = GetPosition(prop.prop.ToString(), other_obj.transform.localPosition);
 
                             break;
                     }
