@@ -314,8 +314,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                             // The first bread makes a new one appear at the
                                             // source; this needs an object named "Cook_Sandwich"
                                             // in the scene.
-                                            SandwichManager res_sand = GameObject.Find("Cook_Sandwich").GetComponent<SandwichManager>();
-                                            res_sand.Respawn();
+                                            GameObject.Find("Cook_Sandwich").GetComponent<SandwichManager>().Respawn();
                                         }
 
                                         parent.nIdBread++;

@@ -74,8 +74,6 @@ public class DropEvent : MonoBehaviour
         }
         else
         {
-            GameMgr gameMgr = GameMgr.GetInstance();
-
             if (gameObject.name.Contains(collision.gameObject.name))
             {
                 // The collider is switched off so the target accepts only one matching item.

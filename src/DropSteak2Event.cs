@@ -149,8 +149,7 @@ public class DropSteak2Event : DropEvent
 
             if (!isInTheSteak && objSteak == null)
             {
-                string str = other.gameObject.name;
-                if (!str.Contains("Steak"))
+                if (!other.gameObject.name.Contains("Steak"))
                 {
                     // Only a prop (a ThrowObject) counts as a failure and is sent back; a hand
                     // or any other collider is ignored.
@@ -299,8 +298,6 @@ public class DropSteak2Event : DropEvent
     /// </summary>
     public void CallEvent()
     {
-        GameMgr gm = GameMgr.GetInstance();
-       
         // Hiding the gauge stops the Update countdown, so CallEvent runs once per bake.
         img.gameObject.SetActive(false);
         curTime = 0;

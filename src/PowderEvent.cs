@@ -12,7 +12,6 @@ public class PowderEvent : ThrowObject
 
     void Update()
     {
-        Vector3 direction = transform.TransformDirection(Vector3.forward) * 10;
         // Only physics layer 9 is tested.
         int layerMask = 1 << 9;
         bool isCollision = Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, layerMask);

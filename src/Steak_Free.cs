@@ -120,8 +120,7 @@ public class Steak_Free : ThrowObject
             GameMgr.GetInstance().PlayOntShotSound(SoundEffect.Complete);
             objParticleEffect.SetActive(true);
             Invoke("CloseParticleEffect", 1f);
-            ThrowObject gameObj = gameObject.transform.parent.GetComponent<ThrowObject>();
-            gameObj.SetSuccess(GetSuccess());
+            gameObject.transform.parent.GetComponent<ThrowObject>().SetSuccess(GetSuccess());
         }
     }
 

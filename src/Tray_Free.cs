@@ -37,6 +37,5 @@ public class Tray_Free : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        string strTag = other.gameObject.tag;
     }
 }
