@@ -64,7 +64,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             if (parent.isGlue && !parent.isDelivery)
             {
@@ -102,7 +102,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // 스테이크는 충돌체 그대로 보존
             if (other.gameObject.name.Contains("Steak"))
@@ -222,7 +222,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                 }
             }
         }
-        else if (VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             if (other.gameObject.name.Contains("Steak"))
             {
@@ -245,7 +245,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                             return;
                         }
 
-                        if(VRConfig.playmode == 1)
+                        if(VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch(9);
                         }
@@ -261,7 +261,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                     }
                     else
                     {
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch(9);
                         }
@@ -286,11 +286,11 @@ public class Dish_Free_Coll : MonoBehaviour {
                 {
                     if (parent.nIdBread < 2)
                     {
-                        stroage_props others = other.GetComponent<stroage_props>();
-                        string name = others != null ? others.prop.ToString() : null;
-                        if (others != null)
+                        stroage_props prop = other.GetComponent<stroage_props>();
+                        string propName = prop != null ? prop.prop.ToString() : null;
+                        if (prop != null)
                         {
-                            switch (name)
+                            switch (propName)
                             {
                                 case ("Bread"):
                                     {
@@ -305,7 +305,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                             if(!ChkSuccess())
                                             {
                                                 GameMgr.GetInstance().Fail_Renew();
-                                                others.ImmediatelyReposit();
+                                                prop.ImmediatelyReposit();
                                                 return;
                                             }
                                         }
@@ -314,8 +314,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                             // The first bread makes a new one appear at the
                                             // source; this needs an object named "Cook_Sandwich"
                                             // in the scene.
-                                            SandwichManager res_sand = GameObject.Find("Cook_Sandwich").GetComponent<SandwichManager>();
-                                            res_sand.Respawn();
+                                            GameObject.Find("Cook_Sandwich").GetComponent<SandwichManager>().Respawn();
                                         }
 
                                         parent.nIdBread++;
@@ -330,7 +329,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                         if (parent.nIdBread == 0)
                                         {
                                             GameMgr.GetInstance().Fail_Renew();
-                                            others.ImmediatelyReposit();
+                                            prop.ImmediatelyReposit();
                                             return;
                                         }
 
@@ -341,12 +340,12 @@ public class Dish_Free_Coll : MonoBehaviour {
                                 default:
                                     {
                                         GameMgr.GetInstance().Fail_Renew();
-                                        others.ImmediatelyReposit();
+                                        prop.ImmediatelyReposit();
                                         return;
                                     }
                             }
 
-                            if (parent.nIdBread == 1 && others.prop.ToString().Equals("Bread"))
+                            if (parent.nIdBread == 1 && prop.prop.ToString().Equals("Bread"))
                             {
                                 other.gameObject.SendMessage("SetHoldCollider_Interval", true, SendMessageOptions.DontRequireReceiver);
                             }
@@ -359,7 +358,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                                 // matching mesh or material in its place.
                                 Destroy(other.gameObject);
 
-                                sand_free.MakeMaterial(name);
+                                sand_free.MakeMaterial(propName);
 
                                 Invoke("ShowCompleteParticle", 0.5f);
 
@@ -369,7 +368,7 @@ public class Dish_Free_Coll : MonoBehaviour {
                             {
                                 Destroy(other.gameObject);
 
-                                sand_free.MakeMaterial(name);
+                                sand_free.MakeMaterial(propName);
                             }
                         }
                     }
@@ -445,7 +444,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
         isRemove = true;
 
-        bool isStrWb = false;
+        bool hasPineapple = false;
         int tomato = 0;
         int ham = 0;
         int cabbage = 0;
@@ -456,7 +455,7 @@ public class Dish_Free_Coll : MonoBehaviour {
             // all the fillings are present.
             if(in_dish_sandwich[key].name.Contains("pineapple"))
             {
-                isStrWb = true;
+                hasPineapple = true;
             }
 
             GameObject obj = in_dish_sandwich[key];
@@ -485,7 +484,7 @@ public class Dish_Free_Coll : MonoBehaviour {
             in_dish_sandwich[key].SendMessage("RemoveAllComponent_Interval", true, SendMessageOptions.DontRequireReceiver);
         }
 
-        if (!isStrWb && tomato > 0 && ham > 0 && cabbage > 0)
+        if (!hasPineapple && tomato > 0 && ham > 0 && cabbage > 0)
         {
             // Order code 2 is a correct sandwich; nFoodNum is left unchanged on failure.
             parent.nFoodNum = 2;
@@ -504,7 +503,7 @@ public class Dish_Free_Coll : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             // 스테이크는 충돌체 그대로 보존
             if (other.gameObject.name.Contains("Steak"))

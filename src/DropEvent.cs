@@ -57,15 +57,15 @@ public class DropEvent : MonoBehaviour
         {
             if (isBaseCheck)
             {
-                GameMgr gmeMgr = GameMgr.GetInstance();
+                GameMgr gameMgr = GameMgr.GetInstance();
 
-                if (collision.gameObject.name.Equals(gmeMgr.GetMoveObject().name))
+                if (collision.gameObject.name.Equals(gameMgr.GetMoveObject().name))
                 {
                     // RequireReceiver logs an error if the dropped object has no Reposit method.
                     collision.transform.SendMessage("Reposit", SendMessageOptions.RequireReceiver);
 
                     // Mode 0 is the training mode that reports each step as a pass or a fail.
-                    if(VRConfig.gamemode == 0)
+                    if(VRConfig.gamemode == VRConfig.Gamemode.Study)
                     {
                         GameMgr.GetInstance().FailPlay();
                     }
@@ -74,15 +74,13 @@ public class DropEvent : MonoBehaviour
         }
         else
         {
-            GameMgr gameMgr = GameMgr.GetInstance();
-
             if (gameObject.name.Contains(collision.gameObject.name))
             {
                 // The collider is switched off so the target accepts only one matching item.
                 coll.enabled = false;
                 Destroy(collision.gameObject);
 
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     GameMgr.GetInstance().SuccessPlay();
                 }
@@ -91,7 +89,7 @@ public class DropEvent : MonoBehaviour
             {
                 collision.transform.SendMessage("Reposit", SendMessageOptions.RequireReceiver);
 
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     GameMgr.GetInstance().FailPlay();
                 }

@@ -122,9 +122,9 @@ public class DropSteakEvent : DropEvent
     private void OnTriggerEnter(Collider other)
     {
         Debug.Log("gamemode : " + VRConfig.gamemode);
-        if(VRConfig.gamemode == 0)
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
-            if (GameMgr.GetInstance().nCurThemaNo != 6)
+            if (GameMgr.GetInstance().nCurThemaNo != (int)ThemaInfo.Cook_Steak)
             {
                 return;
             }
@@ -143,7 +143,7 @@ public class DropSteakEvent : DropEvent
                 // When hosting in playmode 1, the hand holding the dish is released by name; the
                 // object is already queued for destruction but its name is still readable this
                 // frame.
-                if (VRConfig.isServer && VRConfig.playmode == 1)
+                if (VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom)
                 {
                     GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                 }
@@ -166,9 +166,9 @@ public class DropSteakEvent : DropEvent
                 }
             }
         }
-        else if(VRConfig.gamemode == 2)
+        else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
-            if (GameMgr.GetInstance().nCurThemaNo == 6)
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Steak)
             {
                 // In gamemode 2 the server ignores local triggers; it places the dish through
                 // Server_Steak_Dish instead.
@@ -180,24 +180,24 @@ public class DropSteakEvent : DropEvent
                 string nameStr = other.name;
                 if (nameStr.Contains("Dish"))
                 {
-                    Dish_Free s = other.gameObject.GetComponent<Dish_Free>();
-                    if (s != null)
+                    Dish_Free dish = other.gameObject.GetComponent<Dish_Free>();
+                    if (dish != null)
                     {
-                        s.SetTrigger(true);
+                        dish.SetTrigger(true);
 
-                        s.RemoveAllComponent_NoColiider();
+                        dish.RemoveAllComponent_NoColiider();
 
-                        s.FinishEvent();
+                        dish.FinishEvent();
 
                         other.gameObject.transform.position = transform.position;
                         other.gameObject.transform.rotation = transform.rotation;
 
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch((int)Event_Type.Steak_Drop_Dish, 0);
                         }
 
-                        if (s.GetSuccess())
+                        if (dish.GetSuccess())
                         {
                             GameMgr.GetInstance().PlayEffect2(SoundEffect.Drop);
                             GameMgr.GetInstance().Result();

@@ -3,14 +3,14 @@ using UnityEngine;
 public class dish_trigger : MonoBehaviour
 {
     [SerializeField] Transform dish_trans;
-    GameObject new_dish;
+    GameObject pfbCompletedDish;
     [SerializeField] GameObject pfbDish;
     [SerializeField] private GameObject pfbCompleteSandwich; 
     void Start()
     {
         // Loaded once here; in Study mode the grabbed dish is replaced by this completed dish
         // prefab rather than moved.
-        new_dish = Resources.Load<GameObject>("Thema/completed_dish");
+        pfbCompletedDish = Resources.Load<GameObject>("Thema/completed_dish");
     }
 
     private void OnTriggerEnter(Collider other)
@@ -19,7 +19,7 @@ public class dish_trigger : MonoBehaviour
         {
             // Only theme 4 accepts dishes; anything else entering this trigger is ignored in every
             // mode.
-            if (GameMgr.GetInstance().nCurThemaNo == 4 && other.name.Contains("Dish"))
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Sandwich && other.name.Contains("Dish"))
             {
                 // The server drops the hand's hold on the object by name before it is destroyed,
                 // so the classroom copy is not left attached to a deleted object.
@@ -33,8 +33,8 @@ public class dish_trigger : MonoBehaviour
                 other.GetComponent<ThrowObject>().FinishEvent();
                 Destroy(other.gameObject);
 
-                var new_dish_ = Instantiate(new_dish, dish_trans.position, dish_trans.rotation);
-                new_dish_.transform.SetParent(GameObject.Find("Cook").transform);
+                var completedDish = Instantiate(pfbCompletedDish, dish_trans.position, dish_trans.rotation);
+                completedDish.transform.SetParent(GameObject.Find("Cook").transform);
 
                 Debug.Log("create");
 
@@ -42,7 +42,7 @@ public class dish_trigger : MonoBehaviour
             }
         } else if(VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
-            if (GameMgr.GetInstance().nCurThemaNo == 4 && other.name.Contains("Dish"))
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Sandwich && other.name.Contains("Dish"))
             {
                 // Free mode keeps the learner's own dish and snaps it to the slot; objects without
                 // Dish_Free are left alone.
