@@ -28,24 +28,22 @@ public class JuiceManager : MonoBehaviour
 
 	public void Server_Cup_Tray()
 	{
-		GlassCup component = this.objGlassCup.GetComponent<GlassCup>();
-		bool flag = component != null;
-		if (flag)
+		GlassCup glassCup = this.objGlassCup.GetComponent<GlassCup>();
+		if (glassCup != null)
 		{
 			// Releases the player's hold before the cup is reparented onto the tray.
 			GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(this.objGlassCup.name);
-			Debug.Log("juice complete : " + component.GetComplete().ToString());
-			bool flag2 = component.GetComplete();
+			Debug.Log("juice complete : " + glassCup.GetComplete().ToString());
 			// Only a complete cup triggers scoring; an incomplete one is still placed.
-			if (flag2)
+			if (glassCup.GetComplete())
 			{
 				GameMgr.GetInstance().Result();
 			}
-			component.RemoveAllComponent_NoColiider();
+			glassCup.RemoveAllComponent_NoColiider();
 			// Snaps the cup exactly onto glass_trans, the child found in Start.
-			component.gameObject.transform.SetParent(this.glass_trans.transform);
-			component.gameObject.transform.localPosition = Vector3.zero;
-			component.gameObject.transform.localRotation = Quaternion.identity;
+			glassCup.gameObject.transform.SetParent(this.glass_trans.transform);
+			glassCup.gameObject.transform.localPosition = Vector3.zero;
+			glassCup.gameObject.transform.localRotation = Quaternion.identity;
 			GameMgr.GetInstance().PlayEffect2(SoundEffect.Drop);
 		}
 	}
@@ -53,35 +51,31 @@ public class JuiceManager : MonoBehaviour
 	public void Server_Blender_Reposit()
 	{
 		GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(this.objBlender.name);
-		blender_cup component = this.objBlender.GetComponent<blender_cup>();
-		bool flag = component != null;
-		if (flag)
+		blender_cup blenderCup = this.objBlender.GetComponent<blender_cup>();
+		if (blenderCup != null)
 		{
-			component.ImmediatelyReposit();
+			blenderCup.ImmediatelyReposit();
 		}
 	}
 
 	public void Server_Blender_Cup()
 	{
 		Debug.Log("Server_Blender_Cup");
-		blender_cup component = this.objBlender.GetComponent<blender_cup>();
-		bool flag = component != null;
-		if (flag)
+		blender_cup blenderCup = this.objBlender.GetComponent<blender_cup>();
+		if (blenderCup != null)
 		{
-			GlassCup component2 = this.objGlassCup.GetComponent<GlassCup>();
-			bool flag2 = component2 != null;
-			if (flag2)
+			GlassCup glassCup = this.objGlassCup.GetComponent<GlassCup>();
+			if (glassCup != null)
 			{
 				Debug.Log("Server_Blender_Cup in fill");
 				// Marks the cup filled before setting the juice; the blender empties only when the
 				// cup exists.
-				component2.isFill = true;
-				component2.Set_juice();
-				component.SetEmpty(true);
-				component.FinishEvent();
+				glassCup.isFill = true;
+				glassCup.Set_juice();
+				blenderCup.SetEmpty(true);
+				blenderCup.FinishEvent();
 				// Success feedback plays only in game mode 0.
-				bool flag3 = VRConfig.gamemode == 0;
-				if (flag3)
+				if (VRConfig.gamemode == 0)
 				{
 					GameMgr.GetInstance().SuccessPlay();
 				}
