@@ -4,8 +4,8 @@ public class RayCast_Cup : MonoBehaviour
 {
     Vector3 vecRay = new Vector3(1f, 0f, 0f);
 
-    RaycastHit hit;
-    RaycastHit hit2;
+    RaycastHit frontHit;
+    RaycastHit rightHit;
 
     [SerializeField]
     private GameObject objParticle;
@@ -15,9 +15,8 @@ public class RayCast_Cup : MonoBehaviour
 
     void Update()
     {
-        // vecRayDir is computed but not used; the right-side ray uses local +X scaled by 4.
-        Vector3 vecRayDir = transform.TransformDirection(Vector3.forward) * 4f;
-        Vector3 vecRayDir2 = transform.TransformDirection(vecRay) * 4f;
+        // The right-side ray uses local +X scaled by 4.
+        Vector3 vecRightDir = transform.TransformDirection(vecRay) * 4f;
 
         // Only while the cup holds water and is parented to something named with "Hand".
         if (cup.objWater.activeSelf && cup.gameObject.transform.parent.name.Contains("Hand"))
@@ -25,14 +24,14 @@ public class RayCast_Cup : MonoBehaviour
             //Layer 설정
             int layer = 1 << 9;
 
-            bool isFront = Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, layer);
-            bool isRight = Physics.Raycast(transform.position, vecRayDir2, out hit2, Mathf.Infinity, layer);
+            bool isFront = Physics.Raycast(transform.position, transform.forward, out frontHit, Mathf.Infinity, layer);
+            bool isRight = Physics.Raycast(transform.position, vecRightDir, out rightHit, Mathf.Infinity, layer);
 
             // The particle turns on when either ray first hits "floor_base". A hit on anything
             // else leaves the particle as it was.
             if (isFront)
             {
-                string objName = hit.transform.name;
+                string objName = frontHit.transform.name;
 
                 if (objName.Contains("floor_base"))
                     objParticle.SetActive(true);
@@ -40,7 +39,7 @@ public class RayCast_Cup : MonoBehaviour
             }
             if (isRight)
             {
-                string objName = hit2.transform.name;
+                string objName = rightHit.transform.name;
 
                 if (objName.Contains("floor_base"))
                     objParticle.SetActive(true);
