@@ -5,7 +5,7 @@ public class pineapple_store : MonoBehaviour
     public PineappleManager pineapple_manager;
     [SerializeField]
     Transform[] pineapple_spawn_trans;
-    int tomato_count = 0;
+    int pineapple_count = 0;
 
     GameObject pineapple;
     void Start()
@@ -27,10 +27,10 @@ public class pineapple_store : MonoBehaviour
         {
             Destroy(other.gameObject);                    
             // The index has no clamp; more pieces than spawn points would go past the array.
-            Instantiate(pineapple, pineapple_spawn_trans[tomato_count].position, pineapple_spawn_trans[tomato_count].rotation);
+            Instantiate(pineapple, pineapple_spawn_trans[pineapple_count].position, pineapple_spawn_trans[pineapple_count].rotation);
 
             pineapple_manager.OnStore();
-            tomato_count++;
+            pineapple_count++;
         }
     }
 }
