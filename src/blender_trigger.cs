@@ -117,12 +117,12 @@ public class blender_trigger : MonoBehaviour
     /// last one is gone.
     /// </summary>
     public void Mix_Fruit(){
-        float i = 1f;
+        float delay = 1f;
         for(int j = 0;j<fruits.Length;j++){
-            Destroy(fruits[j] , i);
-            i += 1f;
+            Destroy(fruits[j] , delay);
+            delay += 1f;
         }
-        Invoke("Complete_Mixing" , i);
+        Invoke("Complete_Mixing" , delay);
     }
     void Complete_Mixing(){
         dial.is_mixing = false;

@@ -211,13 +211,13 @@ public class blender_trigger_new : MonoBehaviour
 			} else if(fruit_count == 2){
 				dial.EarnComponent();
 			}
-            BlenderInFood tempBIF = new BlenderInFood();
-            tempBIF.gameObject = obj;
+            BlenderInFood inFood = new BlenderInFood();
+            inFood.gameObject = obj;
             if(obj.name.Contains("tomato"))
-                tempBIF.nType = 0;
+                inFood.nType = 0;
             else
-                tempBIF.nType = 1;
-            in_fruits_blender.Add(obj.GetInstanceID(), tempBIF);
+                inFood.nType = 1;
+            in_fruits_blender.Add(obj.GetInstanceID(), inFood);
             fruit_count++;
 			count_text.text = fruit_count.ToString() + "/3";
         }
@@ -250,7 +250,7 @@ public class blender_trigger_new : MonoBehaviour
         }
     }
     public void Mix_Fruit(){
-        float i = 1f;
+        float delay = 1f;
         // Preset models are destroyed in gamemodes 0 and 2; otherwise the recorded real fruits
         // are.
         if(VRConfig.gamemode != 1){            
@@ -268,8 +268,8 @@ public class blender_trigger_new : MonoBehaviour
                 default:break;
             }
             for(int j = 0;j<fruits.Length;j++){
-                Destroy(fruits[j] , i);
-                i += 1f;
+                Destroy(fruits[j] , delay);
+                delay += 1f;
             }
             dial.ReleaseComponent();
             dial.Auto_Switch_Off();
@@ -288,8 +288,8 @@ public class blender_trigger_new : MonoBehaviour
 				else {
 					nColorIdx = in_fruits_blender[key].nType;
 				}
-                Destroy(in_fruits_blender[key].gameObject, i);
-                i += 1f;
+                Destroy(in_fruits_blender[key].gameObject, delay);
+                delay += 1f;
             }
 			if (bDiffColor)
 				nColorIdx = 2;
@@ -302,7 +302,7 @@ public class blender_trigger_new : MonoBehaviour
         }
         // Mixing is flagged finished one second after the last scheduled destroy, e.g. at 4 s for
         // three fruits.
-        Invoke("Complete_Mixing" , i);
+        Invoke("Complete_Mixing" , delay);
     }
     void Complete_Mixing(){
         dial.is_mixing = false;
