@@ -87,7 +87,7 @@ public class fruit_store : MonoBehaviour
         // array; with 3 points the 4th and later pieces all use index 2.
         if (count >= spawn_trans.Length)
             count = spawn_trans.Length - 1;
-        GameObject spawn_fruit = Instantiate(new_fruit, spawn_trans[count].position, spawn_trans[count].rotation) as GameObject;
+        GameObject spawn_fruit = Instantiate(new_fruit, spawn_trans[count].position, spawn_trans[count].rotation);
         spawn_fruit.transform.SetParent(GameObject.Find("Cook").GetComponent<Transform>());
         count++;
     }
