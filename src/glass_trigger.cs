@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Events;
 
 public class glass_trigger : MonoBehaviour
 {
