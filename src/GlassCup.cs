@@ -122,12 +122,12 @@ public class GlassCup : ThrowObject
         Debug.Log("주스 따르기2");
         switch (GameMgr.GetInstance().nCurThemaNo)
         {
-            case (2):
+            case (int)ThemaInfo.Cook_Tomato_Juice:
                 {
                     t_juice.SetActive(true);
                     break;
                 }
-            case (3):
+            case (int)ThemaInfo.Cook_Pineapple_Juice:
                 {
                     p_juice.SetActive(true);
                     break;

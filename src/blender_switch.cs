@@ -71,7 +71,7 @@ public class blender_switch : ThrowObject {
         // In gamemode 0 only themes 2 and 3 react, and the first press also finishes the lesson
         // event; the method returns early so the general toggle below never runs.
         if(VRConfig.gamemode == 0){        
-            if( GameMgr.GetInstance().nCurThemaNo == 3 || GameMgr.GetInstance().nCurThemaNo == 2 ){
+            if( GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice ){
                 if( is_switch_on ){
                     if(!is_mixing){
                         GameMgr.GetInstance().PlayEffect(SoundEffect.Button);
@@ -158,7 +158,7 @@ public class blender_switch : ThrowObject {
     /// </summary>
     public void handleSwitch()
     {
-        if( GameMgr.GetInstance().nCurThemaNo == 3 || GameMgr.GetInstance().nCurThemaNo == 2 ){
+        if( GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice ){
             if( is_switch_on ){
                 if(!is_mixing){
                     GameMgr.GetInstance().PlayEffect(SoundEffect.Button);

@@ -27,7 +27,7 @@ public class blender_trigger : MonoBehaviour
         if(other.gameObject.name.Contains("blender")){
             return;
         }
-        if(gamemgr.nCurThemaNo == 3 || gamemgr.nCurThemaNo == 2){
+        if(gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){
             // Fruit may only be added during step 3; at other steps it is sent back.
             if(gamemgr.nCurStepNo != 3){
                 Debug.Log(gamemgr.nCurStepNo + " reposit");
@@ -44,7 +44,7 @@ public class blender_trigger : MonoBehaviour
                     }
                 }
             }
-            if(GameMgr.GetInstance().nCurThemaNo == 2){  
+            if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                 // Theme 2 accepts only cut tomatoes and theme 3 only cut pineapples, each object
                 // name at most once; anything else fails and is returned.
                 if(other.name.Contains("tomato") && other.name.Contains("stroage") && Check_Fruit(other.gameObject)){
@@ -58,7 +58,7 @@ public class blender_trigger : MonoBehaviour
                     gamemgr.FailPlay();
                     other.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                 }
-            } else if(GameMgr.GetInstance().nCurThemaNo == 3){
+            } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                 if(other.name.Contains("pineapple") && other.name.Contains("stroage") && Check_Fruit(other.gameObject)){
                     fruits[fruit_count] = other.gameObject;
                     fruit_count++;
@@ -75,10 +75,10 @@ public class blender_trigger : MonoBehaviour
                 other.gameObject.SendMessage("FinishEvent" , SendMessageOptions.DontRequireReceiver);
                 switch(gamemgr.nCurThemaNo)
                 {
-                    case 3:{
+                    case (int)ThemaInfo.Cook_Pineapple_Juice:{
                         GameObject.Find("Cook_Pineapple_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                     }break;
-                    case 2:{
+                    case (int)ThemaInfo.Cook_Tomato_Juice:{
                         GameObject.Find("Cook_Tomato_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                     }break;
                     default:break;

@@ -44,7 +44,7 @@ public class blender_trigger_new : MonoBehaviour
             return;
         }
         if(VRConfig.gamemode == 0){
-            if(gamemgr.nCurThemaNo == 3 || gamemgr.nCurThemaNo == 2){
+            if(gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){
                 Debug.Log(VRConfig.gamemode);
                 if(VRConfig.gamemode == 0 && gamemgr.nCurStepNo != 3){
                     other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
@@ -60,7 +60,7 @@ public class blender_trigger_new : MonoBehaviour
                         }
                     }
                 }
-                if(GameMgr.GetInstance().nCurThemaNo == 2){  
+                if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                     if(other.name.Contains("tomato") && other.name.Contains("stroage")){
                         // On the server in playmode 1 the grab is released before the object is
                         // destroyed so no client keeps holding it.
@@ -80,7 +80,7 @@ public class blender_trigger_new : MonoBehaviour
                             other.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                         }
                     }
-                } else if(GameMgr.GetInstance().nCurThemaNo == 3){
+                } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                     if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
                         if(VRConfig.isServer && VRConfig.playmode == 1){
                             GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
@@ -100,10 +100,10 @@ public class blender_trigger_new : MonoBehaviour
                         other.gameObject.SendMessage("FinishEvent" , SendMessageOptions.DontRequireReceiver);
                         switch(gamemgr.nCurThemaNo)
                         {
-                            case 3:{
+                            case (int)ThemaInfo.Cook_Pineapple_Juice:{
                                 GameObject.Find("Cook_Pineapple_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                             }break;
-                            case 2:{
+                            case (int)ThemaInfo.Cook_Tomato_Juice:{
                                 GameObject.Find("Cook_Tomato_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                             }break;
                             default:break;
@@ -121,7 +121,7 @@ public class blender_trigger_new : MonoBehaviour
                 gamemgr.FailPlay();
                 return;
             }
-            if(GameMgr.GetInstance().nCurThemaNo == 2){  
+            if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                 if(other.name.Contains("tomato") && other.name.Contains("stroage")){
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
@@ -134,7 +134,7 @@ public class blender_trigger_new : MonoBehaviour
                         other.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                     }
                 }
-            } else if(GameMgr.GetInstance().nCurThemaNo == 3){
+            } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                 if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
@@ -226,12 +226,12 @@ public class blender_trigger_new : MonoBehaviour
         if(VRConfig.gamemode == 0 || VRConfig.gamemode == 2){   
             switch(GameMgr.GetInstance().nCurThemaNo)
             {
-                case 3:{
+                case (int)ThemaInfo.Cook_Pineapple_Juice:{
                     // fruit_count is read before the increment, so the first fruit shows model 0;
                     // the preset array needs at least as many entries as fruits accepted.
                     in_pineapples[fruit_count].SetActive(true);
                 }break;
-                case 2:{
+                case (int)ThemaInfo.Cook_Tomato_Juice:{
                     in_tomatos[fruit_count].SetActive(true);
                 }break;
                 default:break;
@@ -259,10 +259,10 @@ public class blender_trigger_new : MonoBehaviour
             GameObject[] fruits = new GameObject[3];
             switch(GameMgr.GetInstance().nCurThemaNo)
             {
-                case 3:{
+                case (int)ThemaInfo.Cook_Pineapple_Juice:{
                     fruits = in_pineapples;
                 }break;
-                case 2:{
+                case (int)ThemaInfo.Cook_Tomato_Juice:{
                     fruits = in_tomatos;
                 }break;
                 default:break;

@@ -25,7 +25,7 @@ public class board_trigger : MonoBehaviour
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 1)
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
                     {
                         // The event is finished before destroy, while the component can still be
                         // reached.
@@ -50,7 +50,7 @@ public class board_trigger : MonoBehaviour
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 1)
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
                     {
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
@@ -80,7 +80,7 @@ public class board_trigger : MonoBehaviour
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 0){
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
                         GetComponent<Collider>().enabled = false;
@@ -95,7 +95,7 @@ public class board_trigger : MonoBehaviour
                     if(VRConfig.isServer && VRConfig.playmode == 1){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 0){
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
                         GetComponent<Collider>().enabled = false;

@@ -14,7 +14,7 @@ public class glass_trigger : MonoBehaviour
     {
         if(VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
-            if (GameMgr.GetInstance().nCurThemaNo == 3 || GameMgr.GetInstance().nCurThemaNo == 2 )
+            if (GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice )
             {
                 // The server does not handle tray drops; each client handles its own and tells the
                 // server by switch.

@@ -144,11 +144,11 @@ public class obi_collision : MonoBehaviour
                             { 
                                 switch (GameMgr.GetInstance().nCurThemaNo)
                                 {
-                                    case 3:
+                                    case (int)ThemaInfo.Cook_Pineapple_Juice:
                                         juice_thema = GameObject.Find("Cook/Cook_Pineapple_Juice").GetComponent<PineappleJuiceManager>();
                                         ((PineappleJuiceManager)juice_thema).Reset_Juice();
                                         break;
-                                    case 2:
+                                    case (int)ThemaInfo.Cook_Tomato_Juice:
                                         juice_thema = GameObject.Find("Cook/Cook_Tomato_Juice").GetComponent<TomatoJuiceManager>();
                                         ((TomatoJuiceManager)juice_thema).Reset_Juice();
                                         break;
