@@ -36,7 +36,7 @@ public class GlassCup : ThrowObject
     // Update is called once per frame
     void Update()
     {
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             time += Time.deltaTime;
             if (objFillJuice.activeSelf)
@@ -50,7 +50,7 @@ public class GlassCup : ThrowObject
                 }
             }
         }
-        else if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             time += Time.deltaTime;
             if (p_juice.activeSelf)
@@ -80,7 +80,7 @@ public class GlassCup : ThrowObject
     public void Set_Juice(int color_idx)
     {
         Debug.Log("주스 따르기1");
-        if (VRConfig.gamemode == 1)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Test)
         {
             nColorIdx = color_idx;
 
@@ -96,7 +96,7 @@ public class GlassCup : ThrowObject
 
             GameMgr.GetInstance().PlayOntShotSound(SoundEffect.Complete);
         }
-        else if (VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             switch (color_idx)
             {
@@ -176,7 +176,7 @@ public class GlassCup : ThrowObject
                 // isFill makes the cup accept only the first juice contact it receives.
                 if (!isFill)
                 {
-                    if (VRConfig.gamemode == 1)
+                    if (VRConfig.gamemode == VRConfig.Gamemode.Test)
                     {
                         isFill = true;
                         blender_cup tempcup = other.transform.parent.GetComponent<blender_cup>();
@@ -200,13 +200,13 @@ public class GlassCup : ThrowObject
 
                         other.transform.parent.SendMessage("SetEmpty", true, SendMessageOptions.DontRequireReceiver);
                     }
-                    else if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+                    else if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
                     {
                         // The server does not fill cups; only clients run this.
                         if (VRConfig.isServer)
                             return;
 
-                        if (VRConfig.playmode == 1)
+                        if (VRConfig.playmode == VRConfig.Playmode.Classroom)
                         {
                             GameMgr.GetInstance().SendSwitch(11);
                         }
@@ -214,16 +214,16 @@ public class GlassCup : ThrowObject
 
                         Set_juice();
 
-                        if (VRConfig.gamemode == 0)
+                        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                         {
                             GameMgr.GetInstance().SuccessPlay();
                         }
-                        else if(VRConfig.gamemode == 2 && GetComplete())
+                        else if(VRConfig.gamemode == VRConfig.Gamemode.Free && GetComplete())
                         {
                             GameMgr.GetInstance().Result();
                         }
 
-                        if (VRConfig.gamemode == 0 || VRConfig.gamemode == 2)
+                        if (VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free)
                         {
                             // 컵은 찾아서 FinishEven같은 f가 있으면 t로 변경.
                             other.transform.parent.SendMessage("SetEmpty", true, SendMessageOptions.DontRequireReceiver); // 생성 : true, 삭제 : false

@@ -75,7 +75,7 @@ public class JuiceManager : MonoBehaviour
 				blenderCup.SetEmpty(true);
 				blenderCup.FinishEvent();
 				// Success feedback plays only in game mode 0.
-				if (VRConfig.gamemode == 0)
+				if (VRConfig.gamemode == VRConfig.Gamemode.Study)
 				{
 					GameMgr.GetInstance().SuccessPlay();
 				}

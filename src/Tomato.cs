@@ -26,7 +26,7 @@ public class Tomato : ThrowObject
     {
         // In play mode 1 on the server, knife hits are ignored here. The client reports them with
         // SendDivide instead.
-        if (VRConfig.isServer && VRConfig.playmode == 1) return;
+        if (VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom) return;
         // isCollision blocks repeated triggers from the same swing until Devide_Object clears it
         // after 0.3 seconds.
         if (!isCollision && other.name.Contains("knife"))
@@ -37,7 +37,7 @@ public class Tomato : ThrowObject
             
             GameMgr.GetInstance().PlayEffect(SoundEffect.Knife);
             Invoke("Devide_Object", 0.3f);
-            if (!VRConfig.isServer && VRConfig.playmode == 1)
+            if (!VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom)
                 GameMgr.GetInstance().SendDivide(1);
         }
     }
@@ -51,7 +51,7 @@ public class Tomato : ThrowObject
             // objChild must hold at least three pieces that have MeshRenderer, Rigidbody,
             // Throwable and Interactable components.
             case 0:
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     objChild[0].GetComponent<MeshRenderer>().enabled = true;
                     objChild[0].GetComponent<Rigidbody>().isKinematic = false;
@@ -72,7 +72,7 @@ public class Tomato : ThrowObject
                 slice_count++;
                 break;
             case 1:
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                 {
                     objChild[1].GetComponent<Rigidbody>().isKinematic = false;
                     objChild[1].GetComponent<Throwable>().attachmentFlags = Hand.AttachmentFlags.DetachFromOtherHand | Hand.AttachmentFlags.ParentToHand | Hand.AttachmentFlags.VelocityMovement;
@@ -97,7 +97,7 @@ public class Tomato : ThrowObject
                         col.enabled = false;
                     rb.isKinematic = true;
                 }
-                if (VRConfig.gamemode == 0)
+                if (VRConfig.gamemode == VRConfig.Gamemode.Study)
                     Invoke("Effect_On", 3f);
                 break;
             default:
@@ -111,7 +111,7 @@ public class Tomato : ThrowObject
 
     private void Effect_On()
     {
-        if (VRConfig.gamemode != 1)
+        if (VRConfig.gamemode != VRConfig.Gamemode.Test)
             foreach (var obj in objChild)
                 if (obj != null)
                     obj.GetComponent<cutted_tomato>().OnHint();

@@ -19,7 +19,7 @@ public class TomatoManager : ThemaMgr
             return;
 
         CurSlice++;
-        if (VRConfig.gamemode == 0)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             if (CurSlice == nMaxSlice)
             {
@@ -46,7 +46,7 @@ public class TomatoManager : ThemaMgr
             return;
 
         CurStore++;
-        if (VRConfig.gamemode == 0)
+        if (VRConfig.gamemode == VRConfig.Gamemode.Study)
         {
             // Reaching 3 stores ends the lesson in mode 0, or records success and shows the result
             // in mode 2.
@@ -55,7 +55,7 @@ public class TomatoManager : ThemaMgr
                 GameMgr.GetInstance().StudyResult();
             }
         }
-        else if (VRConfig.gamemode == 2)
+        else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
         {
             if (CurStore == nMaxStore)
             {

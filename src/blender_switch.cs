@@ -41,7 +41,7 @@ public class blender_switch : ThrowObject {
     /// </summary>
     public override void ReleaseComponent()
     {
-        if(VRConfig.gamemode == 1){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test){
             objDialArrowEffect.SetActive(false);
         }
         base.ReleaseComponent();
@@ -53,7 +53,7 @@ public class blender_switch : ThrowObject {
 	/// </summary>
 	public override void EarnComponent()
     {
-        if(VRConfig.gamemode == 1){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Test){
             objDialArrowEffect.SetActive(true);
         }
         throwable.attachmentFlags = Hand.AttachmentFlags.TurnOnKinematic;
@@ -70,7 +70,7 @@ public class blender_switch : ThrowObject {
 
         // In gamemode 0 only themes 2 and 3 react, and the first press also finishes the lesson
         // event; the method returns early so the general toggle below never runs.
-        if(VRConfig.gamemode == 0){        
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study){        
             if( GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice ){
                 if( is_switch_on ){
                     if(!is_mixing){
@@ -89,7 +89,7 @@ public class blender_switch : ThrowObject {
                     transform.localRotation = Quaternion.Euler(euler);
                     is_switch_on = true;
                 }
-                if(!VRConfig.isServer && VRConfig.playmode == 1){
+                if(!VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                     GameMgr.GetInstance().SendSwitch(1 , is_switch_on == true ? 1 : 0);
                 }
             }
@@ -119,7 +119,7 @@ public class blender_switch : ThrowObject {
             cup.TurnOn_Switch();
         }
         // Only a non-server client reports the new state, as 1 for on and 0 for off.
-        if(!VRConfig.isServer && VRConfig.playmode == 1){
+        if(!VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
             GameMgr.GetInstance().SendSwitch(1 , is_switch_on == true ? 1 : 0);
         }
     }
@@ -139,7 +139,7 @@ public class blender_switch : ThrowObject {
             Vector3 euler = new Vector3(-5f , 0f , 0f);
             transform.localRotation = Quaternion.Euler(euler);
             // Reaching step 4 in gamemode 0 is scored as a success when the blender stops.
-            if(VRConfig.gamemode == 0){
+            if(VRConfig.gamemode == VRConfig.Gamemode.Study){
                 if(GameMgr.GetInstance().nCurStepNo == 4 ){
                     GameMgr.GetInstance().SuccessPlay();
                 }

@@ -43,10 +43,10 @@ public class blender_trigger_new : MonoBehaviour
         if(other.gameObject.name.Contains("blender")){
             return;
         }
-        if(VRConfig.gamemode == 0){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study){
             if(gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){
                 Debug.Log(VRConfig.gamemode);
-                if(VRConfig.gamemode == 0 && gamemgr.nCurStepNo != 3){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study && gamemgr.nCurStepNo != 3){
                     other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                     return;
                 }
@@ -64,7 +64,7 @@ public class blender_trigger_new : MonoBehaviour
                     if(other.name.Contains("tomato") && other.name.Contains("stroage")){
                         // On the server in playmode 1 the grab is released before the object is
                         // destroyed so no client keeps holding it.
-                        if(VRConfig.isServer && VRConfig.playmode == 1){
+                        if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                             GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                         }
 
@@ -82,7 +82,7 @@ public class blender_trigger_new : MonoBehaviour
                     }
                 } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                     if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
-                        if(VRConfig.isServer && VRConfig.playmode == 1){
+                        if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                             GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                         }
                         Add_fruit();
@@ -94,7 +94,7 @@ public class blender_trigger_new : MonoBehaviour
                         }
                     }
                 }
-                if(VRConfig.gamemode == 0){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
                     if(fruit_count >= 3 && !success){
                         GameMgr.GetInstance().SuccessPlay();
                         other.gameObject.SendMessage("FinishEvent" , SendMessageOptions.DontRequireReceiver);
@@ -114,7 +114,7 @@ public class blender_trigger_new : MonoBehaviour
             } else {
                 other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
             }
-        } else if(VRConfig.gamemode == 2){
+        } else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
             // As in the lesson, a fourth cut fruit goes back as a failure; the blender holds three.
             if(fruit_count >= 3 && (other.name.Contains("tomato") || other.name.Contains("pineapple")) && other.name.Contains("stroage")){
                 other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
@@ -123,7 +123,7 @@ public class blender_trigger_new : MonoBehaviour
             }
             if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                 if(other.name.Contains("tomato") && other.name.Contains("stroage")){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     Add_fruit();
@@ -136,7 +136,7 @@ public class blender_trigger_new : MonoBehaviour
                 }
             } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                 if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     Add_fruit();
@@ -223,7 +223,7 @@ public class blender_trigger_new : MonoBehaviour
         }
     }
     void Add_fruit(){
-        if(VRConfig.gamemode == 0 || VRConfig.gamemode == 2){   
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free){   
             switch(GameMgr.GetInstance().nCurThemaNo)
             {
                 case (int)ThemaInfo.Cook_Pineapple_Juice:{
@@ -245,7 +245,7 @@ public class blender_trigger_new : MonoBehaviour
         fruit_count ++;
         
         count_text.text = fruit_count.ToString() + "/3";
-        if(VRConfig.gamemode == 0 && fruit_count < 3){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study && fruit_count < 3){
             GameMgr.GetInstance().Success_Put_Fruit();
         }
     }
@@ -253,7 +253,7 @@ public class blender_trigger_new : MonoBehaviour
         float delay = 1f;
         // Preset models are destroyed in gamemodes 0 and 2; otherwise the recorded real fruits
         // are.
-        if(VRConfig.gamemode != 1){            
+        if(VRConfig.gamemode != VRConfig.Gamemode.Test){            
             // For a theme other than 2 or 3 this array keeps three null slots, and destroying null
             // entries is a no-op.
             GameObject[] fruits = new GameObject[3];

@@ -21,8 +21,8 @@ public class board_trigger : MonoBehaviour
             // Pineapple is the theme 1 task and tomato the theme 0 task; a fruit from another
             // theme is ignored in gamemode 0 and returned with a failure in gamemode 2.
             if(other.name.Contains("pineapple_on_shelf")){                
-                if(VRConfig.gamemode == 0){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
@@ -46,8 +46,8 @@ public class board_trigger : MonoBehaviour
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     }
                 }
-                else if(VRConfig.gamemode == 2){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
@@ -76,8 +76,8 @@ public class board_trigger : MonoBehaviour
                 }
             }
             else if(other.name.Contains("tomato_on_shelf")){                    
-                if(VRConfig.gamemode == 0){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){
@@ -91,8 +91,8 @@ public class board_trigger : MonoBehaviour
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     }
                 }
-                else if(VRConfig.gamemode == 2){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){

@@ -107,11 +107,11 @@ public class set_juice : MonoBehaviour
             other.transform.parent.SendMessage("FinishEvent", SendMessageOptions.DontRequireReceiver);
             // Game mode 0 plays the success sequence and mode 2 goes straight to the result. Other
             // modes do neither.
-            if (VRConfig.gamemode == 0)
+            if (VRConfig.gamemode == VRConfig.Gamemode.Study)
             {
                 GameMgr.GetInstance().SuccessPlay();
             }
-            else if (VRConfig.gamemode == 2)
+            else if (VRConfig.gamemode == VRConfig.Gamemode.Free)
             {
                 GameMgr.GetInstance().Result();
             }
