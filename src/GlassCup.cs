@@ -185,7 +185,7 @@ public class GlassCup : ThrowObject
                             // Any colour other than 0 is treated as juice 1.
                             switch (tempcup.trigger.nColorIdx)
                             {
-                                case (0):
+                                case (int)PHASE.RED:
                                     {
                                         Set_Juice(0);
                                         break;
