@@ -179,11 +179,11 @@ public class GlassCup : ThrowObject
                     if (VRConfig.gamemode == VRConfig.Gamemode.Test)
                     {
                         isFill = true;
-                        blender_cup tempcup = other.transform.parent.GetComponent<blender_cup>();
-                        if (tempcup != null)
+                        blender_cup blenderCup = other.transform.parent.GetComponent<blender_cup>();
+                        if (blenderCup != null)
                         {
                             // Any colour other than 0 is treated as juice 1.
-                            switch (tempcup.trigger.nColorIdx)
+                            switch (blenderCup.trigger.nColorIdx)
                             {
                                 case (int)PHASE.RED:
                                     {
