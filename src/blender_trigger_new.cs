@@ -313,9 +313,9 @@ public class blender_trigger_new : MonoBehaviour
 	/// <summary>
 	/// Sets the count from outside without changing models, the cup or the dial.
 	/// </summary>
-	public void Set_fruit_count(int num)
+	public void Set_fruit_count(int count)
 	{
-		fruit_count = num;
+		fruit_count = count;
         count_text.text = fruit_count.ToString() + "/3";
     }
 }
