@@ -43,10 +43,10 @@ public class blender_trigger_new : MonoBehaviour
         if(other.gameObject.name.Contains("blender")){
             return;
         }
-        if(VRConfig.gamemode == 0){
-            if(gamemgr.nCurThemaNo == 3 || gamemgr.nCurThemaNo == 2){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study){
+            if(gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice || gamemgr.nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){
                 Debug.Log(VRConfig.gamemode);
-                if(VRConfig.gamemode == 0 && gamemgr.nCurStepNo != 3){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study && gamemgr.nCurStepNo != 3){
                     other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                     return;
                 }
@@ -60,11 +60,11 @@ public class blender_trigger_new : MonoBehaviour
                         }
                     }
                 }
-                if(GameMgr.GetInstance().nCurThemaNo == 2){  
+                if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                     if(other.name.Contains("tomato") && other.name.Contains("stroage")){
                         // On the server in playmode 1 the grab is released before the object is
                         // destroyed so no client keeps holding it.
-                        if(VRConfig.isServer && VRConfig.playmode == 1){
+                        if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                             GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                         }
 
@@ -80,9 +80,9 @@ public class blender_trigger_new : MonoBehaviour
                             other.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                         }
                     }
-                } else if(GameMgr.GetInstance().nCurThemaNo == 3){
+                } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                     if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
-                        if(VRConfig.isServer && VRConfig.playmode == 1){
+                        if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                             GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                         }
                         Add_fruit();
@@ -94,16 +94,16 @@ public class blender_trigger_new : MonoBehaviour
                         }
                     }
                 }
-                if(VRConfig.gamemode == 0){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
                     if(fruit_count >= 3 && !success){
                         GameMgr.GetInstance().SuccessPlay();
                         other.gameObject.SendMessage("FinishEvent" , SendMessageOptions.DontRequireReceiver);
                         switch(gamemgr.nCurThemaNo)
                         {
-                            case 3:{
+                            case (int)ThemaInfo.Cook_Pineapple_Juice:{
                                 GameObject.Find("Cook_Pineapple_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                             }break;
-                            case 2:{
+                            case (int)ThemaInfo.Cook_Tomato_Juice:{
                                 GameObject.Find("Cook_Tomato_Juice").GetComponent<EffectOn_Many>().All_EffectOff();
                             }break;
                             default:break;
@@ -114,16 +114,16 @@ public class blender_trigger_new : MonoBehaviour
             } else {
                 other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
             }
-        } else if(VRConfig.gamemode == 2){
+        } else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
             // As in the lesson, a fourth cut fruit goes back as a failure; the blender holds three.
             if(fruit_count >= 3 && (other.name.Contains("tomato") || other.name.Contains("pineapple")) && other.name.Contains("stroage")){
                 other.gameObject.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                 gamemgr.FailPlay();
                 return;
             }
-            if(GameMgr.GetInstance().nCurThemaNo == 2){  
+            if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Tomato_Juice){  
                 if(other.name.Contains("tomato") && other.name.Contains("stroage")){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     Add_fruit();
@@ -134,9 +134,9 @@ public class blender_trigger_new : MonoBehaviour
                         other.SendMessage("Reposit" , SendMessageOptions.DontRequireReceiver);
                     }
                 }
-            } else if(GameMgr.GetInstance().nCurThemaNo == 3){
+            } else if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Cook_Pineapple_Juice){
                 if(other.name.Contains("pineapple") && other.name.Contains("stroage")){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
                     Add_fruit();
@@ -211,27 +211,27 @@ public class blender_trigger_new : MonoBehaviour
 			} else if(fruit_count == 2){
 				dial.EarnComponent();
 			}
-            BlenderInFood tempBIF = new BlenderInFood();
-            tempBIF.gameObject = obj;
+            BlenderInFood inFood = new BlenderInFood();
+            inFood.gameObject = obj;
             if(obj.name.Contains("tomato"))
-                tempBIF.nType = 0;
+                inFood.nType = 0;
             else
-                tempBIF.nType = 1;
-            in_fruits_blender.Add(obj.GetInstanceID(), tempBIF);
+                inFood.nType = 1;
+            in_fruits_blender.Add(obj.GetInstanceID(), inFood);
             fruit_count++;
 			count_text.text = fruit_count.ToString() + "/3";
         }
     }
     void Add_fruit(){
-        if(VRConfig.gamemode == 0 || VRConfig.gamemode == 2){   
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study || VRConfig.gamemode == VRConfig.Gamemode.Free){   
             switch(GameMgr.GetInstance().nCurThemaNo)
             {
-                case 3:{
+                case (int)ThemaInfo.Cook_Pineapple_Juice:{
                     // fruit_count is read before the increment, so the first fruit shows model 0;
                     // the preset array needs at least as many entries as fruits accepted.
                     in_pineapples[fruit_count].SetActive(true);
                 }break;
-                case 2:{
+                case (int)ThemaInfo.Cook_Tomato_Juice:{
                     in_tomatos[fruit_count].SetActive(true);
                 }break;
                 default:break;
@@ -245,31 +245,31 @@ public class blender_trigger_new : MonoBehaviour
         fruit_count ++;
         
         count_text.text = fruit_count.ToString() + "/3";
-        if(VRConfig.gamemode == 0 && fruit_count < 3){
+        if(VRConfig.gamemode == VRConfig.Gamemode.Study && fruit_count < 3){
             GameMgr.GetInstance().Success_Put_Fruit();
         }
     }
     public void Mix_Fruit(){
-        float i = 1f;
+        float delay = 1f;
         // Preset models are destroyed in gamemodes 0 and 2; otherwise the recorded real fruits
         // are.
-        if(VRConfig.gamemode != 1){            
+        if(VRConfig.gamemode != VRConfig.Gamemode.Test){            
             // For a theme other than 2 or 3 this array keeps three null slots, and destroying null
             // entries is a no-op.
             GameObject[] fruits = new GameObject[3];
             switch(GameMgr.GetInstance().nCurThemaNo)
             {
-                case 3:{
+                case (int)ThemaInfo.Cook_Pineapple_Juice:{
                     fruits = in_pineapples;
                 }break;
-                case 2:{
+                case (int)ThemaInfo.Cook_Tomato_Juice:{
                     fruits = in_tomatos;
                 }break;
                 default:break;
             }
             for(int j = 0;j<fruits.Length;j++){
-                Destroy(fruits[j] , i);
-                i += 1f;
+                Destroy(fruits[j] , delay);
+                delay += 1f;
             }
             dial.ReleaseComponent();
             dial.Auto_Switch_Off();
@@ -288,8 +288,8 @@ public class blender_trigger_new : MonoBehaviour
 				else {
 					nColorIdx = in_fruits_blender[key].nType;
 				}
-                Destroy(in_fruits_blender[key].gameObject, i);
-                i += 1f;
+                Destroy(in_fruits_blender[key].gameObject, delay);
+                delay += 1f;
             }
 			if (bDiffColor)
 				nColorIdx = 2;
@@ -302,7 +302,7 @@ public class blender_trigger_new : MonoBehaviour
         }
         // Mixing is flagged finished one second after the last scheduled destroy, e.g. at 4 s for
         // three fruits.
-        Invoke("Complete_Mixing" , i);
+        Invoke("Complete_Mixing" , delay);
     }
     void Complete_Mixing(){
         dial.is_mixing = false;
@@ -313,9 +313,9 @@ public class blender_trigger_new : MonoBehaviour
 	/// <summary>
 	/// Sets the count from outside without changing models, the cup or the dial.
 	/// </summary>
-	public void Set_fruit_count(int num)
+	public void Set_fruit_count(int count)
 	{
-		fruit_count = num;
+		fruit_count = count;
         count_text.text = fruit_count.ToString() + "/3";
     }
 }

@@ -21,11 +21,11 @@ public class board_trigger : MonoBehaviour
             // Pineapple is the theme 1 task and tomato the theme 0 task; a fruit from another
             // theme is ignored in gamemode 0 and returned with a failure in gamemode 2.
             if(other.name.Contains("pineapple_on_shelf")){                
-                if(VRConfig.gamemode == 0){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 1)
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
                     {
                         // The event is finished before destroy, while the component can still be
                         // reached.
@@ -46,11 +46,11 @@ public class board_trigger : MonoBehaviour
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     }
                 }
-                else if(VRConfig.gamemode == 2){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 1)
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Pineapple)
                     {
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
@@ -76,11 +76,11 @@ public class board_trigger : MonoBehaviour
                 }
             }
             else if(other.name.Contains("tomato_on_shelf")){                    
-                if(VRConfig.gamemode == 0){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                if(VRConfig.gamemode == VRConfig.Gamemode.Study){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 0){
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
                         GetComponent<Collider>().enabled = false;
@@ -91,11 +91,11 @@ public class board_trigger : MonoBehaviour
                         On_Shelf_Obj.transform.SetParent(GameObject.Find("Cook").transform);
                     }
                 }
-                else if(VRConfig.gamemode == 2){
-                    if(VRConfig.isServer && VRConfig.playmode == 1){
+                else if(VRConfig.gamemode == VRConfig.Gamemode.Free){
+                    if(VRConfig.isServer && VRConfig.playmode == VRConfig.Playmode.Classroom){
                         GameObject.Find("ClassServer").GetComponent<ClassServer>().ReleaseHand(other.gameObject.name);
                     }
-                    if(GameMgr.GetInstance().nCurThemaNo == 0){
+                    if(GameMgr.GetInstance().nCurThemaNo == (int)ThemaInfo.Pre_Tomato){
                         other.gameObject.GetComponent<ThrowObject>().FinishEvent();
                         Destroy(other.gameObject);
                         GetComponent<Collider>().enabled = false;
