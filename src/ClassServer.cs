@@ -112,22 +112,22 @@ public class ClassServer : MonoBehaviour
 
         if (m_serverMgr != null)
         {
-            m_serverMgr.RegisterProtocolHandler(100, this.OnReceiveReqPing);
-            m_serverMgr.RegisterProtocolHandler(110, this.OnReceiveReqUser);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_PING, this.OnReceiveReqPing);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_USER, this.OnReceiveReqUser);
 
-            m_serverMgr.RegisterProtocolHandler(101, this.OnReceiveReqReady);
-            m_serverMgr.RegisterProtocolHandler(102, this.OnReceiveReqStart);
-            m_serverMgr.RegisterProtocolHandler(109, this.OnReceiveReqSync);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_READY, this.OnReceiveReqReady);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_START, this.OnReceiveReqStart);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_SYNC, this.OnReceiveReqSync);
 
-            m_serverMgr.RegisterProtocolHandler(103, this.OnReceiveReqStatus);
-            m_serverMgr.RegisterProtocolHandler(104, this.OnReceiveReqEnd);
-            m_serverMgr.RegisterProtocolHandler(111, this.OnReceiveReqResultAction);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_STATUS, this.OnReceiveReqStatus);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_END, this.OnReceiveReqEnd);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_RESULT_ACTION, this.OnReceiveReqResultAction);
 
-            m_serverMgr.RegisterProtocolHandler(112, this.OnReceiveReqHandGrip);
-            m_serverMgr.RegisterProtocolHandler(113, this.OnReceiveReqHandRelease);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_HANDGRIP, this.OnReceiveReqHandGrip);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_HANDRELEASE, this.OnReceiveReqHandRelease);
 
-            m_serverMgr.RegisterProtocolHandler(114, this.OnReceiveReqDivide);
-            m_serverMgr.RegisterProtocolHandler(115, this.OnReceiveReqSwitch);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_DIVIDE, this.OnReceiveReqDivide);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_SWITCH, this.OnReceiveReqSwitch);
 
 
             m_serverMgr.RegisterEventHandler(this.OnEventHandling);
@@ -424,7 +424,7 @@ public class ClassServer : MonoBehaviour
 
     private void OnReceiveReqPing(int node, byte[] data)
     {
-        PacketUtil.intToBytes(data, 4, 200);
+        PacketUtil.intToBytes(data, 4, (int)PacketType.RES_PING);
         m_serverMgr.Send(node, data);
     }
 
