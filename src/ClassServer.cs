@@ -783,11 +783,11 @@ public class ClassServer : MonoBehaviour
         {
             GameObject.Find("Cook/Cook_Steak/Interactive/Gasrange/Meat_Gasrange_Switch").transform.SendMessage("handleSwitch", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 4)
+        else if (target == (int)RecvProtocol.Protocol_Server_Sound)
         {
             GameObject.Find("Cook/Cook_Ramen/Drop/Pot").transform.SendMessage("OnServer_Noodle", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 5)
+        else if (target == (int)RecvProtocol.Protocol_Server_Position)
         {
             GameObject.Find("Cook/Cook_Ramen/Drop/Pot").transform.SendMessage("OnServer_Ladle", SendMessageOptions.DontRequireReceiver);
         }
@@ -797,17 +797,17 @@ public class ClassServer : MonoBehaviour
         {
             GameObject.Find("Cook/Cook_Ramen/Dynamic/Bowl").transform.SendMessage("Server_DrawContents", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 20)
+        else if (target == (int)RecvProtocol.Protocol_Server_HandObject)
         {
             GameObject.Find("Cook/Cook_Ramen").transform.SendMessage("Server_TrayBowls", SendMessageOptions.DontRequireReceiver);
         }
 
         // steak
-        else if (target == 7)
+        else if (target == (int)Event_Type.Steak_Drop_Dish)
         {
             GameObject.Find("Cook/Cook_Steak/DropObject/Dish").transform.SendMessage("Server_Steak_Dish", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 8)
+        else if (target == (int)Event_Type.Steak_Drop_Pan)
         {
             GameObject.Find("Cook/Cook_Steak/DropObject/Pan").transform.SendMessage("Server_Steak_Pan", SendMessageOptions.DontRequireReceiver);
         }
@@ -826,7 +826,7 @@ public class ClassServer : MonoBehaviour
             Debug.Log("11");
             GameObject.Find("Cook/Cook_Juice").transform.SendMessage("Server_Blender_Cup", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 12)
+        else if (target == (int)Define.OBJECT_SWITCH_TYPE.BLENDER)
         {
             GameObject.Find("Cook/Cook_Juice").transform.SendMessage("Server_Blender_Reposit", SendMessageOptions.DontRequireReceiver);
         }
