@@ -634,7 +634,7 @@ public class ClassServer : MonoBehaviour
 
             if (obj != null)
             {
-                if (hand == 1)
+                if (hand == (int)HandType.LEFT)
                 {
                     LeftHoldObj = obj;
                     trans[1].transform.Find("Hand(L)_Server").gameObject.SetActive(false);
@@ -657,7 +657,7 @@ public class ClassServer : MonoBehaviour
                         LeftHoldObj.transform.localRotation = rot;
                     }
 
-                    GameMgr.GetInstance().PickUp(LeftHoldObj, 1);
+                    GameMgr.GetInstance().PickUp(LeftHoldObj, (int)HandType.LEFT);
                     LeftHoldObj.GetComponent<Rigidbody>().isKinematic = true;
                 }
                 else
@@ -683,7 +683,7 @@ public class ClassServer : MonoBehaviour
                         RightHoldObj.transform.localRotation = rot;
                     }
 
-                    GameMgr.GetInstance().PickUp(RightHoldObj, 2);
+                    GameMgr.GetInstance().PickUp(RightHoldObj, (int)HandType.RIGHT);
                     RightHoldObj.GetComponent<Rigidbody>().isKinematic = true;
                 }
             }
@@ -699,7 +699,7 @@ public class ClassServer : MonoBehaviour
         if (m_isEmulation && m_members.ContainsKey(node))
         {
             int hand = BitConverter.ToInt32(data, 8);
-            if ((hand == 1 ? LeftHoldObj : RightHoldObj) == null)
+            if ((hand == (int)HandType.LEFT ? LeftHoldObj : RightHoldObj) == null)
             {
                 return;
             }
@@ -721,7 +721,7 @@ public class ClassServer : MonoBehaviour
             avel.y = BitConverter.ToSingle(data, 56);
             avel.z = BitConverter.ToSingle(data, 60);
 
-            if (hand == 1)
+            if (hand == (int)HandType.LEFT)
             {
                 trans[1].transform.Find("Hand(L)_Server").gameObject.SetActive(true);
 
