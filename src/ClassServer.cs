@@ -286,9 +286,9 @@ public class ClassServer : MonoBehaviour
     {
         SendResStart(question);
 
-        objScene[2].SetActive(false);
+        objScene[(int)Scene.Console].SetActive(false);
         m_currentTraining = question;
-        objScene[3].SetActive(true);
+        objScene[(int)Scene.Status].SetActive(true);
         txtStatusTitle.text = string.Format("게임 준비 중..");
 
         m_isEmulation = true;
@@ -307,8 +307,8 @@ public class ClassServer : MonoBehaviour
             m_isEmulation = false;
         }
 
-        objScene[3].SetActive(false);
-        objScene[2].SetActive(true);
+        objScene[(int)Scene.Status].SetActive(false);
+        objScene[(int)Scene.Console].SetActive(true);
     }
 
     /// <summary>
@@ -316,8 +316,8 @@ public class ClassServer : MonoBehaviour
     /// </summary>
     public void exitStudent()
     {
-        objScene[2].SetActive(false);
-        objScene[1].SetActive(true);
+        objScene[(int)Scene.Console].SetActive(false);
+        objScene[(int)Scene.Monitor].SetActive(true);
 
         m_updateMember = true;
     }
@@ -539,7 +539,7 @@ public class ClassServer : MonoBehaviour
         var pkBuf = PacketUtil.makeResponseEnd();
 
         userStatus.SetActive(false);
-        objScene[2].SetActive(true);
+        objScene[(int)Scene.Console].SetActive(true);
         m_isEmulation = false;
         m_serverMgr.Send(node, pkBuf);
 
