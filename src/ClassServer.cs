@@ -95,7 +95,7 @@ public class ClassServer : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("playmode", (int)0);
+            PlayerPrefs.SetInt("playmode", 0);
             PlayerPrefs.Save();
             VRConfig.playmode = 0;
         }
@@ -106,7 +106,7 @@ public class ClassServer : MonoBehaviour
     private void Start()
     {
         GameObject objServerMgr = new GameObject("ServerManager");
-        m_serverMgr = objServerMgr.AddComponent<ServerManager>() as ServerManager;
+        m_serverMgr = objServerMgr.AddComponent<ServerManager>();
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
@@ -484,7 +484,7 @@ public class ClassServer : MonoBehaviour
             return;
         }
 
-        int index = 0 + 8;
+        int index = 8;
         for (int i = 0; i < trans.Length; i++)
         {
             vecTrans[i].x = BitConverter.ToSingle(data, index);
@@ -506,7 +506,7 @@ public class ClassServer : MonoBehaviour
 
         }
         index += 1;
-        isTmpGrap = data[index] == 1 ? true : false;
+        isTmpGrap = data[index] == 1;
 
         isSync = true;
     }
@@ -519,7 +519,7 @@ public class ClassServer : MonoBehaviour
         if (m_isEmulation && m_members.ContainsKey(node))
         {
             int sceneStep = m_members[node].sceneStep = BitConverter.ToInt32(data, 8);
-            int sceneTry = m_members[node].sceneTry = BitConverter.ToInt32(data, 12);
+            m_members[node].sceneTry = BitConverter.ToInt32(data, 12);
 
             mainMenu.GetComponent<MainMenu>().DrawStepStatus(m_members[node].gameNo, sceneStep);
             GameMgr.GetInstance().PlaySound_Server(sceneStep);
