@@ -604,8 +604,8 @@ public class ClassServer : MonoBehaviour
             // cabbage 자식 잡기
             if (objname.Equals("Cabbage_leaves"))
             {
-                var child = GameObject.Find("Cook/Cook_Sandwich/Props/Cabbage").GetComponentsInChildren<Transform>();
-                foreach (Transform ch in child)
+                var children = GameObject.Find("Cook/Cook_Sandwich/Props/Cabbage").GetComponentsInChildren<Transform>();
+                foreach (Transform ch in children)
                 {
                     if ((ch.gameObject.GetComponent<Rigidbody>() != null) && ch.name.Equals(objname))
                     {
@@ -769,7 +769,7 @@ public class ClassServer : MonoBehaviour
     void OnReceiveReqSwitch(int node, byte[] data)
     {
         int target = BitConverter.ToInt32(data, 8);
-        int objid = BitConverter.ToInt32(data, 12);
+        int on = BitConverter.ToInt32(data, 12);
 
         if (target == 1)
         {
