@@ -40,59 +40,59 @@ public class NetworkMgr : MonoBehaviour
         int index = 0;
         // Each transform takes 28 bytes, and two hand bytes follow. For example, 3 transforms give
         // 3 * 28 + 2 = 86 bytes.
-        byte[] str = new byte[trans.Length * (posSize + rotSize) + 2];
+        byte[] bytes = new byte[trans.Length * (posSize + rotSize) + 2];
         byte[] tempArr = null;
         for (int i = 0; i < trans.Length; i++)
         {
             // World-space values are written in the machine's byte order. Receivers must read them
             // in the same order: x, y, z, then rotation x, y, z, w.
             tempArr = System.BitConverter.GetBytes(trans[i].position.x);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
             tempArr = System.BitConverter.GetBytes(trans[i].position.y);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
             tempArr = System.BitConverter.GetBytes(trans[i].position.z);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
 
             tempArr = System.BitConverter.GetBytes(trans[i].rotation.x);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
             tempArr = System.BitConverter.GetBytes(trans[i].rotation.y);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
             tempArr = System.BitConverter.GetBytes(trans[i].rotation.z);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
             tempArr = System.BitConverter.GetBytes(trans[i].rotation.w);
-            System.Buffer.BlockCopy(tempArr, 0, str, index, 4);
+            System.Buffer.BlockCopy(tempArr, 0, bytes, index, 4);
             index += 4;
         }
 
         // This byte is 1 when any grab type is starting on the left hand, otherwise 0.
-        GrabTypes tempBool = arrHands[(int)Hands.Left].GetGrabStarting(GrabTypes.None);
-        if (tempBool != GrabTypes.None)
+        GrabTypes grab = arrHands[(int)Hands.Left].GetGrabStarting(GrabTypes.None);
+        if (grab != GrabTypes.None)
         {
-            str[index] = 1;
+            bytes[index] = 1;
         }
         else
         {
-            str[index] = 0;
+            bytes[index] = 0;
         }
         ++index;
 
-        tempBool = arrHands[(int)Hands.Right].GetButton();
-        if (tempBool != GrabTypes.None)
+        grab = arrHands[(int)Hands.Right].GetButton();
+        if (grab != GrabTypes.None)
         {
-            str[index] = 1;
+            bytes[index] = 1;
         }
         else
         {
-            str[index] = 0;
+            bytes[index] = 0;
         }
 
-        return str;
+        return bytes;
     }
     public void Debug_Print(object obj)
     {
