@@ -283,14 +283,14 @@ public class VRSceneManager : MonoBehaviour {
     }
 
     public void ConnectToServer() {
-        uiCanvas.DrawServerMsg(0);
+        uiCanvas.DrawServerMsg((int)ServerMsg.Connect);
         
         bool result = m_networkMgr.Connect(VRConfig.serverip);
         if(result == false) {
-            uiCanvas.DrawServerMsg(2);
+            uiCanvas.DrawServerMsg((int)ServerMsg.Failed);
         }
         else {
-            uiCanvas.DrawServerMsg(1);
+            uiCanvas.DrawServerMsg((int)ServerMsg.Waiting);
             m_isOnline = true;
             nPingCount = 0;
             SendUser();
