@@ -234,9 +234,9 @@ public class VRSceneManager : MonoBehaviour {
 		if(data.Length < 16) {
 			return;
 		}
-		long l1 = BitConverter.ToInt64(data, 8);
-		long l2 = DateTime.Now.Ticks - l1;
-		TimeSpan ts = new TimeSpan(l2);
+		long sentTicks = BitConverter.ToInt64(data, 8);
+		long elapsedTicks = DateTime.Now.Ticks - sentTicks;
+		TimeSpan roundTrip = new TimeSpan(elapsedTicks);
 
         m_restime = 0f;
 	}
