@@ -216,8 +216,7 @@ public class VRSceneManager : MonoBehaviour {
     }
 
     private byte[] EncodeImage(Texture2D source) {
-        byte[] jpg = source.EncodeToJPG();
-        return jpg;
+        return source.EncodeToJPG();
     }
 
     public void GameEnd() {
