@@ -307,21 +307,21 @@ public static class PacketUtil {
     }
 
 
-    public static void intToBytes(byte[] src, int offset, int value) {
-        src[offset + 3] = (byte)((value >> 24) & 0xFF);
-        src[offset + 2] = (byte)((value >> 16) & 0xFF);
-        src[offset + 1] = (byte)((value >> 8) & 0xFF);
-        src[offset + 0] = (byte)(value & 0xFF);
+    public static void intToBytes(byte[] buffer, int offset, int value) {
+        buffer[offset + 3] = (byte)((value >> 24) & 0xFF);
+        buffer[offset + 2] = (byte)((value >> 16) & 0xFF);
+        buffer[offset + 1] = (byte)((value >> 8) & 0xFF);
+        buffer[offset + 0] = (byte)(value & 0xFF);
     }
 
-    public static void longToBytes(byte[] src, int offset, long value) {
-        src[offset + 7] = (byte)((value >> 56) & 0xFF);
-        src[offset + 6] = (byte)((value >> 48) & 0xFF);
-        src[offset + 5] = (byte)((value >> 40) & 0xFF);
-        src[offset + 4] = (byte)((value >> 32) & 0xFF);
-        src[offset + 3] = (byte)((value >> 24) & 0xFF);
-        src[offset + 2] = (byte)((value >> 16) & 0xFF);
-        src[offset + 1] = (byte)((value >> 8) & 0xFF);
-        src[offset + 0] = (byte)((value) & 0xFF);
+    public static void longToBytes(byte[] buffer, int offset, long value) {
+        buffer[offset + 7] = (byte)((value >> 56) & 0xFF);
+        buffer[offset + 6] = (byte)((value >> 48) & 0xFF);
+        buffer[offset + 5] = (byte)((value >> 40) & 0xFF);
+        buffer[offset + 4] = (byte)((value >> 32) & 0xFF);
+        buffer[offset + 3] = (byte)((value >> 24) & 0xFF);
+        buffer[offset + 2] = (byte)((value >> 16) & 0xFF);
+        buffer[offset + 1] = (byte)((value >> 8) & 0xFF);
+        buffer[offset + 0] = (byte)((value) & 0xFF);
     }
 }
