@@ -22,14 +22,14 @@ public class Serializer
     /// <summary>
     /// String to Object
     /// </summary>
-    public static T Deserialize<T>(string xmlText)
+    public static T Deserialize<T>(string base64Text)
     {
         // Null or empty input gives default(T) without decoding. Input that is not Base64 throws
         // FormatException, which is not caught here.
-        if (xmlText != null && xmlText != string.Empty)
+        if (base64Text != null && base64Text != string.Empty)
         {
             //String을 Byte로 변환
-            byte[] byteData = Convert.FromBase64String(xmlText);
+            byte[] byteData = Convert.FromBase64String(base64Text);
             return Deserialize<T>(byteData);
         }
         return default(T);
