@@ -95,7 +95,7 @@ public class ClassServer : MonoBehaviour
         }
         else
         {
-            PlayerPrefs.SetInt("playmode", (int)0);
+            PlayerPrefs.SetInt("playmode", 0);
             PlayerPrefs.Save();
             VRConfig.playmode = 0;
         }
@@ -106,28 +106,28 @@ public class ClassServer : MonoBehaviour
     private void Start()
     {
         GameObject objServerMgr = new GameObject("ServerManager");
-        m_serverMgr = objServerMgr.AddComponent<ServerManager>() as ServerManager;
+        m_serverMgr = objServerMgr.AddComponent<ServerManager>();
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         if (m_serverMgr != null)
         {
-            m_serverMgr.RegisterProtocolHandler(100, this.OnReceiveReqPing);
-            m_serverMgr.RegisterProtocolHandler(110, this.OnReceiveReqUser);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_PING, this.OnReceiveReqPing);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_USER, this.OnReceiveReqUser);
 
-            m_serverMgr.RegisterProtocolHandler(101, this.OnReceiveReqReady);
-            m_serverMgr.RegisterProtocolHandler(102, this.OnReceiveReqStart);
-            m_serverMgr.RegisterProtocolHandler(109, this.OnReceiveReqSync);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_READY, this.OnReceiveReqReady);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_START, this.OnReceiveReqStart);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_SYNC, this.OnReceiveReqSync);
 
-            m_serverMgr.RegisterProtocolHandler(103, this.OnReceiveReqStatus);
-            m_serverMgr.RegisterProtocolHandler(104, this.OnReceiveReqEnd);
-            m_serverMgr.RegisterProtocolHandler(111, this.OnReceiveReqResultAction);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_STATUS, this.OnReceiveReqStatus);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_END, this.OnReceiveReqEnd);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_RESULT_ACTION, this.OnReceiveReqResultAction);
 
-            m_serverMgr.RegisterProtocolHandler(112, this.OnReceiveReqHandGrip);
-            m_serverMgr.RegisterProtocolHandler(113, this.OnReceiveReqHandRelease);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_HANDGRIP, this.OnReceiveReqHandGrip);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_HANDRELEASE, this.OnReceiveReqHandRelease);
 
-            m_serverMgr.RegisterProtocolHandler(114, this.OnReceiveReqDivide);
-            m_serverMgr.RegisterProtocolHandler(115, this.OnReceiveReqSwitch);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_DIVIDE, this.OnReceiveReqDivide);
+            m_serverMgr.RegisterProtocolHandler((int)PacketType.REQ_SWITCH, this.OnReceiveReqSwitch);
 
 
             m_serverMgr.RegisterEventHandler(this.OnEventHandling);
@@ -286,9 +286,9 @@ public class ClassServer : MonoBehaviour
     {
         SendResStart(question);
 
-        objScene[2].SetActive(false);
+        objScene[(int)Scene.Console].SetActive(false);
         m_currentTraining = question;
-        objScene[3].SetActive(true);
+        objScene[(int)Scene.Status].SetActive(true);
         txtStatusTitle.text = string.Format("게임 준비 중..");
 
         m_isEmulation = true;
@@ -307,8 +307,8 @@ public class ClassServer : MonoBehaviour
             m_isEmulation = false;
         }
 
-        objScene[3].SetActive(false);
-        objScene[2].SetActive(true);
+        objScene[(int)Scene.Status].SetActive(false);
+        objScene[(int)Scene.Console].SetActive(true);
     }
 
     /// <summary>
@@ -316,8 +316,8 @@ public class ClassServer : MonoBehaviour
     /// </summary>
     public void exitStudent()
     {
-        objScene[2].SetActive(false);
-        objScene[1].SetActive(true);
+        objScene[(int)Scene.Console].SetActive(false);
+        objScene[(int)Scene.Monitor].SetActive(true);
 
         m_updateMember = true;
     }
@@ -424,7 +424,7 @@ public class ClassServer : MonoBehaviour
 
     private void OnReceiveReqPing(int node, byte[] data)
     {
-        PacketUtil.intToBytes(data, 4, 200);
+        PacketUtil.intToBytes(data, 4, (int)PacketType.RES_PING);
         m_serverMgr.Send(node, data);
     }
 
@@ -484,7 +484,7 @@ public class ClassServer : MonoBehaviour
             return;
         }
 
-        int index = 0 + 8;
+        int index = 8;
         for (int i = 0; i < trans.Length; i++)
         {
             vecTrans[i].x = BitConverter.ToSingle(data, index);
@@ -506,7 +506,7 @@ public class ClassServer : MonoBehaviour
 
         }
         index += 1;
-        isTmpGrap = data[index] == 1 ? true : false;
+        isTmpGrap = data[index] == 1;
 
         isSync = true;
     }
@@ -519,7 +519,7 @@ public class ClassServer : MonoBehaviour
         if (m_isEmulation && m_members.ContainsKey(node))
         {
             int sceneStep = m_members[node].sceneStep = BitConverter.ToInt32(data, 8);
-            int sceneTry = m_members[node].sceneTry = BitConverter.ToInt32(data, 12);
+            m_members[node].sceneTry = BitConverter.ToInt32(data, 12);
 
             mainMenu.GetComponent<MainMenu>().DrawStepStatus(m_members[node].gameNo, sceneStep);
             GameMgr.GetInstance().PlaySound_Server(sceneStep);
@@ -539,7 +539,7 @@ public class ClassServer : MonoBehaviour
         var pkBuf = PacketUtil.makeResponseEnd();
 
         userStatus.SetActive(false);
-        objScene[2].SetActive(true);
+        objScene[(int)Scene.Console].SetActive(true);
         m_isEmulation = false;
         m_serverMgr.Send(node, pkBuf);
 
@@ -604,8 +604,8 @@ public class ClassServer : MonoBehaviour
             // cabbage 자식 잡기
             if (objname.Equals("Cabbage_leaves"))
             {
-                var child = GameObject.Find("Cook/Cook_Sandwich/Props/Cabbage").GetComponentsInChildren<Transform>();
-                foreach (Transform ch in child)
+                var children = GameObject.Find("Cook/Cook_Sandwich/Props/Cabbage").GetComponentsInChildren<Transform>();
+                foreach (Transform ch in children)
                 {
                     if ((ch.gameObject.GetComponent<Rigidbody>() != null) && ch.name.Equals(objname))
                     {
@@ -634,7 +634,7 @@ public class ClassServer : MonoBehaviour
 
             if (obj != null)
             {
-                if (hand == 1)
+                if (hand == (int)HandType.LEFT)
                 {
                     LeftHoldObj = obj;
                     trans[1].transform.Find("Hand(L)_Server").gameObject.SetActive(false);
@@ -657,7 +657,7 @@ public class ClassServer : MonoBehaviour
                         LeftHoldObj.transform.localRotation = rot;
                     }
 
-                    GameMgr.GetInstance().PickUp(LeftHoldObj, 1);
+                    GameMgr.GetInstance().PickUp(LeftHoldObj, (int)HandType.LEFT);
                     LeftHoldObj.GetComponent<Rigidbody>().isKinematic = true;
                 }
                 else
@@ -683,7 +683,7 @@ public class ClassServer : MonoBehaviour
                         RightHoldObj.transform.localRotation = rot;
                     }
 
-                    GameMgr.GetInstance().PickUp(RightHoldObj, 2);
+                    GameMgr.GetInstance().PickUp(RightHoldObj, (int)HandType.RIGHT);
                     RightHoldObj.GetComponent<Rigidbody>().isKinematic = true;
                 }
             }
@@ -699,7 +699,7 @@ public class ClassServer : MonoBehaviour
         if (m_isEmulation && m_members.ContainsKey(node))
         {
             int hand = BitConverter.ToInt32(data, 8);
-            if ((hand == 1 ? LeftHoldObj : RightHoldObj) == null)
+            if ((hand == (int)HandType.LEFT ? LeftHoldObj : RightHoldObj) == null)
             {
                 return;
             }
@@ -721,7 +721,7 @@ public class ClassServer : MonoBehaviour
             avel.y = BitConverter.ToSingle(data, 56);
             avel.z = BitConverter.ToSingle(data, 60);
 
-            if (hand == 1)
+            if (hand == (int)HandType.LEFT)
             {
                 trans[1].transform.Find("Hand(L)_Server").gameObject.SetActive(true);
 
@@ -769,7 +769,7 @@ public class ClassServer : MonoBehaviour
     void OnReceiveReqSwitch(int node, byte[] data)
     {
         int target = BitConverter.ToInt32(data, 8);
-        int objid = BitConverter.ToInt32(data, 12);
+        int on = BitConverter.ToInt32(data, 12);
 
         if (target == 1)
         {
@@ -783,11 +783,11 @@ public class ClassServer : MonoBehaviour
         {
             GameObject.Find("Cook/Cook_Steak/Interactive/Gasrange/Meat_Gasrange_Switch").transform.SendMessage("handleSwitch", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 4)
+        else if (target == (int)RecvProtocol.Protocol_Server_Sound)
         {
             GameObject.Find("Cook/Cook_Ramen/Drop/Pot").transform.SendMessage("OnServer_Noodle", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 5)
+        else if (target == (int)RecvProtocol.Protocol_Server_Position)
         {
             GameObject.Find("Cook/Cook_Ramen/Drop/Pot").transform.SendMessage("OnServer_Ladle", SendMessageOptions.DontRequireReceiver);
         }
@@ -797,17 +797,17 @@ public class ClassServer : MonoBehaviour
         {
             GameObject.Find("Cook/Cook_Ramen/Dynamic/Bowl").transform.SendMessage("Server_DrawContents", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 20)
+        else if (target == (int)RecvProtocol.Protocol_Server_HandObject)
         {
             GameObject.Find("Cook/Cook_Ramen").transform.SendMessage("Server_TrayBowls", SendMessageOptions.DontRequireReceiver);
         }
 
         // steak
-        else if (target == 7)
+        else if (target == (int)Event_Type.Steak_Drop_Dish)
         {
             GameObject.Find("Cook/Cook_Steak/DropObject/Dish").transform.SendMessage("Server_Steak_Dish", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 8)
+        else if (target == (int)Event_Type.Steak_Drop_Pan)
         {
             GameObject.Find("Cook/Cook_Steak/DropObject/Pan").transform.SendMessage("Server_Steak_Pan", SendMessageOptions.DontRequireReceiver);
         }
@@ -826,7 +826,7 @@ public class ClassServer : MonoBehaviour
             Debug.Log("11");
             GameObject.Find("Cook/Cook_Juice").transform.SendMessage("Server_Blender_Cup", SendMessageOptions.DontRequireReceiver);
         }
-        else if (target == 12)
+        else if (target == (int)Define.OBJECT_SWITCH_TYPE.BLENDER)
         {
             GameObject.Find("Cook/Cook_Juice").transform.SendMessage("Server_Blender_Reposit", SendMessageOptions.DontRequireReceiver);
         }

@@ -216,8 +216,7 @@ public class VRSceneManager : MonoBehaviour {
     }
 
     private byte[] EncodeImage(Texture2D source) {
-        byte[] jpg = source.EncodeToJPG();
-        return jpg;
+        return source.EncodeToJPG();
     }
 
     public void GameEnd() {
@@ -234,9 +233,9 @@ public class VRSceneManager : MonoBehaviour {
 		if(data.Length < 16) {
 			return;
 		}
-		long l1 = BitConverter.ToInt64(data, 8);
-		long l2 = DateTime.Now.Ticks - l1;
-		TimeSpan ts = new TimeSpan(l2);
+		long sentTicks = BitConverter.ToInt64(data, 8);
+		long elapsedTicks = DateTime.Now.Ticks - sentTicks;
+		TimeSpan roundTrip = new TimeSpan(elapsedTicks);
 
         m_restime = 0f;
 	}
@@ -283,14 +282,14 @@ public class VRSceneManager : MonoBehaviour {
     }
 
     public void ConnectToServer() {
-        uiCanvas.DrawServerMsg(0);
+        uiCanvas.DrawServerMsg((int)ServerMsg.Connect);
         
         bool result = m_networkMgr.Connect(VRConfig.serverip);
         if(result == false) {
-            uiCanvas.DrawServerMsg(2);
+            uiCanvas.DrawServerMsg((int)ServerMsg.Failed);
         }
         else {
-            uiCanvas.DrawServerMsg(1);
+            uiCanvas.DrawServerMsg((int)ServerMsg.Waiting);
             m_isOnline = true;
             nPingCount = 0;
             SendUser();
