@@ -78,7 +78,7 @@ public enum PHASE { RED = 0 }
 
 /// <summary>
 /// Packet ids of the classroom protocol: requests from the student, responses from the class
-/// server (ClassServer registers the request ids by number).
+/// server (ClassServer registers its handlers under the request ids).
 /// </summary>
 public enum PacketType
 {
